@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class CFX_Demo_RandomDirectionTranslate : MonoBehaviour
+{
+	public Vector3 baseDir = Vector3.zero;
+	public Vector3 axis = Vector3.forward;
+	public bool gravity;
+	public float speed = 30f;
+	private Vector3 dir;
+
+	void Start ()
+	{
+		dir = new Vector3(
+			Random.Range(0.0f, 360.0f),
+			Random.Range(0.0f, 360.0f),
+			Random.Range(0.0f, 360.0f)).normalized;
+
+		dir.Scale(axis);
+		dir += baseDir;
+	}
+	
+	void Update ()
+	{
+		transform.Translate(dir * speed * Time.deltaTime);
+		if (gravity)
+			transform.Translate(Physics.gravity * Time.deltaTime);
+	}
+}
