@@ -39,7 +39,7 @@ public class BulletBase : MonoBehaviour {
 		tag = "Power";
 		// instance is set only in Race mode; in any other mode Start, Update and OnTriggerEnter
 		// would dereference a null instance.
-		if(GameManager.Instance.m_GameMode == GameMode.Race)
+		if(GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
 		{
 			instance = new BulletNormal(this);
 		}

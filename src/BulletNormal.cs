@@ -37,12 +37,12 @@ public class BulletNormal : iBullet {
 			PlayerController playerControllerHit = incoming.GetComponent<PlayerController>();
 			
 			// Racers that have finished are ignored, and the bullet is left alive to carry on.
-			if(playerControllerHit.FinishedRace == true)
+			if(playerControllerHit.m_bFinishedRace == true)
 				return;
 			
 			// A shield absorbs the whole hit: it is consumed, the bullet is removed and only the
 			// deflection is counted in the stats.
-			if(playerControllerHit.ShieldActive)
+			if(playerControllerHit.m_bShieldActive)
 			{
 				playerControllerHit.ShieldDeactivated();
 				parent.DestroyGameObject(m_MyGameObject,0);

@@ -54,7 +54,7 @@ public class EventsTracker : MonoBehaviour
 
         if (m_ThisPlayerController.tag == "Player")
         {
-            if (GameManager.Instance.m_GameMode == GameMode.Journey)
+            if (GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
             {
                 m_PN = "SI";
             }

@@ -120,7 +120,7 @@ public class FriendsGiftPopupScript : MonoBehaviour
         
         m_HelpButton.GetComponent<BoxCollider>().enabled = true;
 
-        if(popupType == GiftPopupType.AcceptgGift)
+        if(popupType == GiftPopupType.Received)
         {
             m_Header.text = "You have gifts";
             m_HelpButtonText.text = "Accept";
@@ -165,7 +165,7 @@ public class FriendsGiftPopupScript : MonoBehaviour
                 ClosePopup();
             }
         }
-        else if(currentPopupType == GiftPopupType.AcceptgGift)
+        else if(currentPopupType == GiftPopupType.Received)
         {
             List<Gift> gifts = null;
             foreach(GameObject gameObj in m_FriendsList) {                

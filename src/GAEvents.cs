@@ -9,7 +9,12 @@ public class GAEvents
 				Gameplay,
 				Social,
 				Navigation,
-				Shop
+				Shop,
+				Progression,
+				Design,
+				Error,
+				User,
+				OptionalLogin
 		}
 
 		#endregion

@@ -104,7 +104,7 @@ public class HUDManager : MonoBehaviour
 		
 		// Only Story mode starts the countdown from here; other modes must call StartCountDown
 		// themselves.
-		if ( GameManager.Instance.m_GameMode == GameMode.Story){
+		if ( GameManager.Instance.m_GameMode == GameMode.SinglePlayer){
 			
 			bool bHasShownPowerTutorial = LocalStorage.Instance.GetBool( "HasSeenInitialPowerTutorial" );
 			if ( !bHasShownPowerTutorial ){
@@ -401,7 +401,7 @@ public class HUDManager : MonoBehaviour
 	/// instead.
 	/// </summary>
 	void	HomeButtonClicked( GameObject go ) {
-		if ( GameManager.Instance.m_GameMode == GameMode.Story ) {
+		if ( GameManager.Instance.m_GameMode == GameMode.SinglePlayer ) {
 			GameManager.Instance.m_LobbyPlayers.Clear();
 			Time.timeScale			= 	GameManager.m_fDefaultTimeScale;
 			m_PauseMenu.SetActive( false );
@@ -421,7 +421,7 @@ public class HUDManager : MonoBehaviour
 	}
 	
 	void	ReplayButtonClicked( GameObject go )  {
-		if ( GameManager.Instance.m_GameMode == GameMode.Story ) {
+		if ( GameManager.Instance.m_GameMode == GameMode.SinglePlayer ) {
 
 			Time.timeScale			= 	GameManager.m_fDefaultTimeScale;
 			m_PauseMenu.SetActive( false );
@@ -454,7 +454,7 @@ public class HUDManager : MonoBehaviour
 	
 	public void 	PauseButtonClicked( GameObject go ) {
 		
-		if ( GameManager.Instance.m_GameMode == GameMode.Story ) {
+		if ( GameManager.Instance.m_GameMode == GameMode.SinglePlayer ) {
 			if ( GameManager.Instance.m_GameState == GameState.GamePlay ){
 				// Time scale 0 also stops the countdown and timer that use Time.time;
 				// ResumeButtonClicked restores it.
@@ -595,7 +595,7 @@ public class HUDManager : MonoBehaviour
 	
 	void ShowNotification( ChallengeInfo challengeInfo ){
 		
-		if ( GameManager.Instance.m_GameMode == GameMode.Story ) {
+		if ( GameManager.Instance.m_GameMode == GameMode.SinglePlayer ) {
 			if ( true == m_bUpdateTimer ) {
 				m_ChallengeNotifier.gameObject.SetActive( true );
 				m_ChallengeNotifier.ShowChallenge( challengeInfo );
@@ -716,7 +716,7 @@ public class HUDManager : MonoBehaviour
 	void ShowTutorial() {
 		
 		// The hints show only on Story level 1 and hide after 10 seconds.
-		if ( ( GameManager.Instance.m_GameMode == GameMode.Story ) && (1 == GameManager.Instance.m_CurrentLevel.LevelNumber ) ){
+		if ( ( GameManager.Instance.m_GameMode == GameMode.SinglePlayer ) && (1 == GameManager.Instance.m_CurrentLevel.LevelNumber ) ){
 			Invoke( "DisableTutorial", 10f );
 			m_JumpTutorial.SetActive( true );
 			m_PowerTutorial.SetActive( true );

@@ -353,7 +353,7 @@ public class JuneAPI
             }));
     }
 
-    private static IList<object> SerializeLevelInfo(IList<GameManager.LevelInfo> levels)
+    private static IList<object> SerializeLevelInfo(IList<LevelInfo> levels)
     {
         var requestList = new List<object>();
         foreach (var info in levels)
@@ -369,7 +369,7 @@ public class JuneAPI
         return requestList;
     }
 
-    public static void SyncProfileAndLevels(string deviceId, string fbId, string facebookToken, string apnsToken, string gcmToken, string adpToken, int currentGems, int currentCoins, int currentTrophies, int currentLevel, int currentZone, string currentCharacter, string charactersOwned, int lastPlayedTimestamp, IList<GameManager.LevelInfo> levels, string nickName, string platform, Action<string> callback)
+    public static void SyncProfileAndLevels(string deviceId, string fbId, string facebookToken, string apnsToken, string gcmToken, string adpToken, int currentGems, int currentCoins, int currentTrophies, int currentLevel, int currentZone, string currentCharacter, string charactersOwned, int lastPlayedTimestamp, IList<LevelInfo> levels, string nickName, string platform, Action<string> callback)
     {
         Util.Log("[JuneAPI] SyncProfileAndLevels - Generating Payload");
         var requestDictionary = new Dictionary<string, object>();

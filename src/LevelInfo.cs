@@ -87,7 +87,7 @@ public class LevelInfo {
         get {
             // Single player reads this level's resource; every other mode shares the
             // "PowerDistributionAll" resource. Each list is loaded once and cached.
-            if (GameManager.Instance.m_GameMode == GameManager.GameModeType.SinglePlayer) {
+            if (GameManager.Instance.m_GameMode == GameMode.SinglePlayer) {
                 if (_PowerDistributionSP == null) {
                     _PowerDistributionSP = Util.DeSerializeFromResource<List<PowerStruct>>(PowerDistributionResource);
                 }

@@ -327,7 +327,7 @@ public class MainMenu : MonoBehaviour
         m_Camera.useTouch = true;
         m_Camera.allowMultiTouch = true;
 
-        if (status == FacebookAuthStatus.Connected)
+        if (status == FacebookAuthStatus.Success)
         {
             m_FacebookButton.IsEnabled = true;
             m_FacebookButton.IsLoggedIn = true;

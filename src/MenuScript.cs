@@ -96,7 +96,7 @@ private void Start()
 
     m_BottomCenter.SetActive(true);
     m_Loader.gameObject.SetActive(false);
-    if (GameManager.Instance.m_GameMode == GameModeType.SinglePlayer)
+    if (GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
     {
         m_LevelInfo = GameManager.Instance.m_CurrentLevel;
         m_SinglePlayerResults.SetActive(true);
@@ -159,7 +159,7 @@ private void Start()
 				// podium data for this screen.
 				if(PD.m_sPlayerTag == "Player")
 				{
-					if(GameManager.Instance.m_GameMode == GameModeType.SinglePlayer)      
+					if(GameManager.Instance.m_GameMode == GameMode.SinglePlayer)      
 					{       
 						m_PlayerData = PD;
 						
@@ -213,7 +213,7 @@ private void Start()
     }
 	// Called directly so the podium snaps to its anchors even if the object was already enabled.
 	m_PodiumAdjust.OnEnable();
-	if(GameManager.Instance.m_GameMode == GameModeType.SinglePlayer)      
+	if(GameManager.Instance.m_GameMode == GameMode.SinglePlayer)      
 	{
 		PopulateChallenges();
 		m_FriendsGrid.SetActive(false);
@@ -261,7 +261,7 @@ private void OnPlayAgainClick(GameObject go)
 		return;
 	}
 	// With no energy left, the low-energy popup replaces the bottom buttons instead of restarting.
-	if(GameManager.Instance.m_GameMode == GameModeType.SinglePlayer && PlayerProfile.CurrentEnergyPoints <= 0)      
+	if(GameManager.Instance.m_GameMode == GameMode.SinglePlayer && PlayerProfile.CurrentEnergyPoints <= 0)      
 	{
 		m_LowEnergyPopup.SetActive(true);
 		m_BottomCenter.SetActive(false);
@@ -326,7 +326,7 @@ private void OnHomeClick(GameObject go)
 	if (CheckIfTutorialRace()) {
 		return;
 	}
-	if(GameManager.Instance.m_GameMode == GameModeType.SinglePlayer)      
+	if(GameManager.Instance.m_GameMode == GameMode.SinglePlayer)      
 	{
 		if(FindObjectOfType(typeof(GameManager))!=null)
 		{

@@ -82,7 +82,7 @@ public class OfferManager
         {
             GameManager.Instance.Facebook.Login((status, profile) =>
             {
-                if (status == FacebookAuthStatus.LoginSuccess)
+                if (status == FacebookAuthStatus.Success)
                 {
                     // If the user was not logged in, he would have logged in and now needs to invite his friends.
                     consumeOffer();

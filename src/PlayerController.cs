@@ -87,7 +87,7 @@ public class PlayerController : PlatformControllerBase
 		BaseStart();
 		// Only the Player runner in Normal mode is moved 0.5 toward the camera and takes the
 		// profile name.
-		if( tag == "Player" && GameManager.Instance.m_GameMode == GameMode.Normal)
+		if( tag == "Player" && GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
 		{
 			Messenger.Broadcast <GameObject> ("PlayerSpawnComplete",gameObject);
 			transform.position += Vector3.forward*-0.5f;	
@@ -376,7 +376,7 @@ public class PlayerController : PlatformControllerBase
 		}
 			
 		m_iPlayerCurrentRank = rank;
-		if( tag == "Player" && !FinishedRace)
+		if( tag == "Player" && !m_bFinishedRace)
 			HUDManager.Instance.UpdatePlayerRank(rank);
 	}
 	
@@ -760,7 +760,7 @@ public class PlayerController : PlatformControllerBase
 	{
 		m_vPosition = new Vector3(x,y,z);
 		ResetPlayerState();
-		FinishedRace = true;
+		m_bFinishedRace = true;
 		m_bMoveToPodium = true;
 		m_CurrentPower.m_PowerType = PowerUpType.None;
 		AssignGameSpeed(mPlayerMotor.playerFreezeSpeed);
@@ -782,7 +782,7 @@ public class PlayerController : PlatformControllerBase
 		}
 		// Outside Normal mode mData stays null and null is broadcast.
 		PodiumData mData=null;
-		if(GameManager.Instance.m_GameMode == GameMode.Normal)
+		if(GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
 		{
 			if( tag == "Player" )
 			{

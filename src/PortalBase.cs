@@ -30,7 +30,7 @@ public class PortalBase : BulletBase {
 	{
 		tag = "Power";
 		// As with bullets, only Race mode sets instance; other modes leave it null.
-		if(GameManager.Instance.m_GameMode == GameMode.Race)
+		if(GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
 		{
 			instance = new PortalNormal(this);
 		}

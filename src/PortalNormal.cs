@@ -59,7 +59,7 @@ public class PortalNormal : iBullet
 
             // Racers who have crossed the finish line are ignored so podium placement is not
             // disturbed.
-            if (_player.FinishedRace)
+            if (_player.m_bFinishedRace)
                 return;
 
             var t = new object[4] { parent.m_PlayerFiredThisPower.m_iPlayerCurrentRank, parent.m_AssociatedPower.m_PowerType, _player.m_iPlayerCurrentRank, _player.m_sPlayerState };
@@ -68,7 +68,7 @@ public class PortalNormal : iBullet
             parent.m_PlayerFiredThisPower.BroadcastMessage("PowerHit", t, SendMessageOptions.DontRequireReceiver);
 
             // A shield absorbs the portal: the portal is destroyed and no teleport happens.
-            if (_player.ShieldActive)
+            if (_player.m_bShieldActive)
             {
                 _player.SendMessage("ShieldDeactivated");
 

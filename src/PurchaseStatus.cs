@@ -7,5 +7,6 @@ public enum PurchaseStatus
 	/// </summary>
 	Success,
 	Cancelled,
-	Failure
+	Failure,
+	RestoreSuccessful
 }

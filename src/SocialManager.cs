@@ -479,14 +479,91 @@ public class SocialManager {
 
 	#region Player, Zones, Friends
 
+	/// <summary>
+	/// Calls back with the progress the server holds for the signed-in account ("stats"), or null
+	/// when it holds none or cannot be reached.
+	/// </summary>
 	public static void GetProfileIfExists(Action<IDictionary<string, object>> callback)
 	{
 	  Util.Log("[SocialManager] GetProfileIfExists");
+	  JuneAPI.PlayerGetInfoIfExists(
+	  GameManager.Instance.Facebook.UserId,
+	  (responseStr) =>
+	  {
+		IDictionary<string, object> profile = null;
+		object json;
+		if(!string.IsNullOrEmpty(responseStr) && SimpleJson.SimpleJson.TryDeserializeObject(responseStr, out json))
+		{
+		  var jsonMap = json as IDictionary<string, object>;
+		  if(jsonMap != null && jsonMap.ContainsKey("stats"))
+		  {
+			profile = jsonMap["stats"] as IDictionary<string, object>;
+		  }
+		}
+		if(callback != null)
+		{
+		  callback(profile);
+		}
+	  });
 	}
 
+	/// <summary>
+	/// Replaces the local progress with the online profile: coins, trophies, gems, characters, and
+	/// the zones and levels it had reached. The local save is then linked to the signed-in account.
+	/// </summary>
 	public static bool RestoreProfile(IDictionary<string, object> stats)
 	{
-	  return false;
+	  Util.Log("[SocialManager] RestoreProfile");
+	  if(stats == null || !stats.ContainsKey("coins") || !stats.ContainsKey("current_trophies") || !stats.ContainsKey("current_gems"))
+	  {
+		return false;
+	  }
+
+	  try
+	  {
+		PlayerProfile.Coins = Convert.ToInt32(stats["coins"]);
+		PlayerProfile.CurrentTrophies = Convert.ToInt32(stats["current_trophies"]);
+		PlayerProfile.CurrentGems = Convert.ToInt32(stats["current_gems"]);
+
+		string charactersOwned = stats.ContainsKey("characters_owned") ? stats["characters_owned"] as string : null;
+		string currentCharacter = stats.ContainsKey("current_character") ? stats["current_character"] as string : null;
+		if(!string.IsNullOrEmpty(charactersOwned) && !string.IsNullOrEmpty(currentCharacter))
+		{
+		  LocalStorage.Instance.SetString("characters_owned", charactersOwned);
+		  LocalStorage.Instance.SetString("current_character", currentCharacter);
+		}
+
+		int currentZone = stats.ContainsKey("current_zone") ? Convert.ToInt32(stats["current_zone"]) : 1;
+		LocalStorage.Instance.SetInt("current_zone", currentZone);
+		foreach(ZoneInfo zone in ZoneManager.AllZones)
+		{
+		  if(zone.Number <= currentZone)
+		  {
+			ZoneManager.SetZoneIsPlayable(zone.Name, true);
+		  }
+		}
+
+		int currentLevel = stats.ContainsKey("current_level") ? Convert.ToInt32(stats["current_level"]) : 1;
+		foreach(LevelInfo level in ZoneManager.AllLevels)
+		{
+		  if(level.LevelNumber <= currentLevel)
+		  {
+			LevelManager.SetLevelUnlocked(level.Zone.Name, level.LevelNumber, true);
+		  }
+		}
+
+		// Cached values are dropped so the next reads come from the restored storage.
+		PlayerProfile.Refresh();
+		LocalStorage.Instance.SetString("facebook_user_id", GameManager.Instance.Facebook.UserId);
+		LocalStorage.Instance.SetString("facebook_access_token", GameManager.Instance.Facebook.AccessToken);
+		LocalStorage.Instance.Save();
+		return true;
+	  }
+	  catch(Exception e)
+	  {
+		Util.Log("[SocialManager] RestoreProfile failed - " + e.Message);
+		return false;
+	  }
 	}
 
 	/// <summary>
@@ -598,8 +675,38 @@ public class SocialManager {
 	  });
 	}
 
+	/// <summary>
+	/// Uploads the local profile and every played level over what the server holds for the account,
+	/// then calls back with the result. A backup already running ignores the call.
+	/// </summary>
 	public static void Backup(Action<bool> onComplete)
 	{
+	  Util.Log("[SocialManager] Backup");
+	  if(IsCurrentlyBackingUp)
+	  {
+		return;
+	  }
+	  IsCurrentlyBackingUp = true;
+	  BackupLastChangeTimestamp = PlayerProfile.LastChangeTimestamp;
+
+	  // Levels synced earlier (possibly for another account) go up again with the profile.
+	  foreach(LevelInfo level in ZoneManager.AllLevels)
+	  {
+		level.LastSyncStatus = false;
+	  }
+
+	  SyncProfileAndLevels((status) =>
+	  {
+		IsCurrentlyBackingUp = false;
+		if(status)
+		{
+		  LocalStorage.Instance.SetInt("last_backup_time", (int)Util.ToUnixTimestamp(BackupLastChangeTimestamp));
+		}
+		if(onComplete != null)
+		{
+		  onComplete(status);
+		}
+	  });
 	}
 
 	public static void BackupOrRestore(Action<bool> onComplete)

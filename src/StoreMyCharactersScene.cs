@@ -46,7 +46,7 @@ public class StoreMyCharactersScene : MonoBehaviour {
 		m_Hud.ShowMapIcon();
 		InAppPurchaseManager.Instance.RequestProductData();
 		GameEvents.LogEvent(@"Shop-a1AvatarStoreShown",new Dictionary<string, string>() {{"VIA",SceneManager.SceneAttributes["viaScene"].ToString() }});
-		GAEvents.LogEvent(GAEvents.GAEventType.design,"Shop-a1AvatarStoreShown",new Dictionary<string, string>() {{"VIA",SceneManager.SceneAttributes["viaScene"].ToString() }});
+		GAEvents.LogEvent(GAEvents.GAEventType.Design,"Shop-a1AvatarStoreShown",new Dictionary<string, string>() {{"VIA",SceneManager.SceneAttributes["viaScene"].ToString() }});
 		
 		if (SceneManager.SceneAttributes.ContainsKey("viaScene") && object.Equals(SceneManager.SceneAttributes["viaScene"], "Offer") && SceneManager.SceneAttributes.ContainsKey("characterName"))
 		{
@@ -187,7 +187,7 @@ public class StoreMyCharactersScene : MonoBehaviour {
 			storeUIMySelectedCharacter.m_StatusLabel.text = "Selected";
 			
 			GameEvents.LogEvent(@"Avatar-Change",new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() }, {"AU",storeUIMyCharacter.m_Character.Name}, {"AO", oldAvatar} });
-			GAEvents.LogEvent(GAEvents.GAEventType.user,"Avatar-Change",new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() }, {"AU",storeUIMyCharacter.m_Character.Name}, {"AO", oldAvatar} });
+			GAEvents.LogEvent(GAEvents.GAEventType.User,"Avatar-Change",new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() }, {"AU",storeUIMyCharacter.m_Character.Name}, {"AO", oldAvatar} });
 		}
 	}
 	
@@ -250,7 +250,7 @@ public class StoreMyCharactersScene : MonoBehaviour {
 			}	
 
 			GameEvents.LogEvent(@"Shop-b2-{0}-aTap",characterObj.m_Character.Name, new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() },{"ET","Coin"}, {"EN",characterObj.m_Character.Coins.ToString()}});
-			GAEvents.LogEvent (GAEvents.GAEventType.design,"Shop-b2-{0}-aTap",characterObj.m_Character.Name,new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() },{"ET","Coin"}, {"EN",characterObj.m_Character.Coins.ToString()}});
+			GAEvents.LogEvent (GAEvents.GAEventType.Design,"Shop-b2-{0}-aTap",characterObj.m_Character.Name,new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() },{"ET","Coin"}, {"EN",characterObj.m_Character.Coins.ToString()}});
 		}
 		
 	}
@@ -279,13 +279,13 @@ public class StoreMyCharactersScene : MonoBehaviour {
 			m_Popup.m_sOkFunctionName = "OnPopupCancel";
 			m_Popup.Show("We cannot connect to the Store at the moment.\nPlease try again in a bit.", PopUpType.MessagePopup, null);	
 			GameEvents.LogEvent(@"Shop-b2-{0}-bFailure",characterObj.m_Character.Name, new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() },{"ET","Dollar"}, {"EN",characterObj.m_Character._StoreItem.ProductId}});
-			GAEvents.LogEvent (GAEvents.GAEventType.error, @"Shop-b2-{0}-bFailure",characterObj.m_Character.Name, new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() },{"ET","Dollar"}, {"EN",characterObj.m_Character._StoreItem.ProductId}});
+			GAEvents.LogEvent (GAEvents.GAEventType.Error, @"Shop-b2-{0}-bFailure",characterObj.m_Character.Name, new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() },{"ET","Dollar"}, {"EN",characterObj.m_Character._StoreItem.ProductId}});
 		}
 		else if(status == PurchaseStatus.Cancelled)
 		{			
 			Store.GemsPurchaseCancelCount++;
 			GameEvents.LogEvent(@"Shop-b2-{0}-bCancel",characterObj.m_Character.Name, new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() },{"ET","Dollar"}, {"EN",characterObj.m_Character._StoreItem.ProductId}});
-			GAEvents.LogEvent (GAEvents.GAEventType.error, @"Shop-b2-{0}-bCancel",characterObj.m_Character.Name, new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() },{"ET","Dollar"}, {"EN",characterObj.m_Character._StoreItem.ProductId}});
+			GAEvents.LogEvent (GAEvents.GAEventType.Error, @"Shop-b2-{0}-bCancel",characterObj.m_Character.Name, new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() },{"ET","Dollar"}, {"EN",characterObj.m_Character._StoreItem.ProductId}});
 		}
 		m_SelectedCharacterObj = null;
 	}
@@ -316,7 +316,7 @@ public class StoreMyCharactersScene : MonoBehaviour {
 		m_SelectedCharacterObj = null;
 		
 		GameEvents.LogEvent(@"Shop-b2-{0}-bPurchase",characterObj.m_Character.Name, new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() },{"ET","Coin"}, {"EN",characterObj.m_Character.Coins.ToString()}});	
-		GAEvents.LogEvent (GAEvents.GAEventType.error, @"Shop-b2-{0}-bPurchase",characterObj.m_Character.Name, new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() },{"ET","Coin"}, {"EN",characterObj.m_Character.Coins.ToString()}});	
+		GAEvents.LogEvent (GAEvents.GAEventType.Error, @"Shop-b2-{0}-bPurchase",characterObj.m_Character.Name, new Dictionary<string, string>() { {"VIA",SceneManager.SceneAttributes["viaScene"].ToString() },{"ET","Coin"}, {"EN",characterObj.m_Character.Coins.ToString()}});	
 	}
 	
 	void OnPopupCancel()

@@ -116,7 +116,7 @@ public class TinyAI : PlayerController
 
         // Modes other than Journey always load the Level5 settings.
         string aiLevelForThisJourney = "Level5";
-        if (GameManager.Instance.m_GameMode == GameMode.Journey)
+        if (GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
         {
             aiLevelForThisJourney = AILevelManager.GetAILevelResourceNameFromLevel(ZoneManager.GetLevelInfoByLevelNumber(GameManager.Instance.m_CurrentGamePlayLevelNumber));
         }

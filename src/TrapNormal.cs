@@ -43,7 +43,7 @@ public class TrapNormal : iBullet
             parent.m_PunchSprite.rotation = Quaternion.FromToRotation(parent.m_PunchSprite.right,Vector3.right);
             parent.Animation();
 
-            if (_player.FinishedRace)
+            if (_player.m_bFinishedRace)
                 return;
 
             var t = new object[4] { parent.m_PlayerFiredThisPower.m_iPlayerCurrentRank, PowerUpType.Trap, _player.m_iPlayerCurrentRank, _player.m_sPlayerState };
@@ -52,7 +52,7 @@ public class TrapNormal : iBullet
             // Collisions are ignored before the shield check so a shielded racer passes through
             // too.
             parent.IgnorePlayerCollision(_player);
-            if (_player.ShieldActive)
+            if (_player.m_bShieldActive)
             {
                
                

@@ -32,6 +32,7 @@ public class WinningPoint : MonoBehaviour {
     private bool m_bCallGameOver;
     private bool m_bRaceFinished;
     private bool m_bLevelCompleted;
+    private float m_fPositionSaveTime;
  
 	// Use this for initialization
 	void Awake () {
@@ -86,6 +87,8 @@ public class WinningPoint : MonoBehaviour {
             }
             if (GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
             {
+                // The finishing order is the final rank, whatever the last position update said.
+                temp.SetPlayerRank(PlayerIndex);
                 temp.SetPodiumPosition(m_Positions[waypointIndex].position.x, m_Positions[waypointIndex].position.y, m_Positions[waypointIndex].position.z);
                
             }
@@ -142,6 +145,55 @@ public class WinningPoint : MonoBehaviour {
             m_bCallGameOver = false;
         }
 
+        // The racers still on the track are ranked as soon as they are there, then every
+        // m_PositionUpdateInterval.
+        if (!m_bLevelCompleted && (!m_bFirstPositionUpdate || Time.time >= m_fPositionSaveTime + m_PositionUpdateInterval))
+        {
+            m_fPositionSaveTime = Time.time;
+            UpdatePlayerPositions();
+        }
+    }
+
+    void UpdatePlayerPositions()
+    {
+        // Racers still on the track are ordered by their distance to the finish line and ranked
+        // after those who have finished, who keep the rank they finished with.
+        int iFinishedCount = 0;
+        m_SortedListOfPlayers.Clear();
+        foreach (PlayerController c in m_PlayersList)
+        {
+            if (c == null)
+                continue;
+            if (c.m_bFinishedRace)
+            {
+                iFinishedCount++;
+                continue;
+            }
+            float fDistance = transform.position.x - c.transform.position.x;
+            // Keys must be unique: a racer level with another is placed just behind it.
+            while (m_SortedListOfPlayers.ContainsKey(fDistance))
+            {
+                fDistance += Mathf.Max(0.001f, Mathf.Abs(fDistance) * 0.0001f);
+            }
+            m_SortedListOfPlayers.Add(fDistance, c.transform);
+        }
+
+        if (!m_bFirstPositionUpdate && m_SortedListOfPlayers.Count > 0)
+        {
+            m_bFirstPositionUpdate = true;
+            GetOriginalDistance();
+        }
+
+        for (int i = 0; i < m_SortedListOfPlayers.Count; i++)
+        {
+            Transform racer = m_SortedListOfPlayers.Values[i];
+            int rank = iFinishedCount + i + 1;
+            racer.GetComponent<PlayerController>().SetPlayerRank(rank);
+            if (racer == m_Player)
+            {
+                m_PlayerRank = rank;
+            }
+        }
     }
 
     void ParticleEffect()
@@ -169,7 +221,7 @@ public class WinningPoint : MonoBehaviour {
             if (c != null)
             {
                 // Racers still on the track get a zero placing and the current time.
-                if (!c.FinishedRace)
+                if (!c.m_bFinishedRace)
                 {
 
                     PodiumData podiumData = new PodiumData(c.m_sPlayerName, c.m_sCharacterName, 0, GameTimer.instance.GetCurrentTimeString(), GameTimer.instance.GetFloatValueTime(), c.transform.tag);

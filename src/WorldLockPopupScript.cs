@@ -148,7 +148,7 @@ public class WorldLockPopupScript : MonoBehaviour {
 
             ShowUnlocking();
             GameEvents.LogEvent("Map-Z{0}-AutoUnlock", m_ZoneInfo.Number.ToString(), new Dictionary<string, string>());
-            GAEvents.LogEvent (GAEvents.GAEventType.DesignEvent, "Map-Z{0}-AutoUnlock", m_ZoneInfo.Number.ToString(), new Dictionary<string, string>());
+            GAEvents.LogEvent (GAEvents.GAEventType.Design, "Map-Z{0}-AutoUnlock", m_ZoneInfo.Number.ToString(), new Dictionary<string, string>());
         }
         else {
 			if(m_Target != null) {
@@ -160,7 +160,7 @@ public class WorldLockPopupScript : MonoBehaviour {
                 { "EN", m_ZoneInfo.GemsRequiredToUnlock.ToString() }
             });
 
-            GAEvents.LogEvent (GAEvents.GAEventType.DesignEvent, "Map-Z{0}-FinishNow-Tap", m_ZoneInfo.Number.ToString(), new Dictionary<string, string> {
+            GAEvents.LogEvent (GAEvents.GAEventType.Design, "Map-Z{0}-FinishNow-Tap", m_ZoneInfo.Number.ToString(), new Dictionary<string, string> {
                 { "ET", "Gems" },
                 { "EN", m_ZoneInfo.GemsRequiredToUnlock.ToString() }
             });

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Race overview for multiplayer races; the HUD hands itself over when the race starts.
+/// </summary>
+public class Minimap : MonoBehaviour
+{
+    public static Minimap instance;
+
+    private GameObject m_HUD;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    public void PopulateMinimap(GameObject hud)
+    {
+        m_HUD = hud;
+        Util.Log("[Minimap] PopulateMinimap - " + hud.name);
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the GAF animation runtime: one animated object of a movie clip, with its mesh and transform.
+using UnityEngine;
+
+public class GAFAnimationObject
+{
+	public GAFMovieClip movieClip;
+	public MeshFilter filter;
+	public Transform transform;
+
+	public GAFAnimationObject(GAFMovieClip clip, MeshFilter meshFilter, Transform objectTransform)
+	{
+		movieClip = clip;
+		filter = meshFilter;
+		transform = objectTransform;
+	}
+}

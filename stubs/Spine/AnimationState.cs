@@ -1,0 +1,37 @@
+// Stand-in for the Spine runtime: which animation plays on each track, looping or not, and for how long.
+using System.Collections.Generic;
+
+namespace Spine
+{
+	public class TrackEntry
+	{
+		public string AnimationName;
+		public bool Loop;
+		public float Time;
+	}
+
+	public class AnimationState
+	{
+		private readonly Dictionary<int, TrackEntry> m_Tracks = new Dictionary<int, TrackEntry>();
+
+		/// <summary>
+		/// Replaces what the track plays, from its start.
+		/// </summary>
+		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
+		{
+			TrackEntry entry = new TrackEntry();
+			entry.AnimationName = animationName;
+			entry.Loop = loop;
+			m_Tracks[trackIndex] = entry;
+			return entry;
+		}
+
+		internal void Update(float delta)
+		{
+			foreach (TrackEntry entry in m_Tracks.Values)
+			{
+				entry.Time += delta;
+			}
+		}
+	}
+}

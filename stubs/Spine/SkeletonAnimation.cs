@@ -1,0 +1,14 @@
+// Stand-in for the Spine runtime's Unity component: holds the skeleton and the animation state and advances it (draws nothing).
+using UnityEngine;
+
+public class SkeletonAnimation : MonoBehaviour
+{
+	public Spine.Skeleton skeleton = new Spine.Skeleton();
+	public Spine.AnimationState state = new Spine.AnimationState();
+	public float timeScale = 1.0f;
+
+	void Update()
+	{
+		state.Update(Time.deltaTime * timeScale);
+	}
+}

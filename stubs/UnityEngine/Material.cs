@@ -1,0 +1,141 @@
+// Stand-in for the Unity engine: Shader, Material and ProceduralMaterial. A material holds its shader,
+// colour, textures and named properties; nothing is drawn. Shader.Find never returns null.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
+
+		private Shader(string name)
+		{
+			this.name = name;
+		}
+
+		public static Shader Find(string name)
+		{
+			string key = name ?? "";
+			Shader shader;
+			if (!s_Shaders.TryGetValue(key, out shader) || shader == null)
+			{
+				shader = new Shader(key);
+				s_Shaders[key] = shader;
+			}
+			return shader;
+		}
+
+		public bool isSupported { get { return true; } }
+	}
+
+	public class Material : Object
+	{
+		private Shader m_Shader;
+		private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
+		private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+		private readonly Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
+		private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
+		private readonly Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
+		private readonly Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
+		private int m_RenderQueue = -1;
+
+		public Material(Shader shader)
+		{
+			m_Shader = shader;
+			name = "";
+		}
+
+		public Material(Material source)
+		{
+			name = source.name;
+			m_Shader = source.m_Shader;
+			m_Colors = new Dictionary<string, Color>(source.m_Colors);
+			m_Floats = new Dictionary<string, float>(source.m_Floats);
+			m_Vectors = new Dictionary<string, Vector4>(source.m_Vectors);
+			m_Textures = new Dictionary<string, Texture>(source.m_Textures);
+			m_Offsets = new Dictionary<string, Vector2>(source.m_Offsets);
+			m_Scales = new Dictionary<string, Vector2>(source.m_Scales);
+			m_RenderQueue = source.m_RenderQueue;
+		}
+
+		// Blank material for placeholder art (Resources) and scene builders.
+		public Material() : this(Shader.Find("Diffuse"))
+		{
+		}
+
+		public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
+		public int renderQueue { get { return m_RenderQueue; } set { m_RenderQueue = value; } }
+
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+
+		public bool HasProperty(string propertyName)
+		{
+			return m_Colors.ContainsKey(propertyName) || m_Floats.ContainsKey(propertyName)
+				|| m_Vectors.ContainsKey(propertyName) || m_Textures.ContainsKey(propertyName)
+				|| propertyName == "_Color" || propertyName == "_MainTex";
+		}
+
+		public void SetColor(string propertyName, Color value) { m_Colors[propertyName] = value; }
+		public Color GetColor(string propertyName)
+		{
+			Color c;
+			return m_Colors.TryGetValue(propertyName, out c) ? c : Color.white;
+		}
+
+		public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
+		public float GetFloat(string propertyName)
+		{
+			float f;
+			return m_Floats.TryGetValue(propertyName, out f) ? f : 0f;
+		}
+
+		public void SetVector(string propertyName, Vector4 value) { m_Vectors[propertyName] = value; }
+		public Vector4 GetVector(string propertyName)
+		{
+			Vector4 v;
+			return m_Vectors.TryGetValue(propertyName, out v) ? v : Vector4.zero;
+		}
+
+		public void SetTexture(string propertyName, Texture value) { m_Textures[propertyName] = value; }
+		public Texture GetTexture(string propertyName)
+		{
+			Texture t;
+			return m_Textures.TryGetValue(propertyName, out t) ? t : null;
+		}
+
+		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Offsets[propertyName] = offset; }
+		public Vector2 GetTextureOffset(string propertyName)
+		{
+			Vector2 v;
+			return m_Offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
+		}
+
+		public void SetTextureScale(string propertyName, Vector2 scale) { m_Scales[propertyName] = scale; }
+		public Vector2 GetTextureScale(string propertyName)
+		{
+			Vector2 v;
+			return m_Scales.TryGetValue(propertyName, out v) ? v : Vector2.one;
+		}
+
+		public void CopyPropertiesFromMaterial(Material source)
+		{
+			foreach (KeyValuePair<string, Color> p in source.m_Colors) m_Colors[p.Key] = p.Value;
+			foreach (KeyValuePair<string, float> p in source.m_Floats) m_Floats[p.Key] = p.Value;
+			foreach (KeyValuePair<string, Vector4> p in source.m_Vectors) m_Vectors[p.Key] = p.Value;
+			foreach (KeyValuePair<string, Texture> p in source.m_Textures) m_Textures[p.Key] = p.Value;
+			foreach (KeyValuePair<string, Vector2> p in source.m_Offsets) m_Offsets[p.Key] = p.Value;
+			foreach (KeyValuePair<string, Vector2> p in source.m_Scales) m_Scales[p.Key] = p.Value;
+		}
+	}
+
+	// A material whose textures are generated; here only its type is named.
+	public class ProceduralMaterial : Material
+	{
+		public ProceduralMaterial() : base(Shader.Find("Procedural"))
+		{
+		}
+	}
+}

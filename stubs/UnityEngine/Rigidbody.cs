@@ -1,0 +1,115 @@
+// Stand-in for the Unity engine: Rigidbody and ForceMode. Physics.Step integrates gravity, forces and
+// drag for non-kinematic bodies and moves them (x then y), stopping at solid colliders.
+using System;
+
+namespace UnityEngine
+{
+	public enum ForceMode
+	{
+		Force = 0,
+		Impulse = 1,
+		VelocityChange = 2,
+		Acceleration = 5
+	}
+
+	public class Rigidbody : Component
+	{
+		private Vector3 m_Velocity = Vector3.zero;
+		private Vector3 m_AngularVelocity = Vector3.zero;
+		private bool m_UseGravity = true;
+		private bool m_IsKinematic;
+		private float m_Mass = 1f;
+		private float m_Drag;
+		private float m_AngularDrag = 0.05f;
+		private Vector3 m_PendingAcceleration = Vector3.zero;
+
+		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
+		public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
+		public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
+		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
+		public float mass { get { return m_Mass; } set { m_Mass = value > 0f ? value : 1E-07f; } }
+		public float drag { get { return m_Drag; } set { m_Drag = value; } }
+		public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = value; } }
+
+		public Vector3 position
+		{
+			get { return transform.position; }
+			set { transform.position = value; }
+		}
+
+		public void AddForce(Vector3 force)
+		{
+			AddForce(force, ForceMode.Force);
+		}
+
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (m_IsKinematic)
+			{
+				return;
+			}
+			switch (mode)
+			{
+				case ForceMode.Force:
+					m_PendingAcceleration += force / m_Mass;
+					break;
+				case ForceMode.Acceleration:
+					m_PendingAcceleration += force;
+					break;
+				case ForceMode.Impulse:
+					m_Velocity += force / m_Mass;
+					break;
+				case ForceMode.VelocityChange:
+					m_Velocity += force;
+					break;
+			}
+		}
+
+		public void AddForce(float x, float y, float z)
+		{
+			AddForce(new Vector3(x, y, z), ForceMode.Force);
+		}
+
+		public void AddForce(float x, float y, float z, ForceMode mode)
+		{
+			AddForce(new Vector3(x, y, z), mode);
+		}
+
+		// One physics step: integrate and move; called by Physics.Step for non-kinematic bodies.
+		internal void Integrate(float dt)
+		{
+			if (m_UseGravity)
+			{
+				m_Velocity += Physics.gravity * dt;
+			}
+			m_Velocity += m_PendingAcceleration * dt;
+			m_PendingAcceleration = Vector3.zero;
+			m_Velocity *= Mathf.Clamp01(1f - m_Drag * dt);
+
+			Vector3 motion = m_Velocity * dt;
+			if (motion == Vector3.zero)
+			{
+				return;
+			}
+			Vector3 before = transform.position;
+			CollisionFlags flags;
+			Vector3 done = Physics.MoveBody(this, motion, out flags);
+			transform.position = before + done;
+			foreach (Collider c in GetComponentsInChildren<Collider>())
+			{
+				if (c.attachedRigidbody == this)
+				{
+					Physics.NoteSweep(c, done);
+				}
+			}
+			if ((flags & CollisionFlags.Sides) != 0)
+			{
+				m_Velocity.x = 0f;
+			}
+			if ((flags & (CollisionFlags.Above | CollisionFlags.Below)) != 0)
+			{
+				m_Velocity.y = 0f;
+			}
+		}
+	}
+}

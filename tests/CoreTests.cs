@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// The core's rules: the save-data tamper check, Messenger cleanup, Unix time and the owned
+/// characters kept in the profile.
+/// </summary>
+public class CoreTests
+{
+    private static string FreshDataDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "core_tests_" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        UnityEngine.Engine.Reset();
+        PlayerProfile.Refresh();
+        return dir;
+    }
+
+    [Fact]
+    public void AlteredSaveDataRaisesTheCorruptedAlert()
+    {
+        string dir = FreshDataDir();
+        LocalStorage.Instance.SetInt("is_first_time", 1);
+        LocalStorage.Instance.SetInt("coins", 120);
+        LocalStorage.Instance.SetString("name", "Racer One");
+        LocalStorage.Instance.SaveWithHash();
+
+        // A new start (fresh store object) accepts the data as saved.
+        UnityEngine.Engine.Reset();
+        PlayerProfile.Refresh();
+        new JuneSecuredLocalStorage().ValidateStorage();
+        Assert.True(Etcetera.OpenAlert == null || !Etcetera.OpenAlert.Contains("corrupted"));
+
+        // One value altered in the file on disk.
+        string prefsFile = Directory.GetFiles(dir, "*", SearchOption.AllDirectories)[0];
+        string text = File.ReadAllText(prefsFile);
+        Assert.Contains("120", text);
+        File.WriteAllText(prefsFile, text.Replace("120", "999"));
+
+        UnityEngine.Engine.Reset();
+        PlayerProfile.Refresh();
+        Assert.Equal(999, LocalStorage.Instance.GetInt("coins"));
+        new JuneSecuredLocalStorage().ValidateStorage();
+        Assert.Contains("Your data has been corrupted!", Etcetera.OpenAlert);
+        Etcetera.Answer("OK");
+    }
+
+    [Fact]
+    public void CleanupKeepsOnlyPermanentListeners()
+    {
+        FreshDataDir();
+        int sceneCalls = 0;
+        int keptCalls = 0;
+        Messenger.AddListener("CoreTests_SceneEvent", () => sceneCalls++);
+        Messenger.AddListener<int>("CoreTests_KeptEvent", n => keptCalls += n);
+        Messenger.MarkAsPermanent("CoreTests_KeptEvent");
+
+        Messenger.Cleanup();
+        Messenger.Broadcast("CoreTests_SceneEvent");
+        Messenger.Broadcast("CoreTests_KeptEvent", 2);
+        Messenger.Broadcast("CoreTests_NobodyListens", 1f);
+
+        Assert.Equal(0, sceneCalls);
+        Assert.Equal(2, keptCalls);
+    }
+
+    [Fact]
+    public void UnixTimestampRoundTripsLocalNow()
+    {
+        DateTime now = DateTime.Now;
+        DateTime back = Util.FromUnixTimestamp((int)Util.ToUnixTimestamp(now));
+
+        Assert.True(Math.Abs((now - back).TotalSeconds) < 1.0);
+        Assert.Equal(DateTimeKind.Local, back.Kind);
+        Assert.Equal(0L, Util.ToUnixTimestamp(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)));
+    }
+
+    [Fact]
+    public void OwnedCharactersSurviveSaveAndReload()
+    {
+        FreshDataDir();
+        PlayerProfile.CharactersOwnedTuple = new Tuple<string, int>[]
+        {
+            new Tuple<string, int>("Santa", 1),
+            new Tuple<string, int>("Wonder Kona", 3)
+        };
+        PlayerProfile.UpgradeCharacterLevel("Santa", 2);
+        PlayerProfile.Save();
+        UnityEngine.Engine.Quit();
+
+        UnityEngine.Engine.Reset();
+        PlayerProfile.Refresh();
+        Tuple<string, int>[] owned = PlayerProfile.CharactersOwnedTuple;
+
+        Assert.Equal(2, owned.Length);
+        Assert.Equal("Santa", owned[0].First);
+        Assert.Equal(2, owned[0].Second);
+        Assert.Equal("Wonder Kona", owned[1].First);
+        Assert.Equal(3, PlayerProfile.GetCharacterLevel("Wonder Kona"));
+        Assert.True(PlayerProfile.IsCharacterPurchased("Wonder Kona"));
+    }
+}

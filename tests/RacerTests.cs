@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A racer as PlayerController drives one: BaseStart in Start, CalculateMovement each frame while
+/// it has control, the death handler picking the respawn platform before the base respawns it.
+/// </summary>
+public class TestRacer : PlatformControllerBase
+{
+    public List<Transform> m_Platforms = new List<Transform>();
+
+    void Start()
+    {
+        BaseStart();
+        m_fRespawnTime = 0.5f;
+        m_fDistanceOnPlatform = 40f;
+    }
+
+    void Update()
+    {
+        if (canControl)
+            CalculateMovement();
+    }
+
+    public override void OnDeath()
+    {
+        m_vDeadPosition = transform.position;
+        FindClosestPlatformToReSpawn(m_Platforms);
+        base.OnDeath();
+    }
+}
+
+/// <summary>
+/// Rules of the racer base class and of the race ranking, on objects built in code.
+/// </summary>
+public class RacerTests
+{
+    private const float GRAVITY = 1000f;
+
+    private static void FreshWorld()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "racer_tests_" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        UnityEngine.Engine.Reset();
+        Messenger.Cleanup();
+        PlayerProfile.Refresh();
+        // The human racer runs with the current character's attributes from the shipped data.
+        PlayerProfile.Initialize();
+        Physics.gravity = new Vector3(0, -GRAVITY, 0);
+    }
+
+    // A solid box whose top is at y = top.
+    private static Transform Box(string name, float left, float right, float top)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = new Vector3((left + right) * 0.5f, top - 10f, 0);
+        go.AddComponent<BoxCollider>().size = new Vector3(right - left, 20f, 50f);
+        return go.transform;
+    }
+
+    private static TestRacer Racer(float x, float y)
+    {
+        GameObject go = new GameObject("Racer");
+        go.tag = "Player";
+        go.transform.position = new Vector3(x, y, 0);
+        CharacterController controller = go.AddComponent<CharacterController>();
+        controller.radius = 10f;
+        controller.height = 40f;
+        TestRacer racer = go.AddComponent<TestRacer>();
+        // Start runs before the first Update; control stays off until a test gives it.
+        UnityEngine.Engine.Step();
+        racer.AssignGameSpeed(0);
+        racer.canControl = true;
+        return racer;
+    }
+
+    private static void Steps(int frames)
+    {
+        for (int i = 0; i < frames; i++)
+            UnityEngine.Engine.Step();
+    }
+
+    [Fact]
+    public void RacerFallsOntoABoxAndIsGrounded()
+    {
+        FreshWorld();
+        Box("Ground", 0, 1000, 0);
+        TestRacer racer = Racer(100, 80);
+        Assert.False(racer.controller.isGrounded);
+
+        Steps(45);
+
+        Assert.True(racer.controller.isGrounded);
+        // Centre at half the height above the top of the box.
+        Assert.InRange(racer.transform.position.y, 19f, 21.5f);
+        Assert.InRange(racer.transform.position.x, 99.9f, 100.1f);
+    }
+
+    [Fact]
+    public void StampedJumpLiftsTheRacerAndItLandsAgain()
+    {
+        FreshWorld();
+        Box("Ground", 0, 1000, 0);
+        TestRacer racer = Racer(100, 30);
+        Steps(20);
+        Assert.True(racer.controller.isGrounded);
+        float groundY = racer.transform.position.y;
+        racer.jump.originalJumpHeight = 60f;
+
+        racer.jump.lastButtonTime = Time.time;
+        float highest = groundY;
+        bool leftGround = false;
+        for (int i = 0; i < 60; i++)
+        {
+            UnityEngine.Engine.Step();
+            highest = Mathf.Max(highest, racer.transform.position.y);
+            leftGround |= !racer.controller.isGrounded;
+        }
+
+        Assert.True(leftGround);
+        Assert.InRange(highest - groundY, 50f, 70f);
+        Assert.True(racer.controller.isGrounded);
+        Assert.InRange(racer.transform.position.y, groundY - 0.5f, groundY + 0.5f);
+        Assert.Equal(PlayerStates.Run, racer.mPlayerMotor.playerState);
+    }
+
+    [Fact]
+    public void GetToGivenSpeedRampsToTheAskedFractionOfTheInitialSpeed()
+    {
+        FreshWorld();
+        Box("Ground", 0, 100000, 0);
+        TestRacer racer = Racer(100, 20);
+        racer.mPlayerMotor.playerInitialSpeed = 200f;
+
+        racer.GetToGivenSpeed(0.5f);
+        Steps(3);
+        // A ramp, not a jump to the new speed.
+        Assert.InRange(racer.GetSpeed(), 1f, 99f);
+
+        Steps(60);
+        Assert.Equal(100f, racer.GetSpeed(), 3);
+        Assert.InRange(racer.GetVelocity().x, 99f, 101f);
+
+        racer.GetToGivenSpeed(1f);
+        Steps(60);
+        Assert.Equal(200f, racer.GetSpeed(), 3);
+    }
+
+    [Fact]
+    public void DeathThenRespawnPutsTheRacerOnTheNearestPlatformBehind()
+    {
+        FreshWorld();
+        TestRacer racer = Racer(1100, -100);
+        racer.m_Platforms.Add(Box("A", 0, 400, 0));
+        racer.m_Platforms.Add(Box("B", 600, 1000, 0));
+        racer.m_Platforms.Add(Box("C", 1200, 1600, 0));
+
+        // As the kill zone below the gap between B and C sends it.
+        racer.SendMessage("OnDeath");
+        Steps(5);
+        // It waits where it died first, without control.
+        Assert.InRange(racer.transform.position.x, 1099f, 1101f);
+        Assert.InRange(racer.transform.position.y, -101f, -99f);
+        Assert.False(racer.canControl);
+        Assert.Equal(PlayerStates.Dead, racer.mPlayerMotor.playerState);
+
+        Steps(15);
+
+        // B starts at 600; the respawn point is 40 along it, above its top.
+        Assert.True(racer.canControl);
+        Assert.InRange(racer.transform.position.x, 639f, 641f);
+        Steps(10);
+        Assert.True(racer.controller.isGrounded);
+        Assert.InRange(racer.transform.position.y, 19f, 21.5f);
+        Assert.Equal(PlayerStates.Run, racer.mPlayerMotor.playerState);
+    }
+
+    private static PlayerController RankedRacer(string name, float x)
+    {
+        // Built inactive, as a prefab is: only its place on the track matters here.
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        go.tag = "AIPlayer";
+        go.transform.position = new Vector3(x, 0, 0);
+        go.AddComponent<CharacterController>();
+        PlayerController racer = go.AddComponent<PlayerController>();
+        racer.m_sPlayerName = name;
+        return racer;
+    }
+
+    [Fact]
+    public void RankingOrdersRacersByDistanceToTheFinish()
+    {
+        FreshWorld();
+        GameObject finish = new GameObject("Finish");
+        finish.transform.position = new Vector3(2000, 0, 0);
+        WinningPoint winningPoint = finish.AddComponent<WinningPoint>();
+        winningPoint.m_EffectsList = new List<GameObject>();
+        winningPoint.m_PositionUpdateInterval = 0.1f;
+
+        PlayerController back = RankedRacer("Back", 100);
+        PlayerController middle = RankedRacer("Middle", 900);
+        PlayerController front = RankedRacer("Front", 1500);
+        winningPoint.m_PlayersList.Add(back);
+        winningPoint.m_PlayersList.Add(middle);
+        winningPoint.m_PlayersList.Add(front);
+
+        Steps(2);
+        Assert.Equal(1, front.m_iPlayerCurrentRank);
+        Assert.Equal(2, middle.m_iPlayerCurrentRank);
+        Assert.Equal(3, back.m_iPlayerCurrentRank);
+
+        // The last racer overtakes both; a finished racer keeps first place.
+        back.transform.position = new Vector3(1800, 0, 0);
+        front.m_bFinishedRace = true;
+        Steps(6);
+        Assert.Equal(1, front.m_iPlayerCurrentRank);
+        Assert.Equal(2, back.m_iPlayerCurrentRank);
+        Assert.Equal(3, middle.m_iPlayerCurrentRank);
+    }
+}

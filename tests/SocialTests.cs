@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+/// <summary>
+/// Sign-in with the online-progress check, billing through the unpaid store, and the sync that the
+/// server answers back in its leaderboard. Runs against the game-server stand-in.
+/// </summary>
+public class SocialTests
+{
+    private static void FreshGame()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "social_tests_" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        UnityEngine.Engine.Reset();
+        PlayerProfile.Refresh();
+        SocialManager.Logout();
+        JuneAPI.API_URL.BASE_URL = GameServer.Server.Start();
+
+        // GameManager's own start-up (ads, analytics sessions) is not part of these rules.
+        GameManager manager = new UnityEngine.GameObject("GameManager").AddComponent<GameManager>();
+        manager.CancelInvoke("LoadGameDetails");
+        manager.Facebook = new FacebookSDK();
+        PlayerProfile.Initialize();
+    }
+
+    /// <summary>
+    /// Each test signs in with its own account, so what the shared server keeps does not mix.
+    /// </summary>
+    private static string NewAccount()
+    {
+        FacebookCombo.logout();
+        string userId = "social_" + Guid.NewGuid().ToString("N").Substring(0, 12);
+        Environment.SetEnvironmentVariable("GAME_FB_USER", userId);
+        return userId;
+    }
+
+    private static void WaitFor(Func<bool> done)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20), "no answer in time");
+            UnityEngine.Engine.Step();
+            Thread.Sleep(5);
+        }
+    }
+
+    private static KeyValuePair<FacebookAuthStatus, IDictionary<string, object>> Login()
+    {
+        KeyValuePair<FacebookAuthStatus, IDictionary<string, object>>? result = null;
+        GameManager.Instance.Facebook.Login((status, profile) => result = new KeyValuePair<FacebookAuthStatus, IDictionary<string, object>>(status, profile));
+        WaitFor(() => result != null);
+        return result.Value;
+    }
+
+    private static bool SyncAll()
+    {
+        bool? synced = null;
+        SocialManager.SyncAll(status => synced = status);
+        WaitFor(() => synced != null);
+        return synced.Value;
+    }
+
+    [Fact]
+    public void SignInReportsAlreadyExistsOnlyWhenTheServerHoldsProgress()
+    {
+        NewAccount();
+        FreshGame();
+        Assert.Equal(FacebookAuthStatus.Success, Login().Key);
+        Assert.True(GameManager.Instance.Facebook.IsLoggedIn);
+
+        // This device puts its progress online for the account.
+        PlayerProfile.Coins = 75;
+        Assert.True(SyncAll());
+        GameManager.Instance.Facebook.Logout();
+
+        // Another device, with its own fresh save, signs in to the same account.
+        FreshGame();
+        var second = Login();
+
+        Assert.Equal(FacebookAuthStatus.AlreadyExists, second.Key);
+        Assert.Equal(75, Convert.ToInt32(second.Value["coins"]));
+        foreach (string key in new[] { "current_zone", "current_trophies", "current_gems" })
+        {
+            Assert.True(second.Value.ContainsKey(key), key);
+        }
+        GameManager.Instance.Facebook.Logout();
+    }
+
+    [Fact]
+    public void CharacterPurchaseNeedsThePaidStore()
+    {
+        FreshGame();
+        Character bruce = CharacterManager.GetCharacterByName("Bruce");
+
+        PurchaseStatus? status = null;
+        Store.Purchase(bruce, s => status = s);
+        WaitFor(() => status != null);
+        PlayerProfile.Refresh();
+
+        Assert.Equal(PurchaseStatus.Failure, status);
+        Assert.False(bruce.IsPurchased);
+        Assert.Single(PlayerProfile.CharactersOwnedTuple);
+
+        Soomla.Store.SoomlaStore.TestPaid = true;
+        try
+        {
+            status = null;
+            Store.Purchase(bruce, s => status = s);
+            WaitFor(() => status != null);
+        }
+        finally
+        {
+            Soomla.Store.SoomlaStore.TestPaid = false;
+        }
+        PlayerProfile.Refresh();
+
+        Assert.Equal(PurchaseStatus.Success, status);
+        Assert.True(bruce.IsPurchased);
+        Assert.Equal(2, PlayerProfile.CharactersOwnedTuple.Length);
+    }
+
+    [Fact]
+    public void SyncAllUploadsProfileAndLevelsForTheLeaderboard()
+    {
+        string userId = NewAccount();
+        FreshGame();
+        Assert.Equal(FacebookAuthStatus.Success, Login().Key);
+
+        LevelInfo level = ZoneManager.GetLevelInfoByLevelNumber(1);
+        level.SaveRaceStats(new GameStats(Guid.NewGuid()) { player_time = 41.5f, ending_pos = 1, level_number = 1 });
+        Assert.True(SyncAll());
+
+        string response = null;
+        JuneAPI.PlayerLeaderboard(userId, r => response = r ?? string.Empty);
+        WaitFor(() => response != null);
+
+        object json;
+        Assert.True(SimpleJson.SimpleJson.TryDeserializeObject(response, out json));
+        var board = (List<object>)((IDictionary<string, object>)json)["lb"];
+        Assert.True(board.Count >= 4);
+        var records = Leaderboard.GetLeaderboardFromJson((List<object>)((IDictionary<string, object>)board[0])["records"]);
+        Leaderboard mine = records.Find(r => r.FacebookId == userId);
+        Assert.NotNull(mine);
+        Assert.Equal(1, mine.Level);
+        Assert.Equal(41.5, mine.BestTime, 3);
+        Assert.Equal(level.ChallengesCount, mine.ChallengesCount.Length);
+        GameManager.Instance.Facebook.Logout();
+    }
+}
