@@ -53,13 +53,8 @@ public abstract class UITweener : MonoBehaviour
 	protected virtual void Update()
 	{
 		float delta = ignoreTimeScale ? NGUITools.realDeltaTime : Time.deltaTime;
-		float time = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
-
-		if (!mStarted)
-		{
-			mStarted = true;
-			mStartTime = time + delay;
-		}
+		float time = now;
+		MarkStart();
 		if (time < mStartTime) return;
 
 		// Only the part of this frame that lies after the start counts.
@@ -106,6 +101,23 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
+	float now { get { return ignoreTimeScale ? Time.realtimeSinceStartup : Time.time; } }
+
+	/// <summary>The delay counts from the moment the tween is enabled or played.</summary>
+	void MarkStart()
+	{
+		if (!mStarted)
+		{
+			mStarted = true;
+			mStartTime = now + delay;
+		}
+	}
+
+	protected virtual void OnEnable()
+	{
+		MarkStart();
+	}
+
 	protected virtual void OnDisable()
 	{
 		mStarted = false;
@@ -149,6 +161,7 @@ public abstract class UITweener : MonoBehaviour
 		float amount = Math.Abs(amountPerDelta);
 		mAmountPerDelta = forward ? amount : -amount;
 		enabled = true;
+		MarkStart();
 		Sample(mFactor, false);
 	}
 

@@ -1340,7 +1340,7 @@ namespace UnityEngine
 			{
 				// A plain asset (material, texture...): a copy of its fields.
 				Object copy = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
-				CopyFields(original, copy, map, typeof(Object));
+				CopyFields(original, copy, map);
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
@@ -1349,7 +1349,7 @@ namespace UnityEngine
 			GameObject clone = CloneTree(sourceRoot, null, map, pairs);
 			foreach (KeyValuePair<Component, Component> pair in pairs)
 			{
-				CopyFields(pair.Key, pair.Value, map, null);
+				CopyFields(pair.Key, pair.Value, map);
 			}
 			clone.name = sourceRoot.name + "(Clone)";
 			Transform t = clone.m_Transform;
@@ -1419,9 +1419,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>Copies every instance field declared below the engine's base classes.</summary>
-		static void CopyFields(object source, object target, Dictionary<Object, Object> map, Type stopAt)
+		static void CopyFields(object source, object target, Dictionary<Object, Object> map)
 		{
-			for (Type t = source.GetType(); t != null && t != typeof(object) && t != stopAt && !IsEngineBase(t) && t != typeof(Transform); t = t.BaseType)
+			for (Type t = source.GetType(); t != null && !IsEngineBase(t) && t != typeof(Transform); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(DeclaredInstance))
 				{

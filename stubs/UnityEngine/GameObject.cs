@@ -20,10 +20,6 @@ namespace UnityEngine
 		string m_Name;
 		string m_Tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			m_Name = name;
@@ -139,7 +135,7 @@ namespace UnityEngine
 			return (T)(object)GetComponent(typeof(T));
 		}
 
-		public Component[] GetComponents(Type type)
+		internal Component[] GetComponents(Type type)
 		{
 			List<Component> list = new List<Component>();
 			Engine.CollectComponents(this, type, false, true, list);
@@ -161,12 +157,7 @@ namespace UnityEngine
 			return (T)(object)Engine.FindInChildren(this, typeof(T));
 		}
 
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		internal Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
 			List<Component> list = new List<Component>();
 			Engine.CollectComponents(this, type, true, includeInactive, list);
@@ -205,24 +196,9 @@ namespace UnityEngine
 			Engine.SendMessage(this, methodName, Engine.NoArgument, options);
 		}
 
-		public void BroadcastMessage(string methodName)
-		{
-			Engine.BroadcastMessage(this, methodName, Engine.NoArgument, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			Engine.BroadcastMessage(this, methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			Engine.BroadcastMessage(this, methodName, parameter, options);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			Engine.BroadcastMessage(this, methodName, Engine.NoArgument, options);
 		}
 
 		// ---- Finding ----

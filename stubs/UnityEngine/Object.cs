@@ -27,9 +27,7 @@ namespace UnityEngine
 		internal virtual string GetObjectName() { return m_Name; }
 		internal virtual void SetObjectName(string value) { m_Name = value; }
 
-		public int GetInstanceID() { return m_InstanceId; }
-
-		/// <summary>True when the reference is null or the object was destroyed.</summary>
+				/// <summary>True when the reference is null or the object was destroyed.</summary>
 		internal static bool IsNull(Object o)
 		{
 			return ReferenceEquals(o, null) || o.m_Destroyed;
@@ -88,11 +86,6 @@ namespace UnityEngine
 			return Engine.InstantiateObject(original, true, position, rotation);
 		}
 
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Engine.InstantiateObject(original, false, Vector3.zero, Quaternion.identity);
-		}
-
 		// ---- Destroy ----
 
 		public static void Destroy(Object obj)
@@ -110,17 +103,7 @@ namespace UnityEngine
 			Engine.ScheduleDestroy(obj, 0f);
 		}
 
-		public static void DestroyObject(Object obj, float t)
-		{
-			Engine.ScheduleDestroy(obj, t);
-		}
-
 		public static void DestroyImmediate(Object obj)
-		{
-			Engine.DestroyNow(obj);
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
 		{
 			Engine.DestroyNow(obj);
 		}
@@ -157,11 +140,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
-		}
-
 		/// <summary>The array's runtime type is type[], so "as X[]" works.</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
@@ -175,9 +153,5 @@ namespace UnityEngine
 			return (Object[])array;
 		}
 
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			return (T[])FindObjectsOfType(typeof(T));
-		}
 	}
 }
