@@ -22,6 +22,7 @@ public class SocialTests
         JuneAPI.API_URL.BASE_URL = GameServer.Server.Start();
 
         // GameManager's own start-up (ads, analytics sessions) is not part of these rules.
+        new UnityEngine.GameObject("FlurrySessionManager").AddComponent<FlurrySessionManager>();
         GameManager manager = new UnityEngine.GameObject("GameManager").AddComponent<GameManager>();
         manager.CancelInvoke("LoadGameDetails");
         manager.Facebook = new FacebookSDK();
