@@ -109,7 +109,7 @@ public class PlatformControllerBase : MonoBehaviour
 	protected Vector3 m_vSpawnPoint;
 	protected Vector3 m_vLastGroundPosition;
 	// Set by PlayerStop(true): no more jumps, the racer only runs.
-	protected bool m_bPlayerStopped;
+	protected bool m_bInputStopped;
 
 	// The speed GetToGivenSpeed ramps to, one step of m_fRetainSpeedFactor x the initial speed
 	// every m_fRetainSpeedInvokeInterval seconds.
@@ -215,7 +215,7 @@ public class PlatformControllerBase : MonoBehaviour
 			movement.verticalSpeed = Mathf.Max(movement.verticalSpeed, -movement.maxFallSpeed);
 		}
 
-		if (bGrounded && !m_bPlayerStopped && Time.time < jump.lastButtonTime + jump.timeout)
+		if (bGrounded && !m_bInputStopped && Time.time < jump.lastButtonTime + jump.timeout)
 		{
 			movement.verticalSpeed = Mathf.Sqrt(2.0f * jump.originalJumpHeight * movement.gravity);
 			jump.jumping = true;
@@ -398,7 +398,7 @@ public class PlatformControllerBase : MonoBehaviour
 	/// </summary>
 	public void PlayerStop(bool stop)
 	{
-		m_bPlayerStopped = stop;
+		m_bInputStopped = stop;
 		if (stop)
 		{
 			jump.lastButtonTime = -10.0f;

@@ -19,6 +19,12 @@ public class GameStatsTests
         UnityEngine.Engine.Reset();
         PlayerProfile.Refresh();
         Messenger.Cleanup();
+
+        // Saving a race reads the sign-in state through GameManager; its delayed start-up
+        // (services, scene reload) is not part of these rules.
+        GameManager manager = new UnityEngine.GameObject("GameManager").AddComponent<GameManager>();
+        manager.CancelInvoke();
+        manager.Facebook = new FacebookSDK();
     }
 
     private static GameStats HumanRow(LevelInfo level, int position, float time)

@@ -49,7 +49,8 @@ public class RacerTests
         Messenger.Cleanup();
         PlayerProfile.Refresh();
         // The human racer runs with the current character's attributes from the shipped data.
-        PlayerProfile.Initialize();
+        PlayerProfile.CharactersOwnedTuple = new Tuple<string, int>[] { new Tuple<string, int>("Santa", 1) };
+        PlayerProfile.CurrentCharacterName = "Santa";
         Physics.gravity = new Vector3(0, -GRAVITY, 0);
     }
 
