@@ -34,10 +34,10 @@ public class CoreTests
         Assert.True(Etcetera.OpenAlert == null || !Etcetera.OpenAlert.Contains("corrupted"));
 
         // One value altered in the file on disk.
-        string prefsFile = Directory.GetFiles(dir, "*", SearchOption.AllDirectories)[0];
+        string prefsFile = Path.Combine(dir, "playerprefs.txt");
         string text = File.ReadAllText(prefsFile);
-        Assert.Contains("120", text);
-        File.WriteAllText(prefsFile, text.Replace("120", "999"));
+        Assert.Contains("coins\t120\n", text);
+        File.WriteAllText(prefsFile, text.Replace("coins\t120\n", "coins\t999\n"));
 
         UnityEngine.Engine.Reset();
         PlayerProfile.Refresh();
@@ -69,6 +69,7 @@ public class CoreTests
     [Fact]
     public void UnixTimestampRoundTripsLocalNow()
     {
+        FreshDataDir();
         DateTime now = DateTime.Now;
         DateTime back = Util.FromUnixTimestamp((int)Util.ToUnixTimestamp(now));
 
