@@ -250,7 +250,7 @@ public static class MenuScenes2
 	static GameObject BuildCharacterCard()
 	{
 		GameObject card = Build.Obj("CharacterCard", null, typeof(StoreUIMyCharacter), typeof(JuneDragablePanelContent),
-			typeof(BoxCollider), typeof(CenterOnObject), typeof(CardName));
+			typeof(BoxCollider), typeof(CenterOnObject), typeof(CardName), typeof(UILabel));
 		card.GetComponent<BoxCollider>().size = new Vector3(300f, 420f, 1f);
 		card.GetComponent<JuneDragablePanelContent>().m_bAddUIEventListener = true;
 		card.GetComponent<CenterOnObject>().m_bFindDragablePanel = true;
@@ -258,7 +258,7 @@ public static class MenuScenes2
 		Transform t = card.transform;
 		ui.m_CharacterSprite = Sprite("CharacterSprite", t, "");
 		ui.m_CharacterSprite.transform.localPosition = new Vector3(0f, 60f, 0f);
-		ui.m_AvatarName = Label("AvatarName", t, "");
+		ui.m_AvatarName = card.GetComponent<UILabel>();
 		ui.m_BuySticker = Sprite("Sticker", t, "tag_new");
 		ui.m_PriceSection = Build.Obj("PriceSection", t);
 		Sprite("PriceCoinIcon", ui.m_PriceSection.transform, "hud_coin");
@@ -424,7 +424,7 @@ public static class MenuScenes2
 }
 
 /// <summary>
-/// Names a store card after the character it shows ("Card Bruce"), so a typed `click` can pick one card.
+/// Names a store card after the character it shows, so a typed `click Bruce` taps that card.
 /// </summary>
 public class CardName : MonoBehaviour
 {
@@ -433,7 +433,7 @@ public class CardName : MonoBehaviour
 		StoreUIMyCharacter card = GetComponent<StoreUIMyCharacter>();
 		if (card != null && card.m_Character != null)
 		{
-			name = "Card " + card.m_Character.Name;
+			name = card.m_Character.Name;
 		}
 	}
 }

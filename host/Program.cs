@@ -229,13 +229,21 @@ public static class Program
 
 	static void ShowRacers()
 	{
+		HUDManager hud = HUDManager.Instance;
+		if (hud != null && hud.m_CounterSprite != null && hud.m_CounterSprite.activeInHierarchy)
+		{
+			Console.WriteLine("  countdown: " + hud.m_CounterSprite.GetComponent<UISprite>().spriteName);
+		}
 		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(PlatformControllerBase)))
 		{
 			PlatformControllerBase racer = (PlatformControllerBase)o;
+			PlayerController pc = racer as PlayerController;
 			Vector3 p = racer.transform.position;
 			string state = racer.mPlayerMotor == null ? "" : racer.mPlayerMotor.playerState.ToString();
-			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  racer {0}: at ({1:0.0}, {2:0.0}) state {3}",
-				racer.name, p.x, p.y, state));
+			string power = pc == null || pc.m_CurrentPower == null ? "None" : pc.m_CurrentPower.m_PowerType.ToString();
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  racer {0} ({1}, {2}): position {3}, state {4}{5}, power {6}, at ({7:0}, {8:0})",
+				pc == null ? racer.name : pc.m_sPlayerName, racer.m_sCharacterName, racer.tag, pc == null ? 0 : pc.m_iPlayerCurrentRank,
+				state, racer.m_bFinishedRace ? " finished" : "", power, p.x, p.y));
 		}
 	}
 }

@@ -16,5 +16,6 @@ public static class Scenes
 		// Prefabs go here, e.g. Engine.RegisterPrefab("Prefabs/TutorialPrefab", BuildTutorialPrefab);
 		AdScenes.Register();
 		MenuScenes2.Register();
+		RaceScenes.Register();
 	}
 }

@@ -204,8 +204,9 @@ public class PlatformControllerBase : MonoBehaviour
 		movement.gravity = Mathf.Abs(Physics.gravity.y);
 		bool bGrounded = controller.isGrounded;
 
-		// On the ground a small downward speed keeps the racer in contact with it.
-		if (bGrounded)
+		// On the ground a small downward speed keeps the racer in contact with it, unless a jump pad
+		// or a knock-back has just launched it.
+		if (bGrounded && !jump.jumping)
 		{
 			movement.verticalSpeed = -movement.gravity * deltaTime;
 		}

@@ -23,6 +23,7 @@ namespace UnityEngine
 		private string m_Error;
 		private Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 		private Texture2D m_Texture;
+		private Task m_Task;
 
 		public WWW(string url)
 		{
@@ -43,7 +44,8 @@ namespace UnityEngine
 		}
 
 		public string url { get { return m_Url; } }
-		public bool isDone { get { return m_IsDone; } }
+		// A poll while the request runs waits up to one frame of real time, as a device's frame would last.
+		public bool isDone { get { if (!m_IsDone && m_Task != null) ((IAsyncResult)m_Task).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(Time.FrameSeconds)); return m_IsDone; } }
 		public float progress { get { return m_IsDone ? 1f : 0f; } }
 		public float uploadProgress { get { return m_IsDone ? 1f : 0f; } }
 
@@ -110,7 +112,7 @@ namespace UnityEngine
 
 		private void Begin(byte[] postData, Dictionary<string, string> headers)
 		{
-			Task.Run(() => Run(postData, headers));
+			m_Task = Task.Run(() => Run(postData, headers));
 		}
 
 		private async Task Run(byte[] postData, Dictionary<string, string> headers)
