@@ -321,7 +321,7 @@ public static class AdScenes
 		ads.sprite = Build.Add<UITexture>("HouseAd", popup.transform);
 		ads.m_AdObject = ads.sprite.gameObject;
 		ads.m_AdObject.AddComponent<BoxCollider>();
-		ads.m_CloseButton = At(Build.Obj("HouseAdCloseButton", popup.transform, typeof(BoxCollider), typeof(UISprite)), 250f, 200f);
+		ads.m_CloseButton = At(Button("HouseAdCloseButton", popup.transform, "Close", null), 250f, 200f);
 		ads.m_Bg.SetActive(false);
 		ads.m_AdObject.SetActive(false);
 		ads.m_CloseButton.SetActive(false);

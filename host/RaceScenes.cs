@@ -15,6 +15,7 @@ public static class RaceScenes
 	const float Gap2Start = 5000f, Gap2End = 5250f;
 	const float CourseStart = -200f, CourseEnd = 8300f;
 	const float FinishX = 7400f;
+	const float PieceLength = 600f;
 	const float RacerRadius = 25f, RacerHeight = 80f;
 	const float RunY = RacerHeight * 0.5f + 1f;
 
@@ -43,14 +44,17 @@ public static class RaceScenes
 		for (int i = 0; i < 4; i++)
 		{
 			LevelSpawnPoint point = Build.Add<LevelSpawnPoint>("SpawnPoint" + (i + 1), null);
-			point.transform.position = new Vector3(300f - 60f * i, RunY, 0f);
+			// Far enough apart that a racer's forward ray does not take the one ahead for a wall.
+			point.transform.position = new Vector3(480f - 120f * i, RunY, 0f);
 			point.m_iStartingPosition = i + 1;
 			spawnPoints.Add(point.gameObject);
 		}
 
-		AddPlatform("Platform1", CourseStart, Gap1Start);
-		AddPlatform("Platform2", Gap1End, Gap2Start);
-		AddPlatform("Platform3", Gap2End, CourseEnd);
+		// The ground is laid in pieces, as level sections are: a racer that falls comes back near the
+		// start of the piece before the gap. The last piece before a gap marks its end for the AI.
+		AddGround(1, CourseStart, Gap1Start);
+		AddGround(2, Gap1End, Gap2Start);
+		AddGround(3, Gap2End, CourseEnd);
 		AddGapMarker("GapEdge1", Gap1Start);
 		AddGapMarker("GapEdge2", Gap2Start);
 
@@ -89,11 +93,24 @@ public static class RaceScenes
 		Build.Fill(Build.Obj("GameTimer", null, typeof(GameTimer)));
 		BuildCamera(spawnPoints[0]);
 		BuildHud();
+		// Drops this race's Messenger listeners when the scene unloads.
+		Build.Obj("MessengerHelper", null, typeof(MessengerHelper));
 		BuildInitializer();
 	}
 
+	/// <summary>The ground from x0 to x1 in pieces of at most PieceLength.</summary>
+	static void AddGround(int number, float x0, float x1)
+	{
+		int pieces = Mathf.CeilToInt((x1 - x0) / PieceLength);
+		float length = (x1 - x0) / pieces;
+		for (int i = 0; i < pieces; i++)
+		{
+			AddPlatform("Platform" + number + "_" + (i + 1), x0 + length * i, x0 + length * (i + 1), i == pieces - 1);
+		}
+	}
+
 	/// <summary>A platform from x0 to x1 with its top at y = 0, its transform at the left end.</summary>
-	static void AddPlatform(string name, float x0, float x1)
+	static void AddPlatform(string name, float x0, float x1, bool markEnd)
 	{
 		float length = x1 - x0;
 		GameObject go = Build.Obj(name, null, typeof(BoxCollider), typeof(Platform));
@@ -102,10 +119,13 @@ public static class RaceScenes
 		BoxCollider box = go.GetComponent<BoxCollider>();
 		box.size = new Vector3(length, PlatformHeight, 60f);
 		box.center = new Vector3(length * 0.5f, 0f, 0f);
-		GameObject end = Build.Obj("PlatformEnd", go.transform);
-		end.transform.localPosition = new Vector3(length, 0f, 0f);
-		go.GetComponent<Platform>().m_OutOfScreenCheckObject = end;
-		Build.Fill(go);
+		if (markEnd)
+		{
+			GameObject end = Build.Obj("PlatformEnd", go.transform);
+			end.transform.localPosition = new Vector3(length, 0f, 0f);
+			go.GetComponent<Platform>().m_OutOfScreenCheckObject = end;
+			Build.Fill(go);
+		}
 	}
 
 	/// <summary>The AI's jump point at the edge of a gap.</summary>

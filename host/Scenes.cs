@@ -14,6 +14,7 @@ public static class Scenes
 	{
 		// Scene builders go here, e.g. Engine.RegisterScene("Boot", BuildBoot);
 		// Prefabs go here, e.g. Engine.RegisterPrefab("Prefabs/TutorialPrefab", BuildTutorialPrefab);
+		MenuScenes.Register();
 		AdScenes.Register();
 		MenuScenes2.Register();
 		RaceScenes.Register();

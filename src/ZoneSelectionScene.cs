@@ -38,6 +38,7 @@ public class ZoneSelectionScene : MonoBehaviour
     public GameObject m_OfferButton;
     public GameObject m_RaceLockedPopup;
     public GameObject m_RaceLockButton;
+    public WorldLockPopupScript m_WorldLockPopup;
     private LevelCheckPoint m_SelectedLevel;
 
     private bool isTouchDisabled;
@@ -145,6 +146,7 @@ public class ZoneSelectionScene : MonoBehaviour
                         LocalStorage.Instance.SetInt(CURRENT_ZONE_KEY, idx);
                     }
                     SetAlphaOfIsLandsinZone(zoneobj, 0.5f);
+                    UIEventListener.Get(zoneobj).onClick += OnLockedZoneTap;
                 }
                 else
                 {
@@ -413,6 +415,38 @@ public class ZoneSelectionScene : MonoBehaviour
         }
     }
     
+    void OnLockedZoneTap(GameObject zoneObject)
+    {
+        m_WorldLockPopup.m_Target = gameObject;
+        m_WorldLockPopup.m_ZoneGameObject = zoneObject;
+        m_WorldLockPopup.gameObject.SetActive(true);
+        m_WorldLockPopup.PopulateWorldLockPopup(ZoneManager.GetZoneByName(zoneObject.name));
+        UIEventListener.Get(m_WorldLockPopup.m_Shadow).onClick = go => m_WorldLockPopup.ClosePopup();
+    }
+
+    void UnlockZone(GameObject popup)
+    {
+        ZoneManager.SetZoneIsPlayable(popup.GetComponent<WorldLockPopupScript>().m_ZoneInfo.Name, true);
+        SceneManager.ChangeScene("ZoneSelectionScene");
+    }
+
+    void UnlockZoneUsingGems(GameObject popup)
+    {
+        ZoneInfo zone = popup.GetComponent<WorldLockPopupScript>().m_ZoneInfo;
+        if (PlayerProfile.CurrentGems < zone.GemsRequiredToUnlock)
+        {
+            ShowPopupWithMessage(string.Empty);
+            return;
+        }
+        zone.UnlockImmediately();
+        SceneManager.ChangeScene("ZoneSelectionScene");
+    }
+
+    void RefreshFacebookFriends(GameObject popup)
+    {
+        popup.GetComponent<WorldLockPopupScript>().PopulateFriendsListForCurrentZone();
+    }
+
     void CloseRaceLockPopup(GameObject go)
     {
         m_RaceLockedPopup.SetActive(false);
