@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Net.Http;
 using System.Text;
 using Xunit;
@@ -112,8 +111,9 @@ public class MenuJobs2Tests
             + "{\"zn\":1,\"lv\":1,\"time\":38.777,\"cc\":[1,0]},{\"zn\":2,\"lv\":4,\"time\":50.25,\"cc\":[1,1]}]}";
         using (HttpClient http = new HttpClient())
         {
-            http.PostAsync(server + "/Player/SyncProfileAndLevels", new StringContent(body, Encoding.UTF8, "application/json"))
-                .Result.EnsureSuccessStatusCode();
+            HttpRequestMessage post = new HttpRequestMessage(HttpMethod.Post, server + "/Player/SyncProfileAndLevels");
+            post.Content = new StringContent(body, Encoding.UTF8, "application/json");
+            http.Send(post).EnsureSuccessStatusCode();
         }
         string dir = ReturningPlayer();
         string output;

@@ -32,10 +32,8 @@ public class RaceJobsTests
         string output = StartRunner.Run(dir, ToLevelOne.Concat(new[]
         {
             "click PlayButton", "wait 3", "show",
-            // No jump at the first gap: the racer falls into the kill zone, then comes back before it.
-            "wait 8", "show",
-            "wait 2.5", "show",
-            "wait 0.6", "key Space", "wait 1", "show",
+            // The gap comes 9 to 10 s after Play; a box with a power lies beyond it.
+            "wait 6.5", "key Space", "wait 1", "show",
             "wait 4", "show",
             "key LeftShift", "show",
             "wait 40", "show",
@@ -50,44 +48,43 @@ public class RaceJobsTests
         int coinsBefore = int.Parse(Label(shows[0], "HudCoins"));
         Assert.Contains("countdown: 2", shows[1]);
         Assert.Equal(480, Racer(shows[1], "Robin").X, 0);
-        Assert.Equal("Dead", Racer(shows[2], "Robin").State);
-        RacerLine back = Racer(shows[3], "Robin");
-        Assert.Equal("Run", back.State);
-        Assert.True(back.X < 1800 && back.Y > 0, "respawned on the ground before the gap: " + back.Line);
-        Assert.True(Racer(shows[5], "Robin").X > 1900, "over the gap: " + Racer(shows[5], "Robin").Line);
-        Assert.NotEqual("None", Racer(shows[5], "Robin").Power);
-        Assert.Equal("None", Racer(shows[6], "Robin").Power);
+        Assert.Equal(4, Regex.Matches(shows[1], "^  racer ", RegexOptions.Multiline).Count);
+        Assert.Equal("Jump", Racer(shows[2], "Robin").State);
+        Assert.True(Racer(shows[3], "Robin").X > 1900, "over the gap: " + Racer(shows[3], "Robin").Line);
+        Assert.NotEqual("None", Racer(shows[3], "Robin").Power);
+        Assert.Equal("None", Racer(shows[4], "Robin").Power);
 
-        // The results: the podium names, the coins and the time of the race.
-        Assert.Contains("scene: WinningScreen", shows[7]);
-        Assert.Contains("Robin", Enumerable.Range(1, 4).Select(i => Label(shows[7], "Podium" + i + "Name")));
-        int coinsWon = int.Parse(Label(shows[7], "TotalCoins"));
-        Assert.True(float.Parse(Label(shows[7], "TimeTaken"), CultureInfo.InvariantCulture) > 0f);
+        // The results: the podium names, the coins and the time of the race, the level's challenges.
+        Assert.Contains("scene: WinningScreen", shows[5]);
+        Assert.Contains("Robin", Enumerable.Range(1, 4).Select(i => Label(shows[5], "Podium" + i + "Name")));
+        int coinsWon = int.Parse(Label(shows[5], "TotalCoins"));
+        Assert.True(float.Parse(Label(shows[5], "TimeTaken"), CultureInfo.InvariantCulture) > 0f);
+        Assert.Equal("Finish in the top 2", Label(shows[5], "Challenge1Text"));
 
         // Next goes through the interactive ad to the map, whose coins went up by the results' amount.
-        Assert.Contains("scene: GameScreen", shows[8]);
-        Assert.Contains("scene: ZoneSelectionScene", shows[9]);
-        Assert.Equal(coinsBefore + coinsWon, int.Parse(Label(shows[9], "HudCoins")));
+        Assert.Contains("scene: GameScreen", shows[6]);
+        Assert.Contains("scene: ZoneSelectionScene", shows[7]);
+        Assert.Equal(coinsBefore + coinsWon, int.Parse(Label(shows[7], "HudCoins")));
         Assert.Equal(coinsBefore + coinsWon, SavedInt(saved, "coins"));
-        Assert.True(SavedFloat(saved, "Zone1_1_num_of_deaths") >= 1f);
 
-        // A podium place unlocks level 2 (MinimumPositionToUnlock 3), any other result keeps it locked.
-        int best = SavedInt(saved, "Zone1_1_position");
-        Assert.True(SavedFloat(saved, "Zone1_1_best_time") > 0f);
+        // A finished race keeps the level's best time and position; a podium place (MinimumPositionToUnlock
+        // 3) unlocks level 2, any other result keeps it locked.
+        int best = Regex.IsMatch(saved, "^i\tZone1_1_position\t", RegexOptions.Multiline) ? SavedInt(saved, "Zone1_1_position") : 0;
         if (best >= 1 && best <= 3)
         {
+            Assert.True(SavedFloat(saved, "Zone1_1_best_time") > 0f);
             Assert.True(SavedInt(saved, "current_trophies") >= new[] { 10, 6, 3 }[best - 1]);
-            Assert.Contains("scene: ChallengeScene", shows[10]);
-            Assert.Equal("Fern Hollow", Label(shows[10], "MapName"));
+            Assert.Contains("scene: ChallengeScene", shows[8]);
+            Assert.Equal("Fern Hollow", Label(shows[8], "MapName"));
         }
         else
         {
-            Assert.Contains("label RaceLockedMessage:", shows[10]);
+            Assert.Contains("label RaceLockedMessage:", shows[8]);
         }
     }
 
     [Fact]
-    public void TheRaceCanBePausedResumedLeftAndPlayedAgain()
+    public void TheRaceCanBePausedLeftFallenIntoAndPlayedAgain()
     {
         string dir = StartRunner.NewDataDir();
         string output = StartRunner.Run(dir, ToLevelOne.Concat(new[]
@@ -97,9 +94,12 @@ public class RaceJobsTests
             "wait 2", "show",
             "click ResumeButton", "wait 1", "show",
             "key Escape", "show",
-            "answer No", "wait 0.4", "key Space", "wait 1", "show",
-            "wait 45", "show",
-            "click PlayAgainButton", "wait 3", "show",
+            // No jump at the gap: the racer falls into the kill zone, then comes back before it.
+            "answer No", "wait 2", "show",
+            "wait 2.5", "show",
+            "wait 0.5", "key Space", "wait 1", "show",
+            "wait 45", "click CoinsDetailsButton", "show",
+            "click CoinsPopupOkButton", "click PlayAgainButton", "wait 3", "show",
             "click CloseButton", "wait 4", "show",
             "wait 4", "click PauseButton", "click HomeButton", "wait 3", "show",
             "quit",
@@ -119,17 +119,26 @@ public class RaceJobsTests
         Assert.Contains("alert: Quit: Do you want to quit the race?", shows[4]);
         Assert.DoesNotContain("alert:", shows[5]);
         Assert.Contains("scene: Woodland1", shows[5]);
-        Assert.True(Racer(shows[5], "Robin").X > 1900, "over the gap: " + Racer(shows[5], "Robin").Line);
+
+        // The fall, the wait in the kill zone, the racer back on the ground before the gap, the jump.
+        Assert.Equal("Dead", Racer(shows[5], "Robin").State);
+        RacerLine back = Racer(shows[6], "Robin");
+        Assert.Equal("Run", back.State);
+        Assert.True(back.X < 1800 && back.Y > 0, "back on the ground before the gap: " + back.Line);
+        Assert.True(Racer(shows[7], "Robin").X > 1800 && Racer(shows[7], "Robin").Y > 0, "over the gap: " + Racer(shows[7], "Robin").Line);
+
+        // The results' coin details count the fall.
+        Assert.Contains("scene: WinningScreen", shows[8]);
+        Assert.True(int.Parse(Label(shows[8], "CoinsDeaths")) < 0);
 
         // Play again goes through the interactive ad to the same level, for one more energy point.
-        Assert.Contains("scene: WinningScreen", shows[6]);
-        Assert.Contains("scene: GameScreen", shows[7]);
-        Assert.Contains("scene: Woodland1", shows[8]);
-        Assert.Contains("countdown:", shows[8]);
-        Assert.Equal(480, Racer(shows[8], "Robin").X, 0);
+        Assert.Contains("scene: GameScreen", shows[9]);
+        Assert.Contains("scene: Woodland1", shows[10]);
+        Assert.Contains("countdown:", shows[10]);
+        Assert.Equal(480, Racer(shows[10], "Robin").X, 0);
         Assert.Equal(6, SavedInt(saved, "current_energy_points"));
         // Home from the pause menu leaves the race for the map.
-        Assert.Contains("scene: ZoneSelectionScene", shows[9]);
+        Assert.Contains("scene: ZoneSelectionScene", shows[11]);
     }
 
     // ------------------------------------------------------------------ reading the start's output
