@@ -15,7 +15,7 @@ public static class MenuScenes
 	const float Gravity = 1000f;
 	const float RespawnTime = 1.5f;
 	const float DistanceOnPlatform = 60f;
-	const float GameFinishTimeThreshold = 3f;
+	const float GameFinishTimeThreshold = 10f;
 	const float ObstacleFeedBackForce = 300f;
 	const float EnemyFeedBackForce = 450f;
 
@@ -376,6 +376,7 @@ public static class MenuScenes
 		map.m_WorldLockPopup = WorldLockPopup(t);
 		map.m_FriendsGiftPopup = Engine.Asset(BuildGiftPopup);
 		map.m_Popup = Popup(t, map.gameObject);
+		AdScenes.AddHouseAdPopup(t);
 
 		Build.Fill(cam.parent.gameObject);
 		MessengerHelper();
