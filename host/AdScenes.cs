@@ -290,6 +290,9 @@ public static class AdScenes
 		meter.m_fx_Bar_Green_Prefabs = barGlow;
 		meter.m_fx_Bar_Blue_Prefabs = EffectAsset("fx_bar_blue");
 		Build.Fill(root);
+
+		// Drops the hero's and the bat's Messenger listeners when the scene unloads.
+		Build.Obj("MessengerHelper", null, typeof(MessengerHelper));
 	}
 
 	static UISlider HealthBar(string name, Transform parent, float x, float y)

@@ -15,6 +15,7 @@ public static class Program
 		Scenes.Register();
 		StartServer();
 		Application.LoadLevel(Scenes.First);
+		Engine.Step();
 		Run(Console.In);
 		return 0;
 	}
@@ -137,6 +138,7 @@ public static class Program
 					break;
 				}
 				Application.LoadLevel(rest);
+				Engine.Step();
 				break;
 			case "quit":
 				return false;

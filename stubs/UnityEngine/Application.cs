@@ -70,14 +70,15 @@ namespace UnityEngine
 
 		public static int loadedLevel { get { return Engine.s_LoadedLevel; } }
 
+		/// <summary>As in the engine, the load happens at the end of the frame.</summary>
 		public static void LoadLevel(string name)
 		{
-			Engine.LoadScene(name);
+			Engine.QueueSceneLoad(name);
 		}
 
 		public static void LoadLevel(int index)
 		{
-			Engine.LoadScene(Engine.SceneName(index));
+			Engine.QueueSceneLoad(Engine.SceneName(index));
 		}
 
 		/// <summary>The load happens at the start of the next frame; the operation is done then.</summary>

@@ -263,6 +263,7 @@ namespace UnityEngine
 			RunCoroutines();
 			CallAll("LateUpdate");
 			ProcessDestroys();
+			ProcessPendingLoads();
 		}
 
 		/// <summary>Sends OnApplicationQuit and saves PlayerPrefs.</summary>
