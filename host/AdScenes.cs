@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using static Widgets;
 
 public static class AdScenes
 {
@@ -21,20 +22,13 @@ public static class AdScenes
 	/// <summary>A tappable object with its own caption; a tap runs onTap, as the scene's button wiring would.</summary>
 	static GameObject Button(string name, Transform parent, string caption, Action onTap)
 	{
-		GameObject go = Build.Obj(name, parent, typeof(BoxCollider), typeof(UISprite), typeof(UILabel));
-		go.GetComponent<UILabel>().text = caption;
+		GameObject go = Widgets.Button(name, parent, caption);
+		go.AddComponent<UISprite>();
 		if (onTap != null)
 		{
 			UIEventListener.Get(go).onClick += delegate(GameObject tapped) { onTap(); };
 		}
 		return go;
-	}
-
-	static UILabel Label(string name, Transform parent, string text)
-	{
-		UILabel label = Build.Add<UILabel>(name, parent);
-		label.text = text;
-		return label;
 	}
 
 	static GameObject At(GameObject go, float x, float y)
@@ -54,14 +48,6 @@ public static class AdScenes
 			cam.AddComponent(type);
 		}
 		return cam;
-	}
-
-	/// <summary>A tween component that waits, disabled, until the code plays it.</summary>
-	static T Tween<T>(GameObject go) where T : UITweener
-	{
-		T tween = go.AddComponent<T>();
-		tween.enabled = false;
-		return tween;
 	}
 
 	/// <summary>A blank effect asset (instantiated by the code).</summary>

@@ -4,8 +4,8 @@
 // power-intro prefabs).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
+using static Widgets;
 
 public static class MenuScenes
 {
@@ -43,70 +43,17 @@ public static class MenuScenes
 
 	// ---------------------------------------------------------------- shared pieces
 
-	/// <summary>The interface root and its camera (with the scene's audio source); the screen's objects go under the camera.</summary>
-	static Transform UiCamera()
-	{
-		GameObject root = Build.Obj("UI Root", null);
-		GameObject cam = Build.Obj("Camera", root.transform, typeof(Camera), typeof(UICamera), typeof(AudioSource));
-		return cam.transform;
-	}
-
 	/// <summary>The scene's one MessengerHelper: its OnDisable drops the scene's Messenger listeners when the scene unloads.</summary>
 	static void MessengerHelper()
 	{
 		Build.Obj("MessengerHelper", null, typeof(MessengerHelper));
 	}
 
-	/// <summary>A tappable object (collider) showing its caption.</summary>
-	static GameObject Button(string name, Transform parent, string caption)
-	{
-		GameObject go = Build.Obj(name, parent, typeof(BoxCollider), typeof(UILabel));
-		go.GetComponent<BoxCollider>().size = new Vector3(200f, 80f, 1f);
-		go.GetComponent<UILabel>().text = caption;
-		return go;
-	}
-
-	static UILabel Label(string name, Transform parent, string text)
-	{
-		UILabel label = Build.Add<UILabel>(name, parent);
-		label.text = text;
-		return label;
-	}
-
-	static UISprite Sprite(string name, Transform parent, string spriteName)
-	{
-		UISprite sprite = Build.Add<UISprite>(name, parent);
-		sprite.spriteName = spriteName;
-		return sprite;
-	}
-
-	static GameObject Hidden(GameObject go)
-	{
-		go.SetActive(false);
-		return go;
-	}
-
-	/// <summary>A tween that waits, disabled, until the code enables or plays it.</summary>
-	static T Tween<T>(GameObject go, float duration) where T : UITweener
-	{
-		T tween = go.AddComponent<T>();
-		tween.duration = duration;
-		tween.enabled = false;
-		return tween;
-	}
-
-	/// <summary>The shared popup, hidden until the code shows it: message, OK (its caption is the button text), Cancel.</summary>
+	/// <summary>The shared popup, hidden until the code shows it; its answers go to the listener.</summary>
 	static PopUp Popup(Transform parent, GameObject listener)
 	{
-		PopUp popup = Build.Add<PopUp>("Popup", parent);
+		PopUp popup = Widgets.Popup("Popup", parent, "Ok", "Cancel");
 		popup.transform.localPosition = new Vector3(0f, 0f, -300f);
-		Sprite("PopupBackground", popup.transform, "popup_bg");
-		popup.m_Message = Label("PopupMessage", popup.transform, "");
-		popup.m_OkButton = Button("OkButton", popup.transform, "Ok");
-		popup.m_ButtonText = popup.m_OkButton.GetComponent<UILabel>();
-		popup.m_ButtonIcon = Sprite("OkButtonIcon", popup.m_OkButton.transform, "hud_coin");
-		popup.m_ButtonIcon.gameObject.SetActive(false);
-		popup.m_CancelButton = Button("CancelButton", popup.transform, "Cancel");
 		popup.m_ListenerObject = listener;
 		Hidden(popup.gameObject);
 		return popup;
@@ -135,25 +82,11 @@ public static class MenuScenes
 		return background;
 	}
 
-	static void SetField(object target, string field, object value)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null)
-			{
-				f.SetValue(target, value);
-				return;
-			}
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
-	}
-
 	// ---------------------------------------------------------------- Boot: the managers and the splash
 
 	static void BuildBoot()
 	{
-		Transform cam = UiCamera();
+		Transform cam = UiCamera(typeof(AudioSource));
 		// The background comes first, so its Start (which hides the loading group) runs before the splash shows it.
 		BackgroundTextureScript background = LoadingBackground(cam);
 		Build.Add<SplashScript>("Splash", cam).m_Background = background;
@@ -162,10 +95,10 @@ public static class MenuScenes
 		// The manager prefabs; GameInitializer makes each one that does not exist yet. GameManager then loads the
 		// main menu itself.
 		GameInitializer initializer = Build.Add<GameInitializer>("GameInitializer", null);
-		SetField(initializer, "m_RateMeEventListenerPrefab", Engine.Asset(BuildRateMeListener));
-		SetField(initializer, "m_FlurrySessionManager", Engine.Asset(BuildFlurrySessionManager));
-		SetField(initializer, "m_GameManager", Engine.Asset(BuildGameManager));
-		SetField(initializer, "m_AiManagerPrefab", Engine.Prefab(RaceScenes.AIManagerPath));
+		Build.SetField(initializer, "m_RateMeEventListenerPrefab", Engine.Asset(BuildRateMeListener));
+		Build.SetField(initializer, "m_FlurrySessionManager", Engine.Asset(BuildFlurrySessionManager));
+		Build.SetField(initializer, "m_GameManager", Engine.Asset(BuildGameManager));
+		Build.SetField(initializer, "m_AiManagerPrefab", Engine.Prefab(RaceScenes.AIManagerPath));
 	}
 
 	static GameObject BuildRateMeListener()
@@ -220,7 +153,7 @@ public static class MenuScenes
 
 	static void BuildLoading()
 	{
-		Transform cam = UiCamera();
+		Transform cam = UiCamera(typeof(AudioSource));
 		BackgroundTextureScript background = LoadingBackground(cam);
 		Build.Add<Loading>("Loading", cam).m_Background = background;
 		Build.Fill(cam.parent.gameObject);
@@ -231,7 +164,7 @@ public static class MenuScenes
 
 	static void BuildMainMenu()
 	{
-		Transform cam = UiCamera();
+		Transform cam = UiCamera(typeof(AudioSource));
 		MainMenu menu = Build.Add<MainMenu>("MainMenu", cam);
 		Transform t = menu.transform;
 		menu.m_Camera = cam.GetComponent<UICamera>();
@@ -332,7 +265,7 @@ public static class MenuScenes
 
 	static void BuildZoneSelectionScene()
 	{
-		Transform cam = UiCamera();
+		Transform cam = UiCamera(typeof(AudioSource));
 		ZoneSelectionScene map = Build.Add<ZoneSelectionScene>("ZoneSelection", cam);
 		Transform t = map.transform;
 
@@ -361,7 +294,7 @@ public static class MenuScenes
 		map.m_BackButton = Button("BackButton", t, "Back");
 		map.m_PrevButton = Button("PrevButton", t, "<");
 		map.m_NextButton = Button("NextButton", t, ">");
-		map.m_hud = MapHud(t);
+		map.m_hud = Hud(t);
 		map.m_EnergyButton = Build.Obj("EnergyButton", map.m_hud.transform, typeof(BoxCollider));
 		map.m_NinJumpAdButton = Hidden(Build.Obj("NinJumpAdButton", t, typeof(BoxCollider), typeof(UISprite)));
 		map.m_GetForFreeButton = Button("GetForFreeButton", t, "Get it free");
@@ -405,8 +338,11 @@ public static class MenuScenes
 		return go;
 	}
 
-	/// <summary>The map's top bar: coins, name and avatar (tap: the store), energy slots with their drop tweens, the store button.</summary>
-	static HudBarScript MapHud(Transform parent)
+	/// <summary>
+	/// The top bar of the map and the store: coins, name and avatar (tap: the store), energy slots with their drop
+	/// tweens, the store button (the store turns it into the map button).
+	/// </summary>
+	public static HudBarScript Hud(Transform parent)
 	{
 		HudBarScript hud = Build.Add<HudBarScript>("HudBar", parent);
 		Transform t = hud.transform;
@@ -502,13 +438,9 @@ public static class MenuScenes
 		FriendsGiftPopupScript popup = root.GetComponent<FriendsGiftPopupScript>();
 		Transform t = root.transform;
 		popup.m_Header = Label("GiftHeader", t, "Ask your friends for lives");
-		GameObject panel = Build.Obj("GiftList", t, typeof(UIPanel), typeof(JuneDragablePanel));
-		popup.m_ClippedPanel = panel.GetComponent<UIPanel>();
-		popup.m_ItemsDragablePanel = panel.GetComponent<JuneDragablePanel>();
-		popup.m_ItemsGrid = Build.Add<UIGrid>("GiftGrid", panel.transform);
-		popup.m_ItemsGrid.arrangement = UIGrid.Arrangement.Vertical;
-		popup.m_ItemsGrid.cellHeight = 80f;
-		popup.m_ItemsDragablePanel.m_MainGrid = popup.m_ItemsGrid.transform;
+		popup.m_ItemsDragablePanel = DragableList("GiftList", "GiftGrid", t, UIGrid.Arrangement.Vertical, 80f);
+		popup.m_ClippedPanel = popup.m_ItemsDragablePanel.GetComponent<UIPanel>();
+		popup.m_ItemsGrid = popup.m_ItemsDragablePanel.m_MainGrid.GetComponent<UIGrid>();
 		popup.m_GiftItemPrefab = Engine.Asset(BuildGiftItem);
 		popup.m_HelpButton = Build.Obj("HelpButton", t, typeof(BoxCollider));
 		popup.m_HelpButtonText = Label("HelpButtonText", popup.m_HelpButton.transform, "Ask for help");

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using static Widgets;
 
 public static class MenuScenes2
 {
@@ -15,57 +16,6 @@ public static class MenuScenes2
 	}
 
 	// ---------------------------------------------------------------- shared pieces
-
-	/// <summary>The interface root and its camera; the screen's objects go under the camera.</summary>
-	static Transform UiCamera()
-	{
-		GameObject root = Build.Obj("UI Root", null);
-		GameObject cam = Build.Obj("Camera", root.transform, typeof(Camera), typeof(UICamera));
-		return cam.transform;
-	}
-
-	/// <summary>A tappable object (collider) showing its caption.</summary>
-	static GameObject Button(string name, Transform parent, string caption)
-	{
-		GameObject go = Build.Obj(name, parent, typeof(BoxCollider), typeof(UILabel));
-		go.GetComponent<UILabel>().text = caption;
-		return go;
-	}
-
-	static UILabel Label(string name, Transform parent, string text)
-	{
-		UILabel label = Build.Add<UILabel>(name, parent);
-		label.text = text;
-		return label;
-	}
-
-	static UISprite Sprite(string name, Transform parent, string spriteName)
-	{
-		UISprite sprite = Build.Add<UISprite>(name, parent);
-		sprite.spriteName = spriteName;
-		return sprite;
-	}
-
-	static T Tween<T>(GameObject go) where T : UITweener
-	{
-		T tween = go.AddComponent<T>();
-		tween.enabled = false;
-		return tween;
-	}
-
-	/// <summary>The shared popup, hidden until the code shows it: message, OK (its caption is the button text) and Cancel.</summary>
-	static PopUp Popup(string name, Transform parent, string message, string okCaption, string cancelCaption)
-	{
-		PopUp popup = Build.Add<PopUp>(name, parent);
-		Sprite("PopupBackground", popup.transform, "popup_bg");
-		popup.m_Message = Label("PopupMessage", popup.transform, message);
-		popup.m_OkButton = Button("OkButton", popup.transform, okCaption);
-		popup.m_ButtonText = popup.m_OkButton.GetComponent<UILabel>();
-		popup.m_ButtonIcon = Sprite("OkButtonIcon", popup.m_OkButton.transform, "hud_coin");
-		popup.m_ButtonIcon.gameObject.SetActive(false);
-		popup.m_CancelButton = Button("CancelButton", popup.transform, cancelCaption);
-		return popup;
-	}
 
 	/// <summary>One challenge row: tick, description, award and the response line (shown by the code when needed).</summary>
 	static UIChallengeItem ChallengeRow(string name, Transform parent, float y)
@@ -97,60 +47,22 @@ public static class MenuScenes2
 		return item;
 	}
 
-	/// <summary>The friends block of the challenge and results screens: a grid of rows, the no-friends line and the loader.</summary>
-	static GameObject FriendsGrid(Transform parent, List<FriendListItem> rows, int count)
+	/// <summary>The friends block of the challenge and results screens: its title, a grid of four rows, the no-friends line and the loader.</summary>
+	static GameObject FriendsGrid(Transform parent, out List<FriendListItem> rows, out UILabel noFriends, out UISprite loader)
 	{
+		Label("FriendsTitle", parent, "Friends");
 		GameObject grid = Build.Obj("FriendsGrid", parent, typeof(UIGrid));
 		UIGrid layout = grid.GetComponent<UIGrid>();
 		layout.arrangement = UIGrid.Arrangement.Vertical;
 		layout.cellHeight = 70f;
-		for (int i = 1; i <= count; i++)
+		rows = new List<FriendListItem>();
+		for (int i = 1; i <= 4; i++)
 		{
 			rows.Add(FriendCell("Friend" + i, grid.transform));
 		}
+		noFriends = Label("NoFriendsLabel", parent, "None of your friends has raced this level yet.");
+		loader = Sprite("Loader", parent, "loader");
 		return grid;
-	}
-
-	/// <summary>The top bar: coins, player name and avatar, energy slots (each with its drop tweens) and the store/map button.</summary>
-	static HudBarScript Hud(Transform parent)
-	{
-		HudBarScript hud = Build.Add<HudBarScript>("HudBar", parent);
-		Transform t = hud.transform;
-		UISprite background = Sprite("HudBackground", t, "hud_bg");
-		background.width = 1280;
-		background.height = 100;
-		hud.m_BackgroundTexture = background.gameObject;
-		hud.m_PlayerHud = Build.Obj("PlayerHud", t);
-		hud.m_PlayerHudBG = Build.Obj("PlayerHudBG", hud.m_PlayerHud.transform, typeof(BoxCollider), typeof(UISprite));
-		hud.m_PlayerAvatar = Sprite("HudAvatar", hud.m_PlayerHud.transform, "").gameObject;
-		hud.m_PlayerName = Label("HudPlayerName", hud.m_PlayerHud.transform, "").gameObject;
-		hud.m_CoindHud = Build.Obj("CoinsHud", t);
-		Sprite("HudCoinIcon", hud.m_CoindHud.transform, "hud_coin");
-		hud.m_CoinsCount = Label("HudCoins", hud.m_CoindHud.transform, "0");
-		hud.m_AddButton = Build.Obj("HudStoreButton", t, typeof(BoxCollider), typeof(UIImageButton), typeof(UISprite));
-		hud.m_AddButton.GetComponent<UISprite>().spriteName = "hud_store_icon";
-		hud.m_BackButton = Build.Obj("HudBackButton", t);
-
-		EnergyBarScript energy = Build.Add<EnergyBarScript>("EnergyBar", t);
-		energy.m_EnergyBarBG = Sprite("EnergyBarBG", energy.transform, "energy_bar_bg").gameObject;
-		energy.m_EnergyPointsList = new List<GameObject>();
-		for (int i = 1; i <= 8; i++)
-		{
-			GameObject slot = Sprite("Energy" + i, energy.transform, "energy_point").gameObject;
-			slot.transform.localPosition = new Vector3(30f * i, 0f, 0f);
-			TweenPosition drop = Tween<TweenPosition>(slot);
-			drop.from = slot.transform.localPosition;
-			drop.to = slot.transform.localPosition + new Vector3(0f, -60f, 0f);
-			drop.duration = 0.5f;
-			TweenAlpha fade = Tween<TweenAlpha>(slot);
-			fade.from = 1f;
-			fade.to = 0f;
-			fade.duration = 0.5f;
-			energy.m_EnergyPointsList.Add(slot);
-		}
-		hud.m_energyBar = energy;
-		hud.m_HudWidgets = new List<GameObject> { hud.m_PlayerHud, hud.m_CoindHud, energy.gameObject };
-		return hud;
 	}
 
 	// ---------------------------------------------------------------- ChallengeScene: the level's challenges before a race
@@ -173,12 +85,7 @@ public static class MenuScenes2
 		screen.m_BackButton = Button("BackButton", t, "Back");
 		screen.m_HintButton = Button("HintButton", t, "?");
 
-		Label("FriendsTitle", t, "Friends");
-		List<FriendListItem> friends = new List<FriendListItem>();
-		screen.m_FriendsGrid = FriendsGrid(t, friends, 4);
-		screen.m_FriendsList = friends;
-		screen.m_NoFriendsLabel = Label("NoFriendsLabel", t, "None of your friends has raced this level yet.");
-		screen.m_Loader = Sprite("Loader", t, "loader");
+		screen.m_FriendsGrid = FriendsGrid(t, out screen.m_FriendsList, out screen.m_NoFriendsLabel, out screen.m_Loader);
 
 		// The button shows its message itself, so `show` names the object to tap.
 		GameObject facebookButton = Button("FacebookLoginButton", t, "");
@@ -187,7 +94,7 @@ public static class MenuScenes2
 		facebook.m_Message = facebookButton.GetComponent<UILabel>();
 		screen.m_FacebookLoginButton = facebook;
 
-		screen.m_Popup = Popup("Popup", t, "", "Ok", "Cancel");
+		screen.m_Popup = Popup("Popup", t, "Ok", "Cancel");
 		screen.m_Popup.gameObject.SetActive(false);
 		screen.m_AccoutMigrationPopupPrefab = Engine.Asset(BuildMigrationPopup);
 
@@ -197,7 +104,7 @@ public static class MenuScenes2
 	/// <summary>The account-migration question: OK keeps the local progress, Cancel takes the online one.</summary>
 	static GameObject BuildMigrationPopup()
 	{
-		PopUp popup = Popup("AccountMigrationPopup", null, "", "Keep local progress", "Download online progress");
+		PopUp popup = Popup("AccountMigrationPopup", null, "Keep local progress", "Download online progress");
 		return Build.Fill(popup.gameObject);
 	}
 
@@ -217,24 +124,18 @@ public static class MenuScenes2
 		background.height = 800;
 		store.m_BackgroundTexture = background.gameObject;
 		Label("StoreTitle", t, "Characters");
-		store.m_Hud = Hud(t);
+		store.m_Hud = MenuScenes.Hud(t);
 		store.m_BackButton = Button("BackButton", t, "Back");
 
 		store.m_MyCharactersSection = Build.Obj("MyCharactersSection", t);
-		GameObject panel = Build.Obj("CharactersPanel", store.m_MyCharactersSection.transform, typeof(UIPanel), typeof(JuneDragablePanel));
-		JuneDragablePanel dragable = panel.GetComponent<JuneDragablePanel>();
-		UIGrid grid = Build.Add<UIGrid>("CharactersGrid", panel.transform);
-		grid.arrangement = UIGrid.Arrangement.Horizontal;
-		grid.cellWidth = 300f;
-		dragable.m_MainGrid = grid.transform;
-		store.m_CharactersDragablePanel = dragable;
-		store.m_ClippedPanel = panel.GetComponent<UIPanel>();
-		store.m_CharactersGrid = grid;
+		store.m_CharactersDragablePanel = DragableList("CharactersPanel", "CharactersGrid", store.m_MyCharactersSection.transform, UIGrid.Arrangement.Horizontal, 300f);
+		store.m_ClippedPanel = store.m_CharactersDragablePanel.GetComponent<UIPanel>();
+		store.m_CharactersGrid = store.m_CharactersDragablePanel.m_MainGrid.GetComponent<UIGrid>();
 		store.m_MyCharacterPrefab = Engine.Asset(BuildCharacterCard);
 		store.m_SelectButton = Button("SelectButton", t, "Select");
 		store.m_SelectButton.SetActive(false);
 
-		store.m_Popup = Popup("Popup", t, "", "Ok", "Cancel");
+		store.m_Popup = Popup("Popup", t, "Ok", "Cancel");
 		store.m_Popup.gameObject.SetActive(false);
 
 		store.m_PurchaseSuccessPopup = Build.Obj("PurchaseSuccessPopup", t);
@@ -282,13 +183,7 @@ public static class MenuScenes2
 		{
 			Label("World" + zone + "Header", board.m_Separators.transform, "World " + zone);
 		}
-		GameObject panel = Build.Obj("LeaderboardPanel", t, typeof(UIPanel), typeof(JuneDragablePanel));
-		JuneDragablePanel dragable = panel.GetComponent<JuneDragablePanel>();
-		UIGrid grid = Build.Add<UIGrid>("LeaderboardGrid", panel.transform);
-		grid.arrangement = UIGrid.Arrangement.Vertical;
-		grid.cellHeight = 90f;
-		dragable.m_MainGrid = grid.transform;
-		board.m_ItemsDragablePanel = dragable;
+		board.m_ItemsDragablePanel = DragableList("LeaderboardPanel", "LeaderboardGrid", t, UIGrid.Arrangement.Vertical, 90f);
 		board.m_LeaderboardItemPrefab = Engine.Asset(BuildLeaderboardRow);
 
 		board.m_Loader = Sprite("Loader", t, "loader").gameObject;
@@ -368,20 +263,14 @@ public static class MenuScenes2
 		menu.m_TimeTaken = Label("TimeTaken", results, "");
 		foreach (UILabel label in new[] { menu.m_TotalCoinsLabel, menu.m_TimeTaken })
 		{
-			TweenScale pulse = Tween<TweenScale>(label.gameObject);
+			TweenScale pulse = Tween<TweenScale>(label.gameObject, 0.3f);
 			pulse.from = Vector3.one;
 			pulse.to = new Vector3(1.3f, 1.3f, 1f);
-			pulse.duration = 0.3f;
 			pulse.eventReceiver = menu.gameObject;
 		}
 		menu.m_TimeTaken.GetComponent<TweenScale>().delay = 0.3f;
 		menu.m_CoinsDetailsButton = Button("CoinsDetailsButton", results, "Details");
-		Label("FriendsTitle", results, "Friends");
-		List<FriendListItem> friends = new List<FriendListItem>();
-		menu.m_FriendsGrid = FriendsGrid(results, friends, 4);
-		menu.m_FriendsList = friends;
-		menu.m_NoFriendsLabel = Label("NoFriendsLabel", results, "None of your friends has raced this level yet.");
-		menu.m_Loader = Sprite("Loader", results, "loader");
+		menu.m_FriendsGrid = FriendsGrid(results, out menu.m_FriendsList, out menu.m_NoFriendsLabel, out menu.m_Loader);
 		menu.m_SinglePlayerResults.SetActive(false);
 
 		// The coin breakdown, opened by the details button.
@@ -410,7 +299,7 @@ public static class MenuScenes2
 		menu.m_LowEnergyOkButton = Button("LowEnergyOkButton", menu.m_LowEnergyPopup.transform, "Ok");
 		menu.m_LowEnergyPopup.SetActive(false);
 
-		menu.m_PopUpWindow = Popup("Popup", t, "", "Ok", "Cancel");
+		menu.m_PopUpWindow = Popup("Popup", t, "Ok", "Cancel");
 		menu.m_PopUpWindow.gameObject.SetActive(false);
 
 		Build.Fill(cam.parent.gameObject);

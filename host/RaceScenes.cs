@@ -4,8 +4,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
+using static Widgets;
 
 public static class RaceScenes
 {
@@ -368,7 +368,7 @@ public static class RaceScenes
 	static void BuildInitializer()
 	{
 		GameInitializer initializer = Build.Add<GameInitializer>("GameInitializer", null);
-		SetField(initializer, "m_AiManagerPrefab", Engine.Prefab(AIManagerPath));
+		Build.SetField(initializer, "m_AiManagerPrefab", Engine.Prefab(AIManagerPath));
 	}
 
 	/// <summary>
@@ -432,13 +432,13 @@ public static class RaceScenes
 		GameObject indicator = Build.Obj("Indicator", root.transform, typeof(tk2dSprite));
 		indicator.transform.localPosition = new Vector3(0f, 70f, 0f);
 		indicator.GetComponent<tk2dSprite>().Collection = Collection("IndicatorCollection", "indicator", "arrow");
-		SetField(racer, "m_PlayerIndicator", indicator);
+		Build.SetField(racer, "m_PlayerIndicator", indicator);
 
 		GameObject bubble = Build.Obj("SpeechBubble", root.transform);
 		bubble.transform.localPosition = new Vector3(0f, 90f, 0f);
 		Build.Add<tk2dTextMesh>("SpeechText", bubble.transform);
 		bubble.SetActive(false);
-		SetField(racer, "m_SpeechBubble", bubble);
+		Build.SetField(racer, "m_SpeechBubble", bubble);
 
 		racer.m_PointsIndicator = Build.Add<tk2dTextMesh>("PointsText", root.transform);
 		racer.m_PointsIndicator.transform.localPosition = new Vector3(0f, 110f, 0f);
@@ -542,13 +542,6 @@ public static class RaceScenes
 	// Helpers
 	// =========================================================================================
 
-	static UILabel Label(string name, Transform parent, string text)
-	{
-		UILabel label = Build.Add<UILabel>(name, parent);
-		label.text = text;
-		return label;
-	}
-
 	/// <summary>A tappable widget: a collider for the tap, a sprite to show.</summary>
 	static GameObject Button(string name, Transform parent)
 	{
@@ -595,19 +588,5 @@ public static class RaceScenes
 		tk2dSpriteCollectionData data = go.AddComponent<tk2dSpriteCollectionData>();
 		data.spriteDefinitions = sprites.Select(s => new tk2dSpriteDefinition(s)).ToArray();
 		return data;
-	}
-
-	static void SetField(object target, string field, object value)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null)
-			{
-				f.SetValue(target, value);
-				return;
-			}
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
 	}
 }

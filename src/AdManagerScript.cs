@@ -9,7 +9,7 @@ public class AdManagerScript
     /// <summary>
     /// The interactive ad's first scene; its cut-scenes end in CloseAd.
     /// </summary>
-    public const string AD_SCENE = "GameScreen";
+    const string AD_SCENE = "GameScreen";
 
     /// <summary>
     /// Ad codes cycle over this many finished races.

@@ -37,7 +37,7 @@ public class BulletBase : MonoBehaviour {
 	void Awake()
 	{
 		tag = "Power";
-		// instance is set only in Race mode; in any other mode Start, Update and OnTriggerEnter
+		// instance is set only in single-player mode; in any other mode Start, Update and OnTriggerEnter
 		// would dereference a null instance.
 		if(GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
 		{

@@ -41,7 +41,7 @@ public class EventsTracker : MonoBehaviour
             m_xP = "SP";
         }
 
-        // Ghost objects are tagged AI and AI players NI, while the human gets SI in Journey mode
+        // Ghost objects are tagged AI and AI players NI, while the human gets SI in single-player mode
         // and SN otherwise.
         if (m_ThisPlayerController.tag == "Ghost")
         {

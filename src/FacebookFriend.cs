@@ -25,26 +25,16 @@ public class FacebookFriend
     }
 
     /// <summary>
-    /// Keys as the server and Leaderboard name them: fbid (or f) for the id, nm (or n) for the
-    /// name, zn, lv, bt and cc (a list of 0/1).
+    /// Keys as the server, Gift and Leaderboard name them: fbid for the id, nm for the name, zn,
+    /// lv, bt and cc (a list of 0/1).
     /// </summary>
     public FacebookFriend(IDictionary<string, object> friend) : this()
     {
         if (friend != null)
         {
-            if (friend.ContainsKey("f"))
-            {
-                UserId = Convert.ToString(friend["f"]);
-            }
-
             if (friend.ContainsKey("fbid"))
             {
                 UserId = Convert.ToString(friend["fbid"]);
-            }
-
-            if (friend.ContainsKey("n"))
-            {
-                Name = friend["n"] as string;
             }
 
             if (friend.ContainsKey("nm"))

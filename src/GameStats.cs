@@ -266,7 +266,6 @@ public class GameStats
         PlayerProfile.Coins += coins_earned_in_race;
         PlayerProfile.CurrentGems += gems_earned;
         PlayerProfile.CurrentTrophies = trophies;
-        GameManager.m_PlayerStats.m_iTotalCoins = PlayerProfile.Coins;
 
         // Zones whose trophy count is reached for the first time are flagged for the map.
         foreach (ZoneInfo zone in ZoneManager.AllZones)
@@ -285,7 +284,6 @@ public class GameStats
             level.SaveRaceStats(this);
         }
 
-        PlayerProfile.MarkAsDirty();
         PlayerProfile.Save();
     }
 }

@@ -102,7 +102,7 @@ public class HUDManager : MonoBehaviour
 		
 		m_ChallengeNotifier.gameObject.SetActive( false );	//Disable challenge notification
 		
-		// Only Story mode starts the countdown from here; other modes must call StartCountDown
+		// Only single-player mode starts the countdown from here; other modes must call StartCountDown
 		// themselves.
 		if ( GameManager.Instance.m_GameMode == GameMode.SinglePlayer){
 			
@@ -397,7 +397,7 @@ public class HUDManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Only Story mode is handled here; the pause button in other modes goes through the exit popup
+	/// Only single-player mode is handled here; the pause button in other modes goes through the exit popup
 	/// instead.
 	/// </summary>
 	void	HomeButtonClicked( GameObject go ) {
@@ -715,7 +715,7 @@ public class HUDManager : MonoBehaviour
 	
 	void ShowTutorial() {
 		
-		// The hints show only on Story level 1 and hide after 10 seconds.
+		// The hints show only on single-player level 1 and hide after 10 seconds.
 		if ( ( GameManager.Instance.m_GameMode == GameMode.SinglePlayer ) && (1 == GameManager.Instance.m_CurrentLevel.LevelNumber ) ){
 			Invoke( "DisableTutorial", 10f );
 			m_JumpTutorial.SetActive( true );

@@ -37,8 +37,7 @@ static public class Messenger
 	}
 
 	/// <summary>
-	/// Removes every event not marked permanent. Permanent events keep their listeners, less those
-	/// whose object has been destroyed since.
+	/// Removes every event not marked permanent.
 	/// </summary>
 	public static void Cleanup()
 	{
@@ -55,28 +54,6 @@ static public class Messenger
 		foreach (string eventType in eventsToRemove)
 		{
 			m_EventTable.Remove(eventType);
-		}
-
-		List<string> permanentEvents = new List<string>(m_EventTable.Keys);
-		foreach (string eventType in permanentEvents)
-		{
-			Delegate remaining = null;
-			foreach (Delegate listener in m_EventTable[eventType].GetInvocationList())
-			{
-				if (!IsDestroyedTarget(listener))
-				{
-					remaining = Delegate.Combine(remaining, listener);
-				}
-			}
-
-			if (remaining == null)
-			{
-				m_EventTable.Remove(eventType);
-			}
-			else
-			{
-				m_EventTable[eventType] = remaining;
-			}
 		}
 	}
 

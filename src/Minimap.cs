@@ -7,8 +7,6 @@ public class Minimap : MonoBehaviour
 {
     public static Minimap instance;
 
-    private GameObject m_HUD;
-
     void Awake()
     {
         instance = this;
@@ -16,7 +14,6 @@ public class Minimap : MonoBehaviour
 
     public void PopulateMinimap(GameObject hud)
     {
-        m_HUD = hud;
         Util.Log("[Minimap] PopulateMinimap - " + hud.name);
     }
 }

@@ -85,7 +85,7 @@ public class PlayerController : PlatformControllerBase
 	public virtual void Start ()
 	{
 		BaseStart();
-		// Only the Player runner in Normal mode is moved 0.5 toward the camera and takes the
+		// Only the Player runner in single-player mode is moved 0.5 toward the camera and takes the
 		// profile name.
 		if( tag == "Player" && GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
 		{
@@ -780,7 +780,7 @@ public class PlayerController : PlatformControllerBase
 			BackgroundManager.instance.StopScrolling();
 			Messenger.Broadcast <GameObject> ("StopCamera", gameObject);
 		}
-		// Outside Normal mode mData stays null and null is broadcast.
+		// Outside single-player mode mData stays null and null is broadcast.
 		PodiumData mData=null;
 		if(GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
 		{

@@ -29,7 +29,7 @@ public class PortalBase : BulletBase {
 	void Awake()
 	{
 		tag = "Power";
-		// As with bullets, only Race mode sets instance; other modes leave it null.
+		// As with bullets, only single-player mode sets instance; other modes leave it null.
 		if(GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
 		{
 			instance = new PortalNormal(this);

@@ -25,7 +25,7 @@ public class Store
     /// Every character with a product id (priced by its default level, e.g. level 3 at 2.99) and
     /// the energy refill.
     /// </summary>
-    public static List<StoreItem> StoreItems
+    static List<StoreItem> StoreItems
     {
         get
         {
@@ -36,10 +36,10 @@ public class Store
                 {
                     if (!string.IsNullOrEmpty(character.ProductId))
                     {
-                        _StoreItems.Add(new StoreItem(character.ProductId, character.Name, character.DefaultLevel - 0.01f));
+                        _StoreItems.Add(new StoreItem(character.ProductId, character.DefaultLevel - 0.01f));
                     }
                 }
-                _StoreItems.Add(new StoreItem(Settings.EnergyProductId, "Energy Refill", 0.99f));
+                _StoreItems.Add(new StoreItem(Settings.EnergyProductId, 0.99f));
             }
             return _StoreItems;
         }

@@ -4,13 +4,11 @@
 public class StoreItem
 {
     public string ProductId;
-    public string Name;
     public float _DefaultPrice;
 
-    public StoreItem(string productId, string name, float defaultPrice)
+    public StoreItem(string productId, float defaultPrice)
     {
         ProductId = productId;
-        Name = name;
         _DefaultPrice = defaultPrice;
     }
 }

@@ -114,7 +114,7 @@ public class TinyAI : PlayerController
 
         m_iIgnoreLayer = LayerMask.NameToLayer("Ground");
 
-        // Modes other than Journey always load the Level5 settings.
+        // Modes other than single player always load the Level5 settings.
         string aiLevelForThisJourney = "Level5";
         if (GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
         {

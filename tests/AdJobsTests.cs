@@ -41,24 +41,11 @@ public class AdJobsTests
 		return (output, StartRunner.Saved(dir));
 	}
 
-	/// <summary>The blocks printed by `show`, in order.</summary>
-	static List<string> Shows(string output)
-	{
-		List<string> shows = new List<string>();
-		foreach (string part in output.Split("> show\n"))
-		{
-			int end = part.IndexOf("\n> ", StringComparison.Ordinal);
-			shows.Add(end < 0 ? part : part.Substring(0, end));
-		}
-		shows.RemoveAt(0);
-		return shows;
-	}
-
 	[Fact]
 	public void WeaponsPlayTheirCutScenesAndTheInstallScreenReturnsWhereThePlayerWasGoing()
 	{
 		string output = s_AdRun.Value.Output.Replace("\r", "");
-		List<string> shows = Shows(output);
+		List<string> shows = StartRunner.Shows(output);
 		Assert.True(shows.Count == 15, output);
 
 		// Results screen's Next, ad due: the weapon screen in theme 1, punch-box cut-scene, install, map.
@@ -100,7 +87,7 @@ public class AdJobsTests
 	{
 		string output = s_AdRun.Value.Output.Replace("\r", "");
 		Assert.Contains("[JuneAPI] GET Request - http://adnet.example/tinyrunseasonsads/getads?pl=android", output);
-		foreach (string show in Shows(output))
+		foreach (string show in StartRunner.Shows(output))
 		{
 			Assert.DoesNotContain("HouseAd", show);
 		}
@@ -121,7 +108,7 @@ public class AdJobsTests
 		commands.AddRange(new[] { "wait 4", "show", "quit" });
 		string dir = StartRunner.NewDataDir();
 		string output = StartRunner.Run(dir, commands.ToArray()).Replace("\r", "");
-		List<string> shows = Shows(output);
+		List<string> shows = StartRunner.Shows(output);
 		Assert.True(shows.Count == 4, output);
 
 		Assert.Contains("scene: BattleScene", shows[0]);

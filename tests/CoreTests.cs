@@ -8,20 +8,10 @@ using Xunit;
 /// </summary>
 public class CoreTests
 {
-    private static string FreshDataDir()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "core_tests_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        UnityEngine.Engine.Reset();
-        PlayerProfile.Refresh();
-        return dir;
-    }
-
     [Fact]
     public void AlteredSaveDataRaisesTheCorruptedAlert()
     {
-        string dir = FreshDataDir();
+        string dir = InProcess.FreshData();
         LocalStorage.Instance.SetInt("is_first_time", 1);
         LocalStorage.Instance.SetInt("coins", 120);
         LocalStorage.Instance.SetString("name", "Racer One");
@@ -50,7 +40,7 @@ public class CoreTests
     [Fact]
     public void CleanupKeepsOnlyPermanentListeners()
     {
-        FreshDataDir();
+        InProcess.FreshData();
         int sceneCalls = 0;
         int keptCalls = 0;
         Messenger.AddListener("CoreTests_SceneEvent", () => sceneCalls++);
@@ -69,7 +59,7 @@ public class CoreTests
     [Fact]
     public void UnixTimestampRoundTripsLocalNow()
     {
-        FreshDataDir();
+        InProcess.FreshData();
         DateTime now = DateTime.Now;
         DateTime back = Util.FromUnixTimestamp((int)Util.ToUnixTimestamp(now));
 
@@ -81,7 +71,7 @@ public class CoreTests
     [Fact]
     public void OwnedCharactersSurviveSaveAndReload()
     {
-        FreshDataDir();
+        InProcess.FreshData();
         PlayerProfile.CharactersOwnedTuple = new Tuple<string, int>[]
         {
             new Tuple<string, int>("Santa", 1),

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Xunit;
@@ -11,15 +10,6 @@ using Xunit;
 /// </summary>
 public class DataTests
 {
-    private static void FreshGame()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "data_tests_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        UnityEngine.Engine.Reset();
-        PlayerProfile.Refresh();
-    }
-
     private static void AssertPowerTable(string resource)
     {
         List<PowerStruct> table = Util.DeSerializeFromResource<List<PowerStruct>>(resource);
@@ -36,7 +26,7 @@ public class DataTests
     [Fact]
     public void EveryLevelLoadsWithTheResourcesItNames()
     {
-        FreshGame();
+        InProcess.FreshData();
         string[] columns = typeof(GameStats.COLUMNS).GetFields(BindingFlags.Public | BindingFlags.Static)
             .Select(f => (string)f.GetValue(null)).ToArray();
 
@@ -89,7 +79,7 @@ public class DataTests
     [Fact]
     public void LevelsAreNumberedOneToNWithoutGap()
     {
-        FreshGame();
+        InProcess.FreshData();
         int[] numbers = ZoneManager.AllLevels.Select(l => l.LevelNumber).ToArray();
 
         Assert.Equal(Enumerable.Range(1, numbers.Length).ToArray(), numbers);
@@ -105,7 +95,7 @@ public class DataTests
     [Fact]
     public void ConvertPricesFollowTheBlocks()
     {
-        FreshGame();
+        InProcess.FreshData();
         foreach (string currency in new[] { "Time", "Trophy", "Coin" })
         {
             List<CurrencyBlock> blocks = MonetaryExchange.GetCurrencyByType(currency).Blocks

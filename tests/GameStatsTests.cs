@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Xunit;
@@ -11,22 +10,6 @@ using Xunit;
 /// </summary>
 public class GameStatsTests
 {
-    private static void FreshDataDir()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "gamestats_tests_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        UnityEngine.Engine.Reset();
-        PlayerProfile.Refresh();
-        Messenger.Cleanup();
-
-        // Saving a race reads the sign-in state through GameManager; its delayed start-up
-        // (services, scene reload) is not part of these rules.
-        GameManager manager = new UnityEngine.GameObject("GameManager").AddComponent<GameManager>();
-        manager.CancelInvoke();
-        manager.Facebook = new FacebookSDK();
-    }
-
     private static GameStats HumanRow(LevelInfo level, int position, float time)
     {
         return new GameStats(Guid.NewGuid())
@@ -66,7 +49,7 @@ public class GameStatsTests
     [Fact]
     public void FirstPlaceCreditsTrophiesAndCoinsAndSavesBestTimeAndPosition()
     {
-        FreshDataDir();
+        InProcess.FreshGame();
         LevelInfo level = ZoneManager.GetLevelInfoByLevelNumber(1);
         Assert.True(level.ParRaceTime > 10f);
         float time = level.ParRaceTime - 5.5f;
@@ -96,13 +79,18 @@ public class GameStatsTests
     [Fact]
     public void CompletedChallengeIsCreditedOnceAndNotInTheNextRace()
     {
-        FreshDataDir();
+        InProcess.FreshGame();
         LevelInfo level = ZoneManager.GetLevelInfoByLevelNumber(1);
         float time = level.ParRaceTime + 10f;
+
+        int broadcasts = 0;
+        Messenger.AddListener<ChallengeInfo>("ChallengeCompleted", c => broadcasts++);
 
         GameStats first = HumanRow(level, 1, time);
         Race(first);
         Assert.NotEqual(string.Empty, first.challenges_completed);
+        Assert.Equal(first.challenges_completed.Split(',').Length, broadcasts);
+        int broadcastsAfterFirst = broadcasts;
         int coinsAfterFirst = PlayerProfile.Coins;
         int trophiesAfterFirst = PlayerProfile.CurrentTrophies;
 
@@ -110,6 +98,7 @@ public class GameStatsTests
         Race(second);
 
         Assert.Equal(string.Empty, second.challenges_completed);
+        Assert.Equal(broadcastsAfterFirst, broadcasts);
         Assert.Equal(0, second.coins_earned_in_race);
         Assert.Equal(coinsAfterFirst, PlayerProfile.Coins);
         Assert.Equal(trophiesAfterFirst + level.TrophiesAwarded[0], PlayerProfile.CurrentTrophies);
@@ -118,7 +107,7 @@ public class GameStatsTests
     [Fact]
     public void MultiRaceChallengeSumsAcrossRaces()
     {
-        FreshDataDir();
+        InProcess.FreshGame();
         // A multi-race challenge of one "at least" condition over a counted column.
         ChallengeInfo challenge = ZoneManager.AllLevels.SelectMany(l => l.Challenges).First(c =>
             c.TypeOfChallenge == "MultiRace" && c.Conditions.Count == 1 &&
@@ -155,7 +144,7 @@ public class GameStatsTests
     [Fact]
     public void RacerWithPositionZeroGetsNoTrophies()
     {
-        FreshDataDir();
+        InProcess.FreshGame();
         LevelInfo level = ZoneManager.GetLevelInfoByLevelNumber(1);
 
         GameStats human = HumanRow(level, 0, level.ParRaceTime - 10f);

@@ -11,64 +11,17 @@ using Xunit;
 /// </summary>
 public class MenuJobs2Tests
 {
-    /// <summary>
-    /// A data folder holding the progress of a player who finished the tutorial and its race earlier (saved and
-    /// hashed as the game saves it), at full energy.
-    /// </summary>
-    private static string ReturningPlayer()
-    {
-        string dir = StartRunner.NewDataDir();
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        UnityEngine.Engine.Reset();
-        PlayerProfile.Refresh();
-        new UnityEngine.GameObject("FlurrySessionManager").AddComponent<FlurrySessionManager>();
-        PlayerProfile.Initialize();
-        Settings.IsBackgroundMusicOn = true;
-        Settings.IsSoundFxOn = true;
-        LocalStorage.Instance.SetInt(FirstTimeTutorialScript.CURRENT_TUTORIAL_KEY, -1);
-        LocalStorage.Instance.SetBool("is_tutorial_race_played", true);
-        LocalStorage.Instance.SaveWithHash();
-        return dir;
-    }
-
-    /// <summary>What each "show" printed, in order.</summary>
-    private static List<string> Shows(string output)
-    {
-        List<string> shows = new List<string>();
-        string[] parts = output.Split("> show\n");
-        for (int i = 1; i < parts.Length; i++)
-        {
-            int next = parts[i].IndexOf("\n> ", StringComparison.Ordinal);
-            shows.Add(next < 0 ? parts[i] : parts[i].Substring(0, next));
-        }
-        return shows;
-    }
-
-    /// <summary>The saved value of a key, null when it is not saved.</summary>
-    private static string Saved(string dir, string key)
-    {
-        foreach (string line in StartRunner.Saved(dir).Split('\n'))
-        {
-            string[] fields = line.Split('\t');
-            if (fields.Length == 3 && fields[1] == key)
-            {
-                return fields[2];
-            }
-        }
-        return null;
-    }
-
     [Fact]
     public void ChallengeScreenListsTheLevelAndPlaySpendsEnergyOnTheRace()
     {
         LevelInfo level = ZoneManager.GetLevelInfoByLevelNumber(1);
-        string dir = ReturningPlayer();
+        string dir = StartRunner.ReturningPlayer(8, 0);
         string output = StartRunner.Run(dir,
             "wait 2", "click PlayButton", "wait 2", "click Level1", "wait 3", "show",
             "click BackButton", "wait 2", "show",
             "click Level1", "wait 3", "click PlayButton", "wait 2", "show",
             "quit");
-        List<string> shows = Shows(output);
+        List<string> shows = StartRunner.Shows(output);
 
         Assert.Contains("scene: ChallengeScene", shows[0]);
         Assert.Contains("label MapName: " + level.Name, shows[0]);
@@ -77,27 +30,27 @@ public class MenuJobs2Tests
         Assert.Contains("label FacebookLoginButton: Login to see your friends score", shows[0]);
         Assert.Contains("scene: ZoneSelectionScene", shows[1]);
         Assert.Contains("scene: " + level.MapName, shows[2]);
-        Assert.Equal("7", Saved(dir, "current_energy_points"));
+        Assert.Equal("7", StartRunner.Saved(dir, "current_energy_points"));
     }
 
     [Fact]
     public void StoreSelectsTheOwnedCharacterAndABuyEndsInTheBillingRefusal()
     {
-        string dir = ReturningPlayer();
+        string dir = StartRunner.ReturningPlayer(8, 0);
         string output = StartRunner.Run(dir,
             "wait 2", "click StoreButton", "wait 1", "show",
             "click Santa", "click Bruce", "wait 1", "show",
             "quit");
-        List<string> shows = Shows(output);
+        List<string> shows = StartRunner.Shows(output);
 
         Assert.Contains("scene: StoreMyCharactersScene", shows[0]);
         Assert.Contains("label Santa: Santa\n  label Status: Selected", shows[0]);
         Assert.Contains("label Bruce: Bruce\n  label Price: 500\n  label Status: $0.99", shows[0]);
         Assert.Contains("label Santa: Santa\n  label Status: Selected", shows[1]);
         Assert.Contains("label PopupMessage: We cannot connect to the Store at the moment.", shows[1]);
-        Assert.Equal("Santa:1", Saved(dir, "characters_owned"));
-        Assert.Equal("Santa", Saved(dir, "current_character"));
-        Assert.Equal("0", Saved(dir, "coins"));
+        Assert.Equal("Santa:1", StartRunner.Saved(dir, "characters_owned"));
+        Assert.Equal("Santa", StartRunner.Saved(dir, "current_character"));
+        Assert.Equal("0", StartRunner.Saved(dir, "coins"));
     }
 
     [Fact]
@@ -115,7 +68,7 @@ public class MenuJobs2Tests
             post.Content = new StringContent(body, Encoding.UTF8, "application/json");
             http.Send(post).EnsureSuccessStatusCode();
         }
-        string dir = ReturningPlayer();
+        string dir = StartRunner.ReturningPlayer(8, 0);
         string output;
         try
         {
@@ -131,7 +84,7 @@ public class MenuJobs2Tests
             Environment.SetEnvironmentVariable("GAME_API_URL", null);
             Environment.SetEnvironmentVariable("GAME_FB_USER", null);
         }
-        List<string> shows = Shows(output);
+        List<string> shows = StartRunner.Shows(output);
 
         Assert.Contains("scene: Leaderboard", shows[0]);
         Assert.Contains("label Rank: 1", shows[0]);
@@ -141,31 +94,31 @@ public class MenuJobs2Tests
         Assert.Contains("Time: 38.78", shows[1]);
         Assert.DoesNotContain("FacebookLoginButton", shows[1]);
         // The map's sync after the sign-in links the account to this progress.
-        Assert.Equal(account, Saved(dir, "facebook_user_id"));
+        Assert.Equal(account, StartRunner.Saved(dir, "facebook_user_id"));
     }
 
     [Fact]
     public void ResultsScreenShowsTheRacesCoinsTimeAndChallenges()
     {
         LevelInfo level = ZoneManager.GetLevelInfoByLevelNumber(1);
-        string dir = ReturningPlayer();
+        string dir = StartRunner.ReturningPlayer(8, 0);
         string output = StartRunner.Run(dir,
             "wait 2", "click PlayButton", "wait 2", "click Level1", "wait 3", "click PlayButton",
             // The first race opens with the powers' introduction, which holds the race until it is closed.
             "wait 3", "click GreatButton", "wait 90", "show",
             "click CoinsDetailsButton", "show",
             "quit");
-        List<string> shows = Shows(output);
+        List<string> shows = StartRunner.Shows(output);
 
         Assert.Contains("scene: WinningScreen", shows[0]);
         Assert.Contains("Name: Player1", shows[0]);
         Assert.Contains("label Challenge1Text: " + level.Challenges[0].Description, shows[0]);
         Assert.Matches(@"label TimeTaken: \d+(\.\d+)?\n", shows[0]);
         string coins = System.Text.RegularExpressions.Regex.Match(shows[0], @"label TotalCoins: (\d+)").Groups[1].Value;
-        Assert.Equal(coins, Saved(dir, "coins"));
+        Assert.Equal(coins, StartRunner.Saved(dir, "coins"));
         Assert.Contains("label PlayAgainButton: Play again", shows[0]);
         Assert.Contains("label CoinsPowerCollected: ", shows[1]);
         Assert.Contains("label CoinsDeaths: ", shows[1]);
-        Assert.Equal("1", Saved(dir, "race_count_for_dfp_native"));
+        Assert.Equal("1", StartRunner.Saved(dir, "race_count_for_dfp_native"));
     }
 }

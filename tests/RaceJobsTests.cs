@@ -42,7 +42,7 @@ public class RaceJobsTests
             "click Level2", "wait 3", "show",
             "quit",
         }).ToArray());
-        List<string> shows = Shows(output);
+        List<string> shows = StartRunner.Shows(output);
         string saved = StartRunner.Saved(dir);
 
         int coinsBefore = int.Parse(Label(shows[0], "HudCoins"));
@@ -104,7 +104,7 @@ public class RaceJobsTests
             "wait 4", "click PauseButton", "click HomeButton", "wait 3", "show",
             "quit",
         }).ToArray());
-        List<string> shows = Shows(output);
+        List<string> shows = StartRunner.Shows(output);
         string saved = StartRunner.Saved(dir);
 
         // Paused: the menu with the level's challenges, and the race clock stands still.
@@ -150,19 +150,6 @@ public class RaceJobsTests
         public string Power;
         public float X;
         public float Y;
-    }
-
-    /// <summary>What each `show` printed, in order.</summary>
-    static List<string> Shows(string output)
-    {
-        List<string> shows = new List<string>();
-        string[] parts = output.Split(new[] { "> show" }, StringSplitOptions.None);
-        for (int i = 1; i < parts.Length; i++)
-        {
-            int next = parts[i].IndexOf("\n> ", StringComparison.Ordinal);
-            shows.Add(next < 0 ? parts[i] : parts[i].Substring(0, next));
-        }
-        return shows;
     }
 
     static string Label(string show, string name)

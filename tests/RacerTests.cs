@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -42,12 +40,7 @@ public class RacerTests
 
     private static void FreshWorld()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "racer_tests_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        UnityEngine.Engine.Reset();
-        Messenger.Cleanup();
-        PlayerProfile.Refresh();
+        InProcess.FreshData();
         // The human racer runs with the current character's attributes from the shipped data.
         PlayerProfile.CharactersOwnedTuple = new Tuple<string, int>[] { new Tuple<string, int>("Santa", 1) };
         PlayerProfile.CurrentCharacterName = "Santa";
@@ -86,7 +79,7 @@ public class RacerTests
     }
 
     [Fact]
-    public void RacerFallsOntoABoxAndIsGrounded()
+    public void RacerFallsOntoABoxThenAStampedJumpLiftsItAndItLandsAgain()
     {
         FreshWorld();
         Box("Ground", 0, 1000, 0);
@@ -99,16 +92,6 @@ public class RacerTests
         // Centre at half the height above the top of the box.
         Assert.InRange(racer.transform.position.y, 19f, 21.5f);
         Assert.InRange(racer.transform.position.x, 99.9f, 100.1f);
-    }
-
-    [Fact]
-    public void StampedJumpLiftsTheRacerAndItLandsAgain()
-    {
-        FreshWorld();
-        Box("Ground", 0, 1000, 0);
-        TestRacer racer = Racer(100, 30);
-        Steps(20);
-        Assert.True(racer.controller.isGrounded);
         float groundY = racer.transform.position.y;
         racer.jump.originalJumpHeight = 60f;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Threading;
 using Xunit;
 
@@ -13,19 +12,9 @@ public class SocialTests
 {
     private static void FreshGame()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "social_tests_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        UnityEngine.Engine.Reset();
-        PlayerProfile.Refresh();
+        InProcess.FreshGame();
         SocialManager.Logout();
         JuneAPI.API_URL.BASE_URL = GameServer.Server.Start();
-
-        // GameManager's own start-up (ads, analytics sessions) is not part of these rules.
-        new UnityEngine.GameObject("FlurrySessionManager").AddComponent<FlurrySessionManager>();
-        GameManager manager = new UnityEngine.GameObject("GameManager").AddComponent<GameManager>();
-        manager.CancelInvoke("LoadGameDetails");
-        manager.Facebook = new FacebookSDK();
         PlayerProfile.Initialize();
     }
 

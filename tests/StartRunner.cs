@@ -1,5 +1,6 @@
 // Runs the start (host) as a child process with typed commands, as a person would, and returns what it printed.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
@@ -39,6 +40,55 @@ public static class StartRunner
 			}
 			return output.Result + error.Result;
 		}
+	}
+
+	/// <summary>
+	/// A fresh data folder holding the progress of a player who finished the tutorial and its race earlier (saved
+	/// and hashed as the game saves it), sound and music on, with the given energy and gems.
+	/// </summary>
+	public static string ReturningPlayer(int energy, int gems)
+	{
+		string dir = NewDataDir();
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		UnityEngine.Engine.Reset();
+		PlayerProfile.Refresh();
+		new UnityEngine.GameObject("FlurrySessionManager").AddComponent<FlurrySessionManager>();
+		PlayerProfile.Initialize();
+		Settings.IsBackgroundMusicOn = true;
+		Settings.IsSoundFxOn = true;
+		LocalStorage.Instance.SetInt(FirstTimeTutorialScript.CURRENT_TUTORIAL_KEY, -1);
+		LocalStorage.Instance.SetBool("is_tutorial_race_played", true);
+		PlayerProfile.CurrentEnergyPoints = energy;
+		PlayerProfile.CurrentGems = gems;
+		LocalStorage.Instance.SaveWithHash();
+		return dir;
+	}
+
+	/// <summary>What each "show" of a run printed, in order.</summary>
+	public static List<string> Shows(string output)
+	{
+		List<string> shows = new List<string>();
+		string[] parts = output.Split("> show\n");
+		for (int i = 1; i < parts.Length; i++)
+		{
+			int next = parts[i].IndexOf("\n> ", StringComparison.Ordinal);
+			shows.Add(next < 0 ? parts[i] : parts[i].Substring(0, next));
+		}
+		return shows;
+	}
+
+	/// <summary>The saved value of a key in a data folder, null when it is not saved.</summary>
+	public static string Saved(string dataDir, string key)
+	{
+		foreach (string line in Saved(dataDir).Split('\n'))
+		{
+			string[] fields = line.Split('\t');
+			if (fields.Length == 3 && fields[1] == key)
+			{
+				return fields[2];
+			}
+		}
+		return null;
 	}
 
 	/// <summary>The saved PlayerPrefs of a data folder, as text.</summary>

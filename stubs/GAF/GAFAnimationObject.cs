@@ -6,11 +6,4 @@ public class GAFAnimationObject
 	public GAFMovieClip movieClip;
 	public MeshFilter filter;
 	public Transform transform;
-
-	public GAFAnimationObject(GAFMovieClip clip, MeshFilter meshFilter, Transform objectTransform)
-	{
-		movieClip = clip;
-		filter = meshFilter;
-		transform = objectTransform;
-	}
 }

@@ -62,31 +62,6 @@ namespace GameServer
             }
         }
 
-        /// <summary>
-        /// Stops the server; everything it kept is dropped.
-        /// </summary>
-        public static void Stop()
-        {
-            HttpListener listener;
-            Thread thread;
-            lock (s_Lock)
-            {
-                listener = s_Listener;
-                thread = s_Thread;
-                s_Listener = null;
-                s_Thread = null;
-                s_BaseUrl = null;
-            }
-            if (listener != null)
-            {
-                listener.Close();
-            }
-            if (thread != null && thread != Thread.CurrentThread)
-            {
-                thread.Join(2000);
-            }
-        }
-
         private static int FreePort()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);

@@ -21,11 +21,6 @@ public abstract class AbstractGoTween
 		}
 	}
 
-	public void pause()
-	{
-		m_IsPlaying = false;
-	}
-
 	/// <summary>
 	/// Jumps to the end values at once and runs the completion callback.
 	/// </summary>

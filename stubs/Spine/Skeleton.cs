@@ -6,6 +6,5 @@ namespace Spine
 		public float r = 1.0f;
 		public float g = 1.0f;
 		public float b = 1.0f;
-		public float a = 1.0f;
 	}
 }

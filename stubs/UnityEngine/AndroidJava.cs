@@ -15,12 +15,6 @@ namespace UnityEngine
 			m_ClassName = className;
 		}
 
-		internal string ClassName { get { return m_ClassName; } }
-
-		public void Call(string methodName, params object[] args)
-		{
-		}
-
 		public ReturnType Call<ReturnType>(string methodName, params object[] args)
 		{
 			if (methodName == "getLaunchIntentForPackage")
@@ -34,27 +28,9 @@ namespace UnityEngine
 		{
 		}
 
-		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
-		{
-			return Answer<ReturnType>(methodName);
-		}
-
-		public FieldType Get<FieldType>(string fieldName)
-		{
-			return Answer<FieldType>(fieldName);
-		}
-
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
 			return Answer<FieldType>(fieldName);
-		}
-
-		public void Set<FieldType>(string fieldName, FieldType val)
-		{
-		}
-
-		public void SetStatic<FieldType>(string fieldName, FieldType val)
-		{
 		}
 
 		public void Dispose()

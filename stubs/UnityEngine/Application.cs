@@ -14,7 +14,6 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2
 	}
 
@@ -64,21 +63,12 @@ namespace UnityEngine
 			}
 		}
 
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-
 		public static string loadedLevelName { get { return Engine.s_LoadedLevelName; } }
-
-		public static int loadedLevel { get { return Engine.s_LoadedLevel; } }
 
 		/// <summary>As in the engine, the load happens at the end of the frame.</summary>
 		public static void LoadLevel(string name)
 		{
 			Engine.QueueSceneLoad(name);
-		}
-
-		public static void LoadLevel(int index)
-		{
-			Engine.QueueSceneLoad(Engine.SceneName(index));
 		}
 
 		/// <summary>The load happens at the start of the next frame; the operation is done then.</summary>

@@ -4,37 +4,18 @@ using System;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
-	}
 
 	public class Camera : Behaviour
 	{
 		private bool m_Orthographic;
 		private float m_OrthographicSize = 5f;
 		private float m_FieldOfView = 60f;
-		private float m_NearClipPlane = 0.3f;
-		private float m_FarClipPlane = 1000f;
 		private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
-		private Color m_BackgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
-		private CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
 		private int m_CullingMask = -1;
-		private float m_Depth;
 
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
-		public bool isOrthoGraphic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
-		public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
-		public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
 		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
-		public float depth { get { return m_Depth; } set { m_Depth = value; } }
 
 		// Normalised viewport rectangle on the screen.
 		public Rect rect
@@ -53,9 +34,6 @@ namespace UnityEngine
 			get { return new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, m_Rect.width * Screen.width, m_Rect.height * Screen.height); }
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 
 		public float aspect
 		{
@@ -150,18 +128,6 @@ namespace UnityEngine
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
 			return ViewportToWorldPoint(ScreenToViewportPoint(position));
-		}
-
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			Vector3 viewport = ScreenToViewportPoint(position);
-			if (m_Orthographic)
-			{
-				Vector3 origin = ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, m_NearClipPlane));
-				return new Ray(origin, Vector3.forward);
-			}
-			Vector3 near = ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, m_NearClipPlane));
-			return new Ray(transform.position, near - transform.position);
 		}
 	}
 }

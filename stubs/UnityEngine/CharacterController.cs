@@ -11,30 +11,18 @@ namespace UnityEngine
 		None = 0,
 		Sides = 1,
 		Above = 2,
-		Below = 4,
-		CollidedSides = 1,
-		CollidedAbove = 2,
-		CollidedBelow = 4
-	}
+		Below = 4	}
 
 	public class CharacterController : Collider
 	{
 		private Vector3 m_Center = Vector3.zero;
 		private float m_Radius = 0.5f;
 		private float m_Height = 2f;
-		private float m_SlopeLimit = 45f;
-		private float m_StepOffset = 0.3f;
 		private CollisionFlags m_CollisionFlags = CollisionFlags.None;
 		private Vector3 m_Velocity = Vector3.zero;
 		private float m_SimpleMoveFallSpeed;
-		private bool m_DetectCollisions = true;
-
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public float radius { get { return m_Radius; } set { m_Radius = value; } }
 		public float height { get { return m_Height; } set { m_Height = value; } }
-		public float slopeLimit { get { return m_SlopeLimit; } set { m_SlopeLimit = value; } }
-		public float stepOffset { get { return m_StepOffset; } set { m_StepOffset = value; } }
-		public bool detectCollisions { get { return m_DetectCollisions; } set { m_DetectCollisions = value; } }
 
 		public CollisionFlags collisionFlags { get { return m_CollisionFlags; } }
 		public bool isGrounded { get { return (m_CollisionFlags & CollisionFlags.Below) != 0; } }

@@ -37,16 +37,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 ClosestPointOnBounds(Vector3 position)
-		{
-			return bounds.ClosestPoint(position);
-		}
-
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			return Physics.RaycastCollider(this, ray, maxDistance, out hitInfo);
-		}
-
 		// Local box of the collider: centre and full size before the transform is applied.
 		internal virtual void GetLocalBox(out Vector3 center, out Vector3 size)
 		{
@@ -105,9 +95,6 @@ namespace UnityEngine
 		private Vector3 m_Center = Vector3.zero;
 		private float m_Radius = 0.5f;
 
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public float radius { get { return m_Radius; } set { m_Radius = value; } }
-
 		internal override void GetLocalBox(out Vector3 center, out Vector3 size)
 		{
 			center = m_Center;
@@ -122,12 +109,7 @@ namespace UnityEngine
 		private float m_Radius = 0.5f;
 		private float m_Height = 2f;
 		private int m_Direction = 1;
-
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public float radius { get { return m_Radius; } set { m_Radius = value; } }
-		public float height { get { return m_Height; } set { m_Height = value; } }
-		// 0 = x, 1 = y, 2 = z: the axis the capsule's height runs along.
-		public int direction { get { return m_Direction; } set { m_Direction = value; } }
 
 		internal override void GetLocalBox(out Vector3 center, out Vector3 size)
 		{

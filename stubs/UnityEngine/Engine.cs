@@ -184,26 +184,6 @@ namespace UnityEngine
 			Input.s_PendingKeys.Add(key);
 		}
 
-		public static void SetMouse(Vector3 position)
-		{
-			Input.s_MousePosition = position;
-		}
-
-		/// <summary>A touch seen during the next frame.</summary>
-		public static void Touch(Vector2 position, TouchPhase phase)
-		{
-			Touch t = new Touch();
-			t.fingerId = Input.s_PendingTouches.Count;
-			t.position = position;
-			t.phase = phase;
-			Input.s_PendingTouches.Add(t);
-		}
-
-		public static void SetAxis(string axisName, float value)
-		{
-			Input.s_Axes[axisName] = value;
-		}
-
 		public static void Run(float seconds)
 		{
 			int frames = (int)Math.Round(seconds / Time.FrameSeconds);
@@ -278,18 +258,6 @@ namespace UnityEngine
 			}
 			PlayerPrefs.Save();
 			QuitRequested = true;
-		}
-
-		/// <summary>Sends OnApplicationPause(paused), as a device does when the app goes to the background.</summary>
-		public static void Pause(bool paused)
-		{
-			foreach (Behaviour b in s_Behaviours.ToArray())
-			{
-				if (IsLive(b) && b.m_AwakeCalled && b.m_GameObject.activeInHierarchy)
-				{
-					Call(b, "OnApplicationPause", 1, new object[] { paused });
-				}
-			}
 		}
 
 		// =====================================================================================
@@ -1222,15 +1190,6 @@ namespace UnityEngine
 				}
 			}
 			s_Coroutines.RemoveAll(co => co.Finished);
-		}
-
-		// =====================================================================================
-		// Scenes
-		// =====================================================================================
-
-		internal static string SceneName(int index)
-		{
-			return index >= 0 && index < s_SceneOrder.Count ? s_SceneOrder[index] : null;
 		}
 
 		/// <summary>Destroys what is not kept, runs the builder (life-cycle calls deferred), then Awake/OnEnable, then OnLevelWasLoaded to kept objects.</summary>

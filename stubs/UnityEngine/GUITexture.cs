@@ -4,11 +4,8 @@ namespace UnityEngine
 {
 	public class GUITexture : Behaviour
 	{
-		private Texture m_Texture;
 		private Color m_Color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		private Rect m_PixelInset = new Rect(0f, 0f, 0f, 0f);
-
-		public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
 		public Color color { get { return m_Color; } set { m_Color = value; } }
 		public Rect pixelInset { get { return m_PixelInset; } set { m_PixelInset = value; } }
 
@@ -27,11 +24,6 @@ namespace UnityEngine
 		public bool HitTest(Vector3 screenPosition)
 		{
 			return enabled && gameObject.activeInHierarchy && GetScreenRect().Contains(screenPosition);
-		}
-
-		public bool HitTest(Vector3 screenPosition, Camera camera)
-		{
-			return HitTest(screenPosition);
 		}
 	}
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		Space = 32,
 		D = 100,
@@ -17,12 +16,7 @@ namespace UnityEngine
 
 	public enum TouchPhase
 	{
-		Began = 0,
-		Moved = 1,
-		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
-	}
+		Began = 0	}
 
 	public struct Touch
 	{
@@ -46,7 +40,6 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 
 		/// <summary>"Jump" is the Space key.</summary>
 		public static bool GetButton(string buttonName)

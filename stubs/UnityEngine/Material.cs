@@ -24,8 +24,6 @@ namespace UnityEngine
 			}
 			return shader;
 		}
-
-		public bool isSupported { get { return true; } }
 	}
 
 	public class Material : Object
@@ -63,40 +61,16 @@ namespace UnityEngine
 		{
 		}
 
-		public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
-		public int renderQueue { get { return m_RenderQueue; } set { m_RenderQueue = value; } }
-
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-
-		public bool HasProperty(string propertyName)
-		{
-			return m_Colors.ContainsKey(propertyName) || m_Floats.ContainsKey(propertyName)
-				|| m_Vectors.ContainsKey(propertyName) || m_Textures.ContainsKey(propertyName)
-				|| propertyName == "_Color" || propertyName == "_MainTex";
-		}
 
 		public void SetColor(string propertyName, Color value) { m_Colors[propertyName] = value; }
 		public Color GetColor(string propertyName)
 		{
 			Color c;
 			return m_Colors.TryGetValue(propertyName, out c) ? c : Color.white;
-		}
-
-		public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
-		public float GetFloat(string propertyName)
-		{
-			float f;
-			return m_Floats.TryGetValue(propertyName, out f) ? f : 0f;
-		}
-
-		public void SetVector(string propertyName, Vector4 value) { m_Vectors[propertyName] = value; }
-		public Vector4 GetVector(string propertyName)
-		{
-			Vector4 v;
-			return m_Vectors.TryGetValue(propertyName, out v) ? v : Vector4.zero;
 		}
 
 		public void SetTexture(string propertyName, Texture value) { m_Textures[propertyName] = value; }
@@ -118,16 +92,6 @@ namespace UnityEngine
 		{
 			Vector2 v;
 			return m_Scales.TryGetValue(propertyName, out v) ? v : Vector2.one;
-		}
-
-		public void CopyPropertiesFromMaterial(Material source)
-		{
-			foreach (KeyValuePair<string, Color> p in source.m_Colors) m_Colors[p.Key] = p.Value;
-			foreach (KeyValuePair<string, float> p in source.m_Floats) m_Floats[p.Key] = p.Value;
-			foreach (KeyValuePair<string, Vector4> p in source.m_Vectors) m_Vectors[p.Key] = p.Value;
-			foreach (KeyValuePair<string, Texture> p in source.m_Textures) m_Textures[p.Key] = p.Value;
-			foreach (KeyValuePair<string, Vector2> p in source.m_Offsets) m_Offsets[p.Key] = p.Value;
-			foreach (KeyValuePair<string, Vector2> p in source.m_Scales) m_Scales[p.Key] = p.Value;
 		}
 	}
 

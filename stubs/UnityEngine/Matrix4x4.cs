@@ -66,8 +66,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 		public static Matrix4x4 identity
 		{
 			get
@@ -78,132 +76,12 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
-		{
-			// Columns: rotation axes scaled, then translation.
-			Vector3 cx = q * new Vector3(s.x, 0f, 0f);
-			Vector3 cy = q * new Vector3(0f, s.y, 0f);
-			Vector3 cz = q * new Vector3(0f, 0f, s.z);
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = cx.x; m.m10 = cx.y; m.m20 = cx.z;
-			m.m01 = cy.x; m.m11 = cy.y; m.m21 = cy.z;
-			m.m02 = cz.x; m.m12 = cz.y; m.m22 = cz.z;
-			m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
-			m.m33 = 1f;
-			return m;
-		}
-
-		public static Matrix4x4 Translate(Vector3 v) { return TRS(v, Quaternion.identity, Vector3.one); }
-		public static Matrix4x4 Scale(Vector3 v) { return TRS(Vector3.zero, Quaternion.identity, v); }
-
-		public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
-		public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
-		public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-		public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
-
-		public Vector3 MultiplyPoint(Vector3 v)
-		{
-			float x = m00 * v.x + m01 * v.y + m02 * v.z + m03;
-			float y = m10 * v.x + m11 * v.y + m12 * v.z + m13;
-			float z = m20 * v.x + m21 * v.y + m22 * v.z + m23;
-			float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-			if (w != 0f && w != 1f)
-			{
-				w = 1f / w;
-				x *= w; y *= w; z *= w;
-			}
-			return new Vector3(x, y, z);
-		}
-
 		public Vector3 MultiplyPoint3x4(Vector3 v)
 		{
 			return new Vector3(
 				m00 * v.x + m01 * v.y + m02 * v.z + m03,
 				m10 * v.x + m11 * v.y + m12 * v.z + m13,
 				m20 * v.x + m21 * v.y + m22 * v.z + m23);
-		}
-
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z,
-				m10 * v.x + m11 * v.y + m12 * v.z,
-				m20 * v.x + m21 * v.y + m22 * v.z);
-		}
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 r = new Matrix4x4();
-				for (int row = 0; row < 4; row++)
-				{
-					for (int col = 0; col < 4; col++)
-					{
-						r[row, col] = this[col, row];
-					}
-				}
-				return r;
-			}
-		}
-
-		public Matrix4x4 inverse { get { return Inverse(this); } }
-
-		public static Matrix4x4 Inverse(Matrix4x4 m)
-		{
-			// Gauss-Jordan elimination with partial pivoting; a singular matrix gives zero.
-			float[,] a = new float[4, 8];
-			for (int r = 0; r < 4; r++)
-			{
-				for (int c = 0; c < 4; c++) a[r, c] = m[r, c];
-				a[r, 4 + r] = 1f;
-			}
-			for (int col = 0; col < 4; col++)
-			{
-				int pivot = col;
-				for (int r = col + 1; r < 4; r++)
-				{
-					if (Math.Abs(a[r, col]) > Math.Abs(a[pivot, col])) pivot = r;
-				}
-				if (Math.Abs(a[pivot, col]) < 1E-12f) return zero;
-				if (pivot != col)
-				{
-					for (int c = 0; c < 8; c++)
-					{
-						float t = a[col, c]; a[col, c] = a[pivot, c]; a[pivot, c] = t;
-					}
-				}
-				float inv = 1f / a[col, col];
-				for (int c = 0; c < 8; c++) a[col, c] *= inv;
-				for (int r = 0; r < 4; r++)
-				{
-					if (r == col) continue;
-					float f = a[r, col];
-					if (f == 0f) continue;
-					for (int c = 0; c < 8; c++) a[r, c] -= f * a[col, c];
-				}
-			}
-			Matrix4x4 result = new Matrix4x4();
-			for (int r = 0; r < 4; r++)
-			{
-				for (int c = 0; c < 4; c++) result[r, c] = a[r, 4 + c];
-			}
-			return result;
-		}
-
-		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-		{
-			Matrix4x4 r = new Matrix4x4();
-			for (int row = 0; row < 4; row++)
-			{
-				for (int col = 0; col < 4; col++)
-				{
-					float sum = 0f;
-					for (int k = 0; k < 4; k++) sum += a[row, k] * b[k, col];
-					r[row, col] = sum;
-				}
-			}
-			return r;
 		}
 
 		public static Vector4 operator *(Matrix4x4 m, Vector4 v)

@@ -10,7 +10,6 @@ namespace UnityEngine
 
 		string m_Name;
 		internal bool m_Destroyed;
-		internal bool m_DestroyPending;
 		readonly int m_InstanceId;
 
 		public Object()

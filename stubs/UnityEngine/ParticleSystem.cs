@@ -14,63 +14,20 @@ namespace UnityEngine
 		private bool m_Loop = true;
 		private bool m_PlayOnAwake = true;
 		private bool m_EnableEmission = true;
-		private float m_EmissionRate = 10f;
 		private float m_StartLifetime = 5f;
-		private float m_StartSpeed = 5f;
-		private float m_StartSize = 1f;
-		private Color m_StartColor = Color.white;
-		private float m_PlaybackSpeed = 1f;
 
 		// -1: never started yet (a play-on-awake system starts on first use).
 		private float m_PlayStartTime = -1f;
 		private float m_StopTime = -1f;
 		private bool m_Paused;
 		private bool m_Stopped;
-
-		public float duration { get { return m_Duration; } }
-		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
 		public bool enableEmission { get { return m_EnableEmission; } set { m_EnableEmission = value; } }
-		public float emissionRate { get { return m_EmissionRate; } set { m_EmissionRate = value; } }
-		public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
-		public float startSpeed { get { return m_StartSpeed; } set { m_StartSpeed = value; } }
-		public float startSize { get { return m_StartSize; } set { m_StartSize = value; } }
-		public Color startColor { get { return m_StartColor; } set { m_StartColor = value; } }
-		public float playbackSpeed { get { return m_PlaybackSpeed; } set { m_PlaybackSpeed = value; } }
 
 		private void StartIfOnAwake()
 		{
 			if (m_PlayStartTime < 0f && !m_Stopped && m_PlayOnAwake)
 			{
 				m_PlayStartTime = Time.time;
-			}
-		}
-
-		// Emitting: started, not stopped, not paused, and still within its duration (or looping).
-		public bool isPlaying
-		{
-			get
-			{
-				StartIfOnAwake();
-				if (m_PlayStartTime < 0f || m_Stopped || m_Paused)
-				{
-					return false;
-				}
-				return m_Loop || Time.time - m_PlayStartTime < m_Duration;
-			}
-		}
-
-		public bool isStopped { get { return !IsAlive(false); } }
-		public bool isPaused { get { return m_Paused; } }
-
-		public float time
-		{
-			get
-			{
-				StartIfOnAwake();
-				if (m_PlayStartTime < 0f) return 0f;
-				float t = Time.time - m_PlayStartTime;
-				return m_Loop && m_Duration > 0f ? t % m_Duration : Mathf.Min(t, m_Duration);
 			}
 		}
 
@@ -121,48 +78,6 @@ namespace UnityEngine
 					child.Stop(false);
 				}
 			}
-		}
-
-		public void Pause()
-		{
-			Pause(true);
-		}
-
-		public void Pause(bool withChildren)
-		{
-			m_Paused = true;
-			if (withChildren)
-			{
-				foreach (ParticleSystem child in Children())
-				{
-					child.Pause(false);
-				}
-			}
-		}
-
-		public void Clear()
-		{
-			Clear(true);
-		}
-
-		public void Clear(bool withChildren)
-		{
-			if (m_Stopped)
-			{
-				m_StopTime = -1f;
-			}
-			if (withChildren)
-			{
-				foreach (ParticleSystem child in Children())
-				{
-					child.Clear(false);
-				}
-			}
-		}
-
-		public bool IsAlive()
-		{
-			return IsAlive(true);
 		}
 
 		// Alive while emitting, or while the particles of the last emission still live.

@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		// Gap below which two boxes count as touching rather than apart or overlapping (world units
 		// here are large, so this is far below anything visible).
@@ -70,11 +69,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void IgnoreLayerCollision(int layer1, int layer2)
-		{
-			IgnoreLayerCollision(layer1, layer2, true);
-		}
-
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
 		{
 			if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)
@@ -85,68 +79,12 @@ namespace UnityEngine
 			s_IgnoredLayers[layer2, layer1] = ignore;
 		}
 
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-		{
-			if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)
-			{
-				return false;
-			}
-			return s_IgnoredLayers[layer1, layer2];
-		}
-
 		#endregion
-
 		#region Raycast
-
-		public static bool Raycast(Vector3 origin, Vector3 direction)
-		{
-			RaycastHit hit;
-			return Raycast(new Ray(origin, direction), out hit, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-		{
-			RaycastHit hit;
-			return Raycast(new Ray(origin, direction), out hit, maxDistance, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-		{
-			RaycastHit hit;
-			return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
-		{
-			return Raycast(new Ray(origin, direction), out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
 		{
 			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-		{
-			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Ray ray)
-		{
-			RaycastHit hit;
-			return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance)
-		{
-			RaycastHit hit;
-			return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance, int layerMask)
-		{
-			RaycastHit hit;
-			return Raycast(ray, out hit, maxDistance, layerMask);
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)

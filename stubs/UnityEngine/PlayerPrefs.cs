@@ -57,8 +57,6 @@ namespace UnityEngine
 
 		public static void DeleteKey(string key) { Values.Remove(key); }
 
-		public static void DeleteAll() { Values.Clear(); }
-
 		/// <summary>Writes every value to the file.</summary>
 		public static void Save()
 		{

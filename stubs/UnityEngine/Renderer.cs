@@ -9,15 +9,10 @@ namespace UnityEngine
 		private bool m_MaterialsInstanced;
 		private bool m_CastShadows = true;
 		private bool m_ReceiveShadows = true;
-		private int m_SortingOrder;
-		private string m_SortingLayerName = "Default";
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public bool castShadows { get { return m_CastShadows; } set { m_CastShadows = value; } }
 		public bool receiveShadows { get { return m_ReceiveShadows; } set { m_ReceiveShadows = value; } }
-		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-		public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
-		public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial
 		{
@@ -29,16 +24,6 @@ namespace UnityEngine
 					m_SharedMaterials = new Material[1];
 				}
 				m_SharedMaterials[0] = value;
-				m_MaterialsInstanced = false;
-			}
-		}
-
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])m_SharedMaterials.Clone(); }
-			set
-			{
-				m_SharedMaterials = value != null ? (Material[])value.Clone() : new Material[0];
 				m_MaterialsInstanced = false;
 			}
 		}
@@ -57,16 +42,6 @@ namespace UnityEngine
 				return m_SharedMaterials[0];
 			}
 			set { sharedMaterial = value; m_MaterialsInstanced = true; }
-		}
-
-		public Material[] materials
-		{
-			get
-			{
-				InstanceMaterials();
-				return (Material[])m_SharedMaterials.Clone();
-			}
-			set { sharedMaterials = value; m_MaterialsInstanced = true; }
 		}
 
 		private void InstanceMaterials()
@@ -117,18 +92,5 @@ namespace UnityEngine
 		private Mesh m_Mesh;
 
 		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
-
-		public Mesh mesh
-		{
-			get
-			{
-				if (m_Mesh == null)
-				{
-					m_Mesh = new Mesh();
-				}
-				return m_Mesh;
-			}
-			set { m_Mesh = value; }
-		}
 	}
 }

@@ -29,8 +29,6 @@ namespace UnityEngine
 				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
 			}
 		}
-
-		public byte[] bytes { get { return m_Bytes; } }
 	}
 
 	public static class Resources

@@ -15,32 +15,16 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		private Vector3 m_Velocity = Vector3.zero;
-		private Vector3 m_AngularVelocity = Vector3.zero;
 		private bool m_UseGravity = true;
 		private bool m_IsKinematic;
 		private float m_Mass = 1f;
 		private float m_Drag;
-		private float m_AngularDrag = 0.05f;
 		private Vector3 m_PendingAcceleration = Vector3.zero;
 
 		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-		public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
 		public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
-		public float mass { get { return m_Mass; } set { m_Mass = value > 0f ? value : 1E-07f; } }
 		public float drag { get { return m_Drag; } set { m_Drag = value; } }
-		public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = value; } }
-
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-
-		public void AddForce(Vector3 force)
-		{
-			AddForce(force, ForceMode.Force);
-		}
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
@@ -63,16 +47,6 @@ namespace UnityEngine
 					m_Velocity += force;
 					break;
 			}
-		}
-
-		public void AddForce(float x, float y, float z)
-		{
-			AddForce(new Vector3(x, y, z), ForceMode.Force);
-		}
-
-		public void AddForce(float x, float y, float z, ForceMode mode)
-		{
-			AddForce(new Vector3(x, y, z), mode);
 		}
 
 		// One physics step: integrate and move; called by Physics.Step for non-kinematic bodies.

@@ -27,11 +27,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
-		}
-
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (ReferenceEquals(newParent, m_Parent))
@@ -88,11 +83,7 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return m_Children.Count; } }
-
 		public int GetChildCount() { return m_Children.Count; }
-
-		public Transform GetChild(int index) { return m_Children[index]; }
 
 		/// <summary>A child by name; a name with '/' is a path through the children.</summary>
 		public Transform Find(string name)
@@ -194,7 +185,6 @@ namespace UnityEngine
 
 		public Vector3 right { get { return Rotate(rotation, new Vector3(1f, 0f, 0f)); } }
 		public Vector3 up { get { return Rotate(rotation, new Vector3(0f, 1f, 0f)); } }
-		public Vector3 forward { get { return Rotate(rotation, new Vector3(0f, 0f, 1f)); } }
 
 		// ---- Conversions ----
 

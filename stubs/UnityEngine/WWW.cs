@@ -31,12 +31,6 @@ namespace UnityEngine
 			Begin(null, null);
 		}
 
-		public WWW(string url, byte[] postData)
-		{
-			m_Url = url;
-			Begin(postData ?? new byte[0], null);
-		}
-
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_Url = url;
@@ -46,8 +40,6 @@ namespace UnityEngine
 		public string url { get { return m_Url; } }
 		// A poll while the request runs waits up to one frame of real time, as a device's frame would last.
 		public bool isDone { get { if (!m_IsDone && m_Task != null) ((IAsyncResult)m_Task).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(Time.FrameSeconds)); return m_IsDone; } }
-		public float progress { get { return m_IsDone ? 1f : 0f; } }
-		public float uploadProgress { get { return m_IsDone ? 1f : 0f; } }
 
 		public string error
 		{
@@ -57,20 +49,6 @@ namespace UnityEngine
 		public byte[] bytes
 		{
 			get { lock (m_Lock) { return m_IsDone ? (m_Bytes ?? new byte[0]) : new byte[0]; } }
-		}
-
-		public string text
-		{
-			get
-			{
-				byte[] data = bytes;
-				return data.Length == 0 ? "" : Encoding.UTF8.GetString(data);
-			}
-		}
-
-		public Dictionary<string, string> responseHeaders
-		{
-			get { lock (m_Lock) { return new Dictionary<string, string>(m_ResponseHeaders); } }
 		}
 
 		// A texture sized from the downloaded image (a small blank one when the data is no image).
@@ -103,11 +81,6 @@ namespace UnityEngine
 		public static string EscapeURL(string s)
 		{
 			return s == null ? null : WebUtility.UrlEncode(s);
-		}
-
-		public static string UnEscapeURL(string s)
-		{
-			return s == null ? null : WebUtility.UrlDecode(s);
 		}
 
 		private void Begin(byte[] postData, Dictionary<string, string> headers)

@@ -23,16 +23,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		get { return GetComponent<tk2dBaseSprite>(); }
 	}
 
-	public tk2dSpriteAnimationClip CurrentClip
-	{
-		get { return m_CurrentClip; }
-	}
-
-	public bool Playing
-	{
-		get { return m_Playing; }
-	}
-
 	public int GetClipIdByName(string clipName)
 	{
 		return Library == null ? -1 : Library.GetClipIdByName(clipName);
