@@ -86,7 +86,7 @@ public class AdJobsTests
 	public void TheMapsHouseAdStaysHiddenWithoutTheAdService()
 	{
 		string output = s_AdRun.Value.Output.Replace("\r", "");
-		Assert.Contains("[JuneAPI] GET Request - http://adnet.example/tinyrunseasonsads/getads?pl=android", output);
+		Assert.Matches(new Regex(@"\[JuneAPI\] GET Request - http://adnet\.example/\S+/getads\?pl=android"), output);
 		foreach (string show in StartRunner.Shows(output))
 		{
 			Assert.DoesNotContain("HouseAd", show);

@@ -12,34 +12,17 @@ namespace GoogleMobileAds.Api
 
     public class AdRequest
     {
-        private readonly List<string> TestDevices;
-        private readonly Dictionary<string, string> Extras;
-
-        private AdRequest(Builder builder)
+        private AdRequest()
         {
-            TestDevices = new List<string>(builder.m_TestDevices);
-            Extras = new Dictionary<string, string>(builder.m_Extras);
         }
 
-        public override string ToString()
-        {
-            return Describe(TestDevices, Extras);
-        }
-
-        private static string Describe(List<string> testDevices, Dictionary<string, string> extras)
-        {
-            List<string> pairs = new List<string>();
-            foreach (KeyValuePair<string, string> pair in extras)
-            {
-                pairs.Add(pair.Key + "=" + pair.Value);
-            }
-            return "AdRequest test devices [" + string.Join(",", testDevices) + "] extras {" + string.Join(",", pairs) + "}";
-        }
-
+        /// <summary>
+        /// Collects test devices and extras (printed by its ToString); no ad server ever reads them here.
+        /// </summary>
         public class Builder
         {
-            internal readonly List<string> m_TestDevices = new List<string>();
-            internal readonly Dictionary<string, string> m_Extras = new Dictionary<string, string>();
+            private readonly List<string> m_TestDevices = new List<string>();
+            private readonly Dictionary<string, string> m_Extras = new Dictionary<string, string>();
 
             public Builder AddTestDevice(string deviceId)
             {
@@ -55,12 +38,17 @@ namespace GoogleMobileAds.Api
 
             public AdRequest Build()
             {
-                return new AdRequest(this);
+                return new AdRequest();
             }
 
             public override string ToString()
             {
-                return Describe(m_TestDevices, m_Extras);
+                List<string> pairs = new List<string>();
+                foreach (KeyValuePair<string, string> pair in m_Extras)
+                {
+                    pairs.Add(pair.Key + "=" + pair.Value);
+                }
+                return "AdRequest test devices [" + string.Join(",", m_TestDevices) + "] extras {" + string.Join(",", pairs) + "}";
             }
         }
     }

@@ -1,5 +1,6 @@
-// Stand-in for the game's web server: what the server keeps (players with their last posted profile, level times and
-// purchases; gifts sent and asked for) and the answer to each path of JuneAPI.API_URL. Plain storage and look-up.
+// Stand-in for the game's web server: what the server keeps (players with their last posted profile and level times;
+// gifts sent and asked for) and the answer to each path of JuneAPI.API_URL. Plain storage and look-up; purchases are
+// acknowledged, nothing reads them back.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,7 +24,6 @@ namespace GameServer
             /// Level rows { zn, lv, time, cc, ts } by "zone:level".
             /// </summary>
             public readonly Dictionary<string, JsonObject> Levels = new Dictionary<string, JsonObject>();
-            public readonly List<JsonNode> Purchases = new List<JsonNode>();
 
             public bool HasPlayed
             {
@@ -69,7 +69,7 @@ namespace GameServer
         {
             switch (path.ToLowerInvariant())
             {
-                case "purchase/add": return PurchaseAdd(request);
+                case "purchase/add": return Ok("Purchase received");
                 case "purchase/addrange": return PurchaseAddRange(request);
                 case "settings/detailstats": return Ok("Settings").With("log_stats", 0);
                 case "settings/getlatestversion": return Ok("Settings").With("latest_version", 0).With("force_update", false);
@@ -96,30 +96,10 @@ namespace GameServer
 
         #region Answers
 
-        private JsonObject PurchaseAdd(JsonObject request)
-        {
-            Player player = Writer(request);
-            if (player != null)
-            {
-                player.Purchases.Add(Without(request, "fbid"));
-            }
-            return Ok("Purchase stored");
-        }
-
         private JsonObject PurchaseAddRange(JsonObject request)
         {
-            Player player = Writer(request);
             JsonArray purchases = request["purchases"] as JsonArray;
-            int count = 0;
-            if (player != null && purchases != null)
-            {
-                foreach (JsonNode purchase in purchases)
-                {
-                    player.Purchases.Add(purchase == null ? null : purchase.DeepClone());
-                    count++;
-                }
-            }
-            return Ok(count + " purchases stored");
+            return Ok((purchases == null ? 0 : purchases.Count) + " purchases received");
         }
 
         private JsonObject SavePlayerStats(JsonObject request)
@@ -586,13 +566,6 @@ namespace GameServer
         {
             JsonArray array = node as JsonArray;
             return array == null ? Enumerable.Empty<JsonObject>() : array.OfType<JsonObject>();
-        }
-
-        private static JsonObject Without(JsonObject source, string key)
-        {
-            JsonObject copy = (JsonObject)source.DeepClone();
-            copy.Remove(key);
-            return copy;
         }
 
         private static JsonNode Clone(JsonNode node)

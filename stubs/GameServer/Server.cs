@@ -1,6 +1,6 @@
 // Stand-in for the game's web server (JuneAPI.API_URL.BASE_URL): a small HTTP server on 127.0.0.1 that answers every
-// path JuneAPI calls with the keys the client reads, keeps what clients post (profiles, level times, purchases, gifts
-// sent and requested) in memory and answers reads from it. No game rules live here: plain storage and look-up.
+// path JuneAPI calls with the keys the client reads, keeps what clients post (profiles, level times, gifts sent and
+// requested) in memory and answers reads from it. No game rules live here: plain storage and look-up.
 using System;
 using System.IO;
 using System.Net;
@@ -14,7 +14,6 @@ namespace GameServer
     public static class Server
     {
         private static readonly object s_Lock = new object();
-        private static HttpListener s_Listener;
         private static Thread s_Thread;
         private static string s_BaseUrl;
         private static Records s_Records;
@@ -48,7 +47,6 @@ namespace GameServer
                         listener.Close();
                         continue;
                     }
-                    s_Listener = listener;
                     s_Records = new Records();
                     s_BaseUrl = string.Format("http://127.0.0.1:{0}", port);
                     s_Thread = new Thread(() => Serve(listener));
@@ -82,7 +80,7 @@ namespace GameServer
                 }
                 catch (Exception)
                 {
-                    // Closed by Stop.
+                    // The listener was closed.
                     return;
                 }
                 try
@@ -146,8 +144,7 @@ namespace GameServer
 
         /// <summary>
         /// The request's fields: the query string's, plus those of the body. A body is the client's envelope
-        /// { "key":..., "payload":"<escaped JSON>" } (as raw JSON, or as a form field holding it), a plain JSON object,
-        /// or form fields. Null when the body cannot be read.
+        /// { "key":..., "payload":"<escaped JSON>" } or a plain JSON object. Null when the body cannot be read.
         /// </summary>
         private static JsonObject ReadFields(HttpListenerRequest request)
         {
@@ -187,41 +184,17 @@ namespace GameServer
             {
                 return new JsonObject();
             }
-            if (body.StartsWith("{"))
+            JsonObject envelope = ParseObject(body);
+            if (envelope == null)
             {
-                JsonObject envelope = ParseObject(body);
-                if (envelope == null)
-                {
-                    return null;
-                }
-                string payload = Records.Text(envelope["payload"]);
-                if (payload != null)
-                {
-                    return ParseObject(Unescape(payload));
-                }
-                return envelope;
+                return null;
             }
-            JsonObject form = new JsonObject();
-            foreach (string pair in body.Split('&'))
+            string payload = Records.Text(envelope["payload"]);
+            if (payload != null)
             {
-                if (pair.Length == 0)
-                {
-                    continue;
-                }
-                int equals = pair.IndexOf('=');
-                string key = Unescape(equals < 0 ? pair : pair.Substring(0, equals));
-                string value = equals < 0 ? string.Empty : Unescape(pair.Substring(equals + 1));
-                if (value.TrimStart().StartsWith("{"))
-                {
-                    JsonObject inner = ParseBody(value);
-                    if (inner != null)
-                    {
-                        return inner;
-                    }
-                }
-                form[key] = value;
+                return ParseObject(Unescape(payload));
             }
-            return form;
+            return envelope;
         }
 
         private static JsonObject ParseObject(string text)

@@ -65,7 +65,6 @@ public abstract class AbstractGoTween
 
 	internal abstract void finishNow();
 
-
 	/// <summary>
 	/// False when the tweened object has been destroyed.
 	/// </summary>

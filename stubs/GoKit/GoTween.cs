@@ -41,7 +41,6 @@ public class GoTween : AbstractGoTween
 		applyAll(1.0f);
 	}
 
-
 	internal override bool targetAlive()
 	{
 		if (m_Target is UnityEngine.Object)

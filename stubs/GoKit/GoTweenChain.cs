@@ -54,7 +54,6 @@ public class GoTweenChain : AbstractGoTween
 		}
 	}
 
-
 	internal override bool targetAlive()
 	{
 		return true;

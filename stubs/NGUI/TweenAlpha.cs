@@ -1,4 +1,4 @@
-// Stand-in for the NGUI plug-in: TweenAlpha, tweens the alpha of the widget (else the panel) on its object.
+// Stand-in for the NGUI plug-in: TweenAlpha, tweens the alpha of the widget on its object.
 using UnityEngine;
 
 public class TweenAlpha : UITweener
@@ -6,16 +6,9 @@ public class TweenAlpha : UITweener
 	public float from = 1f;
 	public float to = 1f;
 
-	protected override void OnUpdate(float factor, bool isFinished)
+	protected override void OnUpdate(float factor)
 	{
-		float value = from * (1f - factor) + to * factor;
 		UIWidget widget = GetComponent<UIWidget>();
-		if (widget != null)
-		{
-			widget.alpha = value;
-			return;
-		}
-		UIPanel panel = GetComponent<UIPanel>();
-		if (panel != null) panel.alpha = value;
+		if (widget != null) widget.alpha = from * (1f - factor) + to * factor;
 	}
 }

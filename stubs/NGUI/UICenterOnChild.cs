@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
 {
-	public float springStrength = 8f;
+	const float SpringStrength = 8f;
 
 	GameObject mCenteredObject;
 
@@ -51,7 +51,7 @@ public class UICenterOnChild : MonoBehaviour
 		Vector3 offset = cp - cc;
 		offset.z = 0f;
 		mCenteredObject = target.gameObject;
-		SpringPanel.Begin(view.gameObject, panelTrans.localPosition - offset, springStrength);
+		SpringPanel.Begin(view.gameObject, panelTrans.localPosition - offset, SpringStrength);
 	}
 
 	static Vector3 ClipCenterWorld(UIScrollView view)

@@ -1,5 +1,5 @@
-// Stand-in for the NGUI plug-in: UIGrid, lays its children out in cells of cellWidth x cellHeight, in
-// one row (Horizontal) or one column (Vertical) going down.
+// Stand-in for the NGUI plug-in: UIGrid, lays its active children out in cells of cellWidth x cellHeight,
+// in one row (Horizontal) or one column (Vertical) going down.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,8 +14,6 @@ public class UIGrid : MonoBehaviour
 	public Arrangement arrangement = Arrangement.Horizontal;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool sorted = false;
-	public bool hideInactive = true;
 	public bool repositionNow = false;
 
 	void Start()
@@ -32,17 +30,16 @@ public class UIGrid : MonoBehaviour
 		}
 	}
 
-	/// <summary>Places each child (active ones only with hideInactive, by name with sorted) in the next cell.</summary>
+	/// <summary>Places each active child, in order, in the next cell.</summary>
 	public void Reposition()
 	{
 		List<Transform> children = new List<Transform>();
 		foreach (Transform child in transform)
 		{
 			if (child == null) continue;
-			if (hideInactive && !child.gameObject.activeSelf) continue;
+			if (!child.gameObject.activeSelf) continue;
 			children.Add(child);
 		}
-		if (sorted) children.Sort(delegate(Transform a, Transform b) { return string.CompareOrdinal(a.name, b.name); });
 
 		for (int i = 0; i < children.Count; ++i)
 		{

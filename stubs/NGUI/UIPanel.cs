@@ -1,23 +1,16 @@
-// Stand-in for the NGUI plug-in: UIPanel, the container that orders and clips widgets. Holds depth,
-// alpha and the clip rectangle; draws nothing.
+// Stand-in for the NGUI plug-in: UIPanel, the container that orders and clips widgets. Holds depth and
+// the clip rectangle; draws nothing.
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
 	[SerializeField] int mDepth = 0;
-	[SerializeField] float mAlpha = 1f;
 	[SerializeField] Vector4 mClipRange = Vector4.zero;
 
 	public int depth
 	{
 		get { return mDepth; }
 		set { mDepth = value; }
-	}
-
-	public float alpha
-	{
-		get { return mAlpha; }
-		set { mAlpha = Mathf.Clamp01(value); }
 	}
 
 	/// <summary>Clip rectangle in the panel's space: x, y centre, z, w size (zero size: the whole screen).</summary>

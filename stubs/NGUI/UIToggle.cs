@@ -1,24 +1,18 @@
-// Stand-in for the NGUI plug-in: UIToggle, a check box (old name isChecked, new name value); a click flips it.
+// Stand-in for the NGUI plug-in: UIToggle, a check box (isChecked, the old name src uses); a click flips it.
 using UnityEngine;
 
 public class UIToggle : MonoBehaviour
 {
 	[SerializeField] bool mIsActive = false;
 
-	public bool value
+	public bool isChecked
 	{
 		get { return mIsActive; }
 		set { mIsActive = value; }
 	}
 
-	public bool isChecked
-	{
-		get { return value; }
-		set { this.value = value; }
-	}
-
 	void OnClick()
 	{
-		if (enabled) value = !value;
+		if (enabled) mIsActive = !mIsActive;
 	}
 }

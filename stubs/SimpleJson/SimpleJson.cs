@@ -12,7 +12,7 @@ namespace SimpleJson
 	public static class SimpleJson
 	{
 		/// <summary>
-		/// Writes dictionaries as objects, lists and arrays as arrays, and strings, numbers, booleans and null;
+		/// Writes dictionaries as objects, lists and arrays as arrays, and strings, int/long/float/double numbers, booleans and null;
 		/// any other value is written as its text. Null when the value cannot be written.
 		/// </summary>
 		public static string SerializeObject(object json)
@@ -109,14 +109,6 @@ namespace SimpleJson
 			{
 				writer.WriteBooleanValue((bool)value);
 			}
-			else if (value is char)
-			{
-				writer.WriteStringValue(value.ToString());
-			}
-			else if (value is Enum)
-			{
-				writer.WriteNumberValue(Convert.ToInt64(value, CultureInfo.InvariantCulture));
-			}
 			else if (value is float)
 			{
 				writer.WriteNumberValue((float)value);
@@ -125,15 +117,7 @@ namespace SimpleJson
 			{
 				writer.WriteNumberValue((double)value);
 			}
-			else if (value is decimal)
-			{
-				writer.WriteNumberValue((decimal)value);
-			}
-			else if (value is ulong)
-			{
-				writer.WriteNumberValue((ulong)value);
-			}
-			else if (value is sbyte || value is byte || value is short || value is ushort || value is int || value is uint || value is long)
+			else if (value is int || value is long)
 			{
 				writer.WriteNumberValue(Convert.ToInt64(value, CultureInfo.InvariantCulture));
 			}

@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime: which animation plays on each track, looping or not, and for how long.
+// Stand-in for the Spine runtime: which animation plays on each track, looping or not.
 using System.Collections.Generic;
 
 namespace Spine
@@ -7,7 +7,6 @@ namespace Spine
 	{
 		public string AnimationName;
 		public bool Loop;
-		public float Time;
 	}
 
 	public class AnimationState
@@ -24,14 +23,6 @@ namespace Spine
 			entry.Loop = loop;
 			m_Tracks[trackIndex] = entry;
 			return entry;
-		}
-
-		internal void Update(float delta)
-		{
-			foreach (TrackEntry entry in m_Tracks.Values)
-			{
-				entry.Time += delta;
-			}
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime's Unity component: holds the skeleton and the animation state and advances it (draws nothing).
+// Stand-in for the Spine runtime's Unity component: holds the skeleton and the animation state (draws nothing).
 using UnityEngine;
 
 public class SkeletonAnimation : MonoBehaviour
@@ -6,9 +6,4 @@ public class SkeletonAnimation : MonoBehaviour
 	public Spine.Skeleton skeleton = new Spine.Skeleton();
 	public Spine.AnimationState state = new Spine.AnimationState();
 	public float timeScale = 1.0f;
-
-	void Update()
-	{
-		state.Update(Time.deltaTime * timeScale);
-	}
 }

@@ -8,11 +8,8 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject : IDisposable
 	{
-		private readonly string m_ClassName;
-
 		public AndroidJavaObject(string className, params object[] args)
 		{
-			m_ClassName = className;
 		}
 
 		public ReturnType Call<ReturnType>(string methodName, params object[] args)
@@ -47,10 +44,6 @@ namespace UnityEngine
 			if (t == typeof(AndroidJavaObject))
 			{
 				return (T)(object)new AndroidJavaObject(name);
-			}
-			if (t == typeof(AndroidJavaClass))
-			{
-				return (T)(object)new AndroidJavaClass(name);
 			}
 			return default(T);
 		}

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the script attributes src uses (inspector and editor hints; the
-// engine stand-in reads RequireComponent's types).
+// engine stand-in adds RequireComponent's types).
 using System;
 
 namespace UnityEngine
@@ -17,8 +17,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0;
-		public Type m_Type1;
+		internal readonly Type m_Type0;
+		internal readonly Type m_Type1;
 
 		public RequireComponent(Type requiredComponent)
 		{
@@ -35,11 +35,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
-		private readonly string m_AddComponentMenu;
-
 		public AddComponentMenu(string menuName)
 		{
-			m_AddComponentMenu = menuName;
 		}
 	}
 

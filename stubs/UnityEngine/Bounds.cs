@@ -29,10 +29,6 @@ namespace UnityEngine
 
 		public bool Equals(Bounds other) { return m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents); }
 		public override bool Equals(object other) { return other is Bounds && Equals((Bounds)other); }
-		public override int GetHashCode() { return m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2); }
-		public override string ToString()
-		{
-			return "Center: " + m_Center + ", Extents: " + m_Extents;
-		}
+		public override int GetHashCode() { return HashCode.Combine(m_Center, m_Extents); }
 	}
 }

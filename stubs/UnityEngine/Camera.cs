@@ -4,7 +4,6 @@ using System;
 
 namespace UnityEngine
 {
-
 	public class Camera : Behaviour
 	{
 		private bool m_Orthographic;

@@ -11,27 +11,25 @@ namespace UnityEngine
 		None = 0,
 		Sides = 1,
 		Above = 2,
-		Below = 4	}
+		Below = 4
+	}
 
 	public class CharacterController : Collider
 	{
-		private Vector3 m_Center = Vector3.zero;
 		private float m_Radius = 0.5f;
 		private float m_Height = 2f;
 		private CollisionFlags m_CollisionFlags = CollisionFlags.None;
-		private Vector3 m_Velocity = Vector3.zero;
 		private float m_SimpleMoveFallSpeed;
+
 		public float radius { get { return m_Radius; } set { m_Radius = value; } }
 		public float height { get { return m_Height; } set { m_Height = value; } }
 
 		public CollisionFlags collisionFlags { get { return m_CollisionFlags; } }
 		public bool isGrounded { get { return (m_CollisionFlags & CollisionFlags.Below) != 0; } }
-		// The displacement of the last Move divided by the frame time.
-		public Vector3 velocity { get { return m_Velocity; } }
 
 		internal override void GetLocalBox(out Vector3 center, out Vector3 size)
 		{
-			center = m_Center;
+			center = Vector3.zero;
 			float d = Math.Abs(m_Radius) * 2f;
 			size = new Vector3(d, Math.Max(Math.Abs(m_Height), d), d);
 		}
@@ -45,8 +43,6 @@ namespace UnityEngine
 			Vector3 before = transform.position;
 			Vector3 done = Physics.MoveBox(this, motion, out m_CollisionFlags);
 			transform.position = before + done;
-			float dt = Time.deltaTime;
-			m_Velocity = dt > 0f ? done / dt : Vector3.zero;
 			Physics.NoteSweep(this, done);
 			return m_CollisionFlags;
 		}

@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine: Collider and its box-like kinds (BoxCollider, SphereCollider,
-// CapsuleCollider). The physics is 2D in x/y: every collider is an axis-aligned box built from its
-// centre, size and the transform's scale; z is ignored.
+// Stand-in for the Unity engine: Collider and its box-like kinds (BoxCollider, CapsuleCollider). The
+// physics is 2D in x/y: every collider is an axis-aligned box built from its centre, size and the
+// transform's scale; z is ignored.
 using System;
 
 namespace UnityEngine
@@ -90,34 +90,19 @@ namespace UnityEngine
 		}
 	}
 
-	public class SphereCollider : Collider
-	{
-		private Vector3 m_Center = Vector3.zero;
-		private float m_Radius = 0.5f;
-
-		internal override void GetLocalBox(out Vector3 center, out Vector3 size)
-		{
-			center = m_Center;
-			float d = Math.Abs(m_Radius) * 2f;
-			size = new Vector3(d, d, d);
-		}
-	}
-
+	// A capsule 2 units tall along y about the object's origin, 2 x radius wide.
 	public class CapsuleCollider : Collider
 	{
-		private Vector3 m_Center = Vector3.zero;
+		private const float Height = 2f;
 		private float m_Radius = 0.5f;
-		private float m_Height = 2f;
-		private int m_Direction = 1;
+
 		public float radius { get { return m_Radius; } set { m_Radius = value; } }
 
 		internal override void GetLocalBox(out Vector3 center, out Vector3 size)
 		{
-			center = m_Center;
+			center = Vector3.zero;
 			float d = Math.Abs(m_Radius) * 2f;
-			float len = Math.Max(Math.Abs(m_Height), d);
-			size = new Vector3(d, d, d);
-			size[Mathf.Clamp(m_Direction, 0, 2)] = len;
+			size = new Vector3(d, Math.Max(Height, d), d);
 		}
 	}
 }

@@ -4,12 +4,9 @@ namespace UnityEngine
 	public class Collision
 	{
 		private Collider m_Collider;
-		private Vector3 m_RelativeVelocity;
-
-		internal Collision(Collider other, Vector3 relativeVelocity)
+		internal Collision(Collider other)
 		{
 			m_Collider = other;
-			m_RelativeVelocity = relativeVelocity;
 		}
 
 		public Collider collider { get { return m_Collider; } }

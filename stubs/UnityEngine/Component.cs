@@ -116,17 +116,17 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Engine.StartCoroutine(this, routine, null);
+			return Engine.StartCoroutine(this, routine);
 		}
 
 		public Coroutine StartCoroutine(string methodName)
 		{
-			return Engine.StartCoroutine(this, methodName, Engine.NoArgument);
+			return Engine.StartCoroutine(this, methodName);
 		}
 
 		public void StopAllCoroutines()
 		{
-			Engine.StopCoroutines(this, c => true);
+			Engine.StopCoroutines(this);
 		}
 	}
 }

@@ -55,7 +55,6 @@ namespace UnityEngine
 		static float s_FixedAccumulator;
 
 		internal static string s_LoadedLevelName = "";
-		internal static int s_LoadedLevel = -1;
 
 		/// <summary>Set by Application.Quit and Engine.Quit; the start ends when it sees it.</summary>
 		public static bool QuitRequested { get; internal set; }
@@ -91,7 +90,6 @@ namespace UnityEngine
 			s_NeedsCleanup = false;
 			s_FixedAccumulator = 0f;
 			s_LoadedLevelName = "";
-			s_LoadedLevel = -1;
 			QuitRequested = false;
 			Time.Reset();
 			Input.Reset();
@@ -341,21 +339,9 @@ namespace UnityEngine
 		/// <summary>[RequireComponent(typeof(X))] adds X first when it is missing.</summary>
 		static void AddRequiredComponents(GameObject go, Type type)
 		{
-			foreach (object attr in type.GetCustomAttributes(true))
+			foreach (RequireComponent attr in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				if (attr.GetType().Name != "RequireComponent")
-				{
-					continue;
-				}
-				List<Type> required = new List<Type>();
-				foreach (FieldInfo f in attr.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-				{
-					if (f.FieldType == typeof(Type))
-					{
-						required.Add((Type)f.GetValue(attr));
-					}
-				}
-				foreach (Type t in required)
+				foreach (Type t in new Type[] { attr.m_Type0, attr.m_Type1 })
 				{
 					if (t != null && t != type && !t.IsAbstract && typeof(Component).IsAssignableFrom(t)
 						&& ReferenceEquals(go.GetComponent(t), null))
@@ -530,7 +516,7 @@ namespace UnityEngine
 						MonoBehaviour mb = c as MonoBehaviour;
 						if (!ReferenceEquals(mb, null))
 						{
-							StopCoroutines(mb, co => true);
+							StopCoroutines(mb);
 						}
 					}
 				}
@@ -566,7 +552,7 @@ namespace UnityEngine
 					MonoBehaviour mb = b as MonoBehaviour;
 					if (routine != null && !ReferenceEquals(mb, null))
 					{
-						StartCoroutine(mb, routine, "Start");
+						StartCoroutine(mb, routine);
 					}
 				}
 				if (!any)
@@ -775,7 +761,7 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (routine != null && !ReferenceEquals(mb, null))
 				{
-					StartCoroutine(mb, routine, name);
+					StartCoroutine(mb, routine);
 				}
 			}
 			return received;
@@ -790,7 +776,7 @@ namespace UnityEngine
 			bool received = go.activeInHierarchy && Deliver(go, name, arg);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 			{
-				Debug.LogError("SendMessage " + name + " has no receiver! (" + go.name + ")");
+				Debug.LogError("SendMessage: nothing on " + go.name + " receives " + name);
 			}
 		}
 
@@ -810,7 +796,7 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 			{
-				Debug.LogError("BroadcastMessage " + name + " has no receiver! (" + go.name + ")");
+				Debug.LogError("BroadcastMessage: nothing under " + go.name + " receives " + name);
 			}
 		}
 
@@ -853,7 +839,7 @@ namespace UnityEngine
 					MethodInfo m = FindMethod(mb.GetType(), p.MethodName, 0);
 					if (m == null)
 					{
-						Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + p.MethodName + " couldn't be called.");
+						Debug.LogError("Invoke: " + mb.GetType().Name + " has no method " + p.MethodName + " without parameters");
 						continue;
 					}
 					Invoke(mb, m, null);
@@ -865,7 +851,7 @@ namespace UnityEngine
 		// Coroutines
 		// =====================================================================================
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null || Object.IsNull(owner))
 			{
@@ -873,49 +859,39 @@ namespace UnityEngine
 			}
 			if (!owner.m_GameObject.activeInHierarchy)
 			{
-				Debug.LogWarning("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+				Debug.LogWarning("StartCoroutine: " + owner.name + " is inactive, the coroutine does not start");
 				return null;
 			}
 			Coroutine co = new Coroutine();
 			co.Owner = owner;
-			co.Root = routine;
-			co.MethodName = methodName ?? NameOf(routine);
 			co.Stack.Push(routine);
 			s_Coroutines.Add(co);
 			Advance(co);
 			return co;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, string methodName, object arg)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, string methodName)
 		{
 			MethodInfo m;
 			object[] args;
-			if (!ResolveMessage(owner.GetType(), methodName, arg, out m, out args))
+			if (!ResolveMessage(owner.GetType(), methodName, NoArgument, out m, out args))
 			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				Debug.LogError("StartCoroutine: " + owner.GetType().Name + " has no method " + methodName);
 				return null;
 			}
 			IEnumerator routine = Invoke(owner, m, args) as IEnumerator;
-			return StartCoroutine(owner, routine, methodName);
+			return StartCoroutine(owner, routine);
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_Coroutines.ToArray())
 			{
-				if (ReferenceEquals(co.Owner, owner) && !co.Finished && match(co))
+				if (ReferenceEquals(co.Owner, owner) && !co.Finished)
 				{
 					co.Finished = true;
 				}
 			}
-		}
-
-		static string NameOf(IEnumerator routine)
-		{
-			string n = routine.GetType().Name;
-			int open = n.IndexOf('<');
-			int close = n.IndexOf('>');
-			return open >= 0 && close > open ? n.Substring(open + 1, close - open - 1) : n;
 		}
 
 		/// <summary>Runs the coroutine to its next yield; a yielded IEnumerator runs nested and is waited for.</summary>
@@ -1048,7 +1024,7 @@ namespace UnityEngine
 			}
 			if (obj is Transform)
 			{
-				Debug.LogError("Can't destroy Transform component of '" + obj.name + "'.");
+				Debug.LogError("Destroy: the Transform of " + obj.name + " goes only with its object");
 				return;
 			}
 			PendingDestroy p = new PendingDestroy();
@@ -1092,7 +1068,7 @@ namespace UnityEngine
 			{
 				if (c is Transform)
 				{
-					Debug.LogError("Can't destroy Transform component of '" + c.name + "'.");
+					Debug.LogError("Destroy: the Transform of " + c.name + " goes only with its object");
 					return;
 				}
 				DestroyComponent(c);
@@ -1192,6 +1168,10 @@ namespace UnityEngine
 			s_Coroutines.RemoveAll(co => co.Finished);
 		}
 
+		// =====================================================================================
+		// Scenes
+		// =====================================================================================
+
 		/// <summary>Destroys what is not kept, runs the builder (life-cycle calls deferred), then Awake/OnEnable, then OnLevelWasLoaded to kept objects.</summary>
 		internal static void LoadScene(string name)
 		{
@@ -1211,6 +1191,7 @@ namespace UnityEngine
 			Cleanup();
 			List<Behaviour> kept = new List<Behaviour>(s_Behaviours);
 
+			// The scene's index (registration order), handed to OnLevelWasLoaded.
 			int index = s_SceneOrder.IndexOf(name);
 			if (index < 0)
 			{
@@ -1218,7 +1199,6 @@ namespace UnityEngine
 				index = s_SceneOrder.Count - 1;
 			}
 			s_LoadedLevelName = name;
-			s_LoadedLevel = index;
 			Console.WriteLine("[Engine] Loading scene " + name);
 
 			Action build;

@@ -6,6 +6,7 @@ namespace UnityEngine
 	{
 		private Color m_Color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		private Rect m_PixelInset = new Rect(0f, 0f, 0f, 0f);
+
 		public Color color { get { return m_Color; } set { m_Color = value; } }
 		public Rect pixelInset { get { return m_PixelInset; } set { m_PixelInset = value; } }
 

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Input (keys, mouse, touches, axes), fed by Engine.PressKey/SetMouse/Touch.
+// Stand-in for the Unity engine: Input. Keys are fed by Engine.PressKey; the desktop player has no touch
+// screen, and no mouse or axis input is fed (mouse at the origin, axes at rest).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,7 +17,8 @@ namespace UnityEngine
 
 	public enum TouchPhase
 	{
-		Began = 0	}
+		Began = 0
+	}
 
 	public struct Touch
 	{
@@ -29,14 +31,10 @@ namespace UnityEngine
 	{
 		// Pending input is applied when the next frame starts.
 		internal static readonly HashSet<KeyCode> s_PendingKeys = new HashSet<KeyCode>();
-		internal static readonly List<Touch> s_PendingTouches = new List<Touch>();
-		internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
 		static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
-		static Touch[] s_Touches = new Touch[0];
-		internal static Vector3 s_MousePosition;
+		static readonly Touch[] s_Touches = new Touch[0];
 
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
@@ -49,11 +47,10 @@ namespace UnityEngine
 
 		public static float GetAxis(string axisName)
 		{
-			float v;
-			return s_Axes.TryGetValue(axisName, out v) ? v : 0f;
+			return 0f;
 		}
 
-		public static Vector3 mousePosition { get { return s_MousePosition; } }
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
 
 		public static int touchCount { get { return s_Touches.Length; } }
 
@@ -61,36 +58,21 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 
-		/// <summary>Start of a frame: pressed keys are down and held for this frame, last frame's are up.</summary>
+		/// <summary>Start of a frame: pressed keys are down and held for this frame.</summary>
 		internal static void BeginFrame()
 		{
-			s_Up.Clear();
-			foreach (KeyCode k in s_Held)
-			{
-				if (!s_PendingKeys.Contains(k))
-				{
-					s_Up.Add(k);
-				}
-			}
 			s_Down.Clear();
 			s_Down.UnionWith(s_PendingKeys);
 			s_Held.Clear();
 			s_Held.UnionWith(s_PendingKeys);
 			s_PendingKeys.Clear();
-			s_Touches = s_PendingTouches.ToArray();
-			s_PendingTouches.Clear();
 		}
 
 		internal static void Reset()
 		{
 			s_PendingKeys.Clear();
-			s_PendingTouches.Clear();
-			s_Axes.Clear();
 			s_Down.Clear();
 			s_Held.Clear();
-			s_Up.Clear();
-			s_Touches = new Touch[0];
-			s_MousePosition = new Vector3(0f, 0f, 0f);
 		}
 	}
 }

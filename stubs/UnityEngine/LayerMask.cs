@@ -7,7 +7,6 @@ namespace UnityEngine
 	[Serializable]
 	public struct LayerMask
 	{
-
 		// Index = layer number; empty entries are unused layers.
 		private static readonly string[] s_LayerNames = new string[32]
 		{

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: Shader, Material and ProceduralMaterial. A material holds its shader,
-// colour, textures and named properties; nothing is drawn. Shader.Find never returns null.
+// Stand-in for the Unity engine: Shader, Material and ProceduralMaterial. A material holds its colour,
+// textures and their offsets and scales; nothing is drawn. Shader.Find never returns null.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -28,32 +28,23 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		private Shader m_Shader;
 		private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-		private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-		private readonly Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
 		private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 		private readonly Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 		private readonly Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
-		private int m_RenderQueue = -1;
 
 		public Material(Shader shader)
 		{
-			m_Shader = shader;
 			name = "";
 		}
 
 		public Material(Material source)
 		{
 			name = source.name;
-			m_Shader = source.m_Shader;
 			m_Colors = new Dictionary<string, Color>(source.m_Colors);
-			m_Floats = new Dictionary<string, float>(source.m_Floats);
-			m_Vectors = new Dictionary<string, Vector4>(source.m_Vectors);
 			m_Textures = new Dictionary<string, Texture>(source.m_Textures);
 			m_Offsets = new Dictionary<string, Vector2>(source.m_Offsets);
 			m_Scales = new Dictionary<string, Vector2>(source.m_Scales);
-			m_RenderQueue = source.m_RenderQueue;
 		}
 
 		// Blank material for placeholder art (Resources) and scene builders.
@@ -98,8 +89,5 @@ namespace UnityEngine
 	// A material whose textures are generated; here only its type is named.
 	public class ProceduralMaterial : Material
 	{
-		public ProceduralMaterial() : base(Shader.Find("Procedural"))
-		{
-		}
 	}
 }

@@ -29,12 +29,6 @@ namespace UnityEngine
 			if (value > max) return max;
 			return value;
 		}
-		public static int Clamp(int value, int min, int max)
-		{
-			if (value < min) return min;
-			if (value > max) return max;
-			return value;
-		}
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
@@ -43,36 +37,36 @@ namespace UnityEngine
 			if (Math.Abs(target - current) <= maxDelta) return target;
 			return current + Sign(target - current) * maxDelta;
 		}
+		// Equal to within a millionth of the larger value (and always when both are zero).
 		public static bool Approximately(float a, float b)
 		{
-			return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.175494E-38f * 8f);
+			float scale = Math.Max(Math.Abs(a), Math.Abs(b));
+			return Math.Abs(b - a) <= 1e-6f * scale;
 		}
 
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
 		}
+		// A critically damped spring toward target that takes about smoothTime to get there; the distance
+		// it may cover is limited by maxSpeed, and it stops at the target rather than overshooting it.
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
 			if (deltaTime <= 0f) return current;
 			smoothTime = Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float x = omega * deltaTime;
-			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float change = current - target;
-			float originalTo = target;
-			float maxChange = maxSpeed * smoothTime;
-			change = Clamp(change, -maxChange, maxChange);
-			target = current - change;
-			float temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			float output = target + (change + temp) * exp;
-			if (originalTo - current > 0f == output > originalTo)
+			float k = 2f / smoothTime;
+			float limit = maxSpeed * smoothTime;
+			float offset = Clamp(current - target, -limit, limit);
+			float decay = (float)Math.Exp(-k * deltaTime);
+			float drive = (currentVelocity + k * offset) * deltaTime;
+			float next = target + (offset + drive) * decay;
+			currentVelocity = (currentVelocity - k * drive) * decay;
+			if ((current < target && next > target) || (current > target && next < target))
 			{
-				output = originalTo;
-				currentVelocity = (output - originalTo) / deltaTime;
+				next = target;
+				currentVelocity = 0f;
 			}
-			return output;
+			return next;
 		}
 	}
 }

@@ -39,7 +39,7 @@ namespace UnityEngine
 					case 13: return m13;
 					case 14: return m23;
 					case 15: return m33;
-					default: throw new IndexOutOfRangeException("Invalid matrix index!");
+					default: throw new IndexOutOfRangeException("Matrix4x4 has no element " + index);
 				}
 			}
 			set
@@ -62,7 +62,7 @@ namespace UnityEngine
 					case 13: m13 = value; break;
 					case 14: m23 = value; break;
 					case 15: m33 = value; break;
-					default: throw new IndexOutOfRangeException("Invalid matrix index!");
+					default: throw new IndexOutOfRangeException("Matrix4x4 has no element " + index);
 				}
 			}
 		}
@@ -91,16 +91,6 @@ namespace UnityEngine
 				m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
 				m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
 				m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-		}
-
-		public override string ToString()
-		{
-			System.Text.StringBuilder sb = new System.Text.StringBuilder();
-			for (int row = 0; row < 4; row++)
-			{
-				sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}", this[row, 0], this[row, 1], this[row, 2], this[row, 3]));
-			}
-			return sb.ToString();
 		}
 	}
 }

@@ -26,7 +26,7 @@ namespace UnityEngine
 		internal virtual string GetObjectName() { return m_Name; }
 		internal virtual void SetObjectName(string value) { m_Name = value; }
 
-				/// <summary>True when the reference is null or the object was destroyed.</summary>
+		/// <summary>True when the reference is null or the object was destroyed.</summary>
 		internal static bool IsNull(Object o)
 		{
 			return ReferenceEquals(o, null) || o.m_Destroyed;
@@ -151,6 +151,5 @@ namespace UnityEngine
 			}
 			return (Object[])array;
 		}
-
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: ParticleSystem and its ParticleSystemRenderer (added with it, as in
-// the engine). It draws nothing; it keeps its settings and a play/stop clock so isPlaying and IsAlive
-// follow duration, looping and particle lifetime.
+// the engine). It draws nothing. A system plays from the start (play on awake, looping); once stopped,
+// its last particles live on for their lifetime, so IsAlive turns false that long after Stop.
 namespace UnityEngine
 {
 	public class ParticleSystemRenderer : Renderer
@@ -10,26 +10,13 @@ namespace UnityEngine
 	[RequireComponent(typeof(ParticleSystemRenderer))]
 	public class ParticleSystem : Component
 	{
-		private float m_Duration = 5f;
-		private bool m_Loop = true;
-		private bool m_PlayOnAwake = true;
+		private const float ParticleLifetime = 5f;
+
 		private bool m_EnableEmission = true;
-		private float m_StartLifetime = 5f;
-
-		// -1: never started yet (a play-on-awake system starts on first use).
-		private float m_PlayStartTime = -1f;
-		private float m_StopTime = -1f;
-		private bool m_Paused;
 		private bool m_Stopped;
-		public bool enableEmission { get { return m_EnableEmission; } set { m_EnableEmission = value; } }
+		private float m_StopTime;
 
-		private void StartIfOnAwake()
-		{
-			if (m_PlayStartTime < 0f && !m_Stopped && m_PlayOnAwake)
-			{
-				m_PlayStartTime = Time.time;
-			}
-		}
+		public bool enableEmission { get { return m_EnableEmission; } set { m_EnableEmission = value; } }
 
 		public void Play()
 		{
@@ -38,17 +25,7 @@ namespace UnityEngine
 
 		public void Play(bool withChildren)
 		{
-			if (m_Paused && m_PlayStartTime >= 0f && !m_Stopped)
-			{
-				m_Paused = false;
-			}
-			else
-			{
-				m_PlayStartTime = Time.time;
-				m_Stopped = false;
-				m_Paused = false;
-				m_StopTime = -1f;
-			}
+			m_Stopped = false;
 			if (withChildren)
 			{
 				foreach (ParticleSystem child in Children())
@@ -65,7 +42,6 @@ namespace UnityEngine
 
 		public void Stop(bool withChildren)
 		{
-			StartIfOnAwake();
 			if (!m_Stopped)
 			{
 				m_Stopped = true;
@@ -83,7 +59,7 @@ namespace UnityEngine
 		// Alive while emitting, or while the particles of the last emission still live.
 		public bool IsAlive(bool withChildren)
 		{
-			bool alive = IsAliveSelf();
+			bool alive = !m_Stopped || Time.time - m_StopTime < ParticleLifetime;
 			if (!alive && withChildren)
 			{
 				foreach (ParticleSystem child in Children())
@@ -95,24 +71,6 @@ namespace UnityEngine
 				}
 			}
 			return alive;
-		}
-
-		private bool IsAliveSelf()
-		{
-			StartIfOnAwake();
-			if (m_PlayStartTime < 0f)
-			{
-				return false;
-			}
-			if (m_Paused)
-			{
-				return true;
-			}
-			if (m_Stopped)
-			{
-				return m_StopTime >= 0f && Time.time - m_StopTime < m_StartLifetime;
-			}
-			return m_Loop || Time.time - m_PlayStartTime < m_Duration + m_StartLifetime;
 		}
 
 		private ParticleSystem[] Children()

@@ -132,7 +132,6 @@ namespace UnityEngine
 			Vector3 d = ray.direction;
 			float tNear = float.NegativeInfinity;
 			float tFar = float.PositiveInfinity;
-			Vector3 normal = Vector3.zero;
 			for (int axis = 0; axis < 2; axis++)
 			{
 				float lo = center[axis] - half[axis];
@@ -154,8 +153,6 @@ namespace UnityEngine
 				if (t1 > tNear)
 				{
 					tNear = t1;
-					normal = Vector3.zero;
-					normal[axis] = d[axis] > 0f ? -1f : 1f;
 				}
 				if (t2 < tFar)
 				{
@@ -166,7 +163,7 @@ namespace UnityEngine
 			{
 				return false;
 			}
-			hitInfo = new RaycastHit(c, ray.GetPoint(tNear), normal, tNear);
+			hitInfo = new RaycastHit(c, tNear);
 			return true;
 		}
 
@@ -443,18 +440,16 @@ namespace UnityEngine
 			{
 				if (!oldContacts.Contains(p))
 				{
-					Vector3 rel = VelocityOf(p.A) - VelocityOf(p.B);
-					Send(p.A, "OnCollisionEnter", new Collision(p.B, rel));
-					Send(p.B, "OnCollisionEnter", new Collision(p.A, -rel));
+					Send(p.A, "OnCollisionEnter", new Collision(p.B));
+					Send(p.B, "OnCollisionEnter", new Collision(p.A));
 				}
 			}
 			foreach (Pair p in oldContacts)
 			{
 				if (!contacts.Contains(p) && IsLive(p.A) && IsLive(p.B))
 				{
-					Vector3 rel = VelocityOf(p.A) - VelocityOf(p.B);
-					Send(p.A, "OnCollisionExit", new Collision(p.B, rel));
-					Send(p.B, "OnCollisionExit", new Collision(p.A, -rel));
+					Send(p.A, "OnCollisionExit", new Collision(p.B));
+					Send(p.B, "OnCollisionExit", new Collision(p.A));
 				}
 			}
 		}
@@ -473,17 +468,6 @@ namespace UnityEngine
 			{
 				body.gameObject.SendMessage(message, argument, SendMessageOptions.DontRequireReceiver);
 			}
-		}
-
-		private static Vector3 VelocityOf(Collider c)
-		{
-			CharacterController cc = c as CharacterController;
-			if (cc != null)
-			{
-				return cc.velocity;
-			}
-			Rigidbody body = c.attachedRigidbody;
-			return body != null ? body.velocity : Vector3.zero;
 		}
 
 		#endregion

@@ -16,28 +16,17 @@ namespace UnityEngine
 
 		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
-
-		public override string ToString()
-		{
-			return "Origin: " + m_Origin + ", Dir: " + m_Direction;
-		}
 	}
 
 	// The result of a ray cast; on a miss every member stays empty (collider null).
 	public struct RaycastHit
 	{
 		private Collider m_Collider;
-		private Vector3 m_Point;
-		private Vector3 m_Normal;
 		private float m_Distance;
 
-		internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
+		internal RaycastHit(Collider collider, float distance)
 		{
 			m_Collider = collider;
-			m_Point = point;
-			m_Normal = normal;
 			m_Distance = distance;
 		}
 

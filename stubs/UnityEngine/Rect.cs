@@ -57,10 +57,6 @@ namespace UnityEngine
 
 		public bool Equals(Rect other) { return this == other; }
 		public override bool Equals(object other) { return other is Rect && Equals((Rect)other); }
-		public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
-		public override string ToString()
-		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-		}
+		public override int GetHashCode() { return HashCode.Combine(x, y, width, height); }
 	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: Renderer kinds (MeshRenderer, ParticleRenderer stand-ins for what src
-// names). They hold their materials and flags and draw nothing.
+// Stand-in for the Unity engine: Renderer, MeshRenderer and MeshFilter (ParticleSystemRenderer is beside
+// ParticleSystem). They hold their materials, flags and mesh and draw nothing.
 namespace UnityEngine
 {
 	public class Renderer : Component

@@ -1,15 +1,14 @@
-// Stand-in for the Unity engine: Rigidbody and ForceMode. Physics.Step integrates gravity, forces and
-// drag for non-kinematic bodies and moves them (x then y), stopping at solid colliders.
+// Stand-in for the Unity engine: Rigidbody and ForceMode. Physics.Step integrates gravity, the velocity
+// changes of AddForce and drag for non-kinematic bodies and moves them (x then y), stopping at solid
+// colliders. A body's mass is 1.
 using System;
 
 namespace UnityEngine
 {
 	public enum ForceMode
 	{
-		Force = 0,
 		Impulse = 1,
-		VelocityChange = 2,
-		Acceleration = 5
+		VelocityChange = 2
 	}
 
 	public class Rigidbody : Component
@@ -17,11 +16,8 @@ namespace UnityEngine
 		private Vector3 m_Velocity = Vector3.zero;
 		private bool m_UseGravity = true;
 		private bool m_IsKinematic;
-		private float m_Mass = 1f;
 		private float m_Drag;
-		private Vector3 m_PendingAcceleration = Vector3.zero;
 
-		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 		public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 		public float drag { get { return m_Drag; } set { m_Drag = value; } }
@@ -32,21 +28,8 @@ namespace UnityEngine
 			{
 				return;
 			}
-			switch (mode)
-			{
-				case ForceMode.Force:
-					m_PendingAcceleration += force / m_Mass;
-					break;
-				case ForceMode.Acceleration:
-					m_PendingAcceleration += force;
-					break;
-				case ForceMode.Impulse:
-					m_Velocity += force / m_Mass;
-					break;
-				case ForceMode.VelocityChange:
-					m_Velocity += force;
-					break;
-			}
+			// With a mass of 1 an impulse and a velocity change are the same.
+			m_Velocity += force;
 		}
 
 		// One physics step: integrate and move; called by Physics.Step for non-kinematic bodies.
@@ -56,8 +39,6 @@ namespace UnityEngine
 			{
 				m_Velocity += Physics.gravity * dt;
 			}
-			m_Velocity += m_PendingAcceleration * dt;
-			m_PendingAcceleration = Vector3.zero;
 			m_Velocity *= Mathf.Clamp01(1f - m_Drag * dt);
 
 			Vector3 motion = m_Velocity * dt;

@@ -1,23 +1,20 @@
-// Stand-in for the Unity engine: Texture, Texture2D and their enums. A texture holds its size and
-// pixels; LoadImage reads the size from PNG or JPEG data. Nothing is drawn.
+// Stand-in for the Unity engine: Texture and Texture2D. A texture holds its size; LoadImage reads the
+// size from PNG or JPEG data. Nothing is drawn.
 using System;
 
 namespace UnityEngine
 {
-
 	public class Texture : Object
 	{
 		protected int m_Width;
 		protected int m_Height;
 
-		public virtual int width { get { return m_Width; } set { m_Width = value; } }
-		public virtual int height { get { return m_Height; } set { m_Height = value; } }
+		public int width { get { return m_Width; } }
+		public int height { get { return m_Height; } }
 	}
 
 	public class Texture2D : Texture
 	{
-		private Color[] m_Pixels;
-
 		// Blank placeholder art (Resources).
 		internal Texture2D() : this(2, 2)
 		{
@@ -29,9 +26,6 @@ namespace UnityEngine
 			m_Height = Math.Max(1, height);
 		}
 
-		public override int width { get { return m_Width; } set { throw new Exception("Texture2D width is read-only; use Resize"); } }
-		public override int height { get { return m_Height; } set { throw new Exception("Texture2D height is read-only; use Resize"); } }
-
 		// Takes the image's size from PNG or JPEG data; false (and an unchanged texture) for anything else.
 		public bool LoadImage(byte[] data)
 		{
@@ -42,7 +36,6 @@ namespace UnityEngine
 			}
 			m_Width = w;
 			m_Height = h;
-			m_Pixels = null;
 			return true;
 		}
 

@@ -135,7 +135,7 @@ namespace UnityEngine
 		public Quaternion localRotation
 		{
 			get { return m_LocalRotation; }
-			set { m_LocalRotation = Normalize(value); }
+			set { m_LocalRotation = Quaternion.Normalize(value); }
 		}
 
 		public Vector3 localScale
@@ -146,8 +146,8 @@ namespace UnityEngine
 
 		public Vector3 localEulerAngles
 		{
-			get { return ToEuler(m_LocalRotation); }
-			set { m_LocalRotation = FromEuler(value); }
+			get { return m_LocalRotation.eulerAngles; }
+			set { m_LocalRotation = Quaternion.Euler(value); }
 		}
 
 		// ---- World values ----
@@ -160,14 +160,14 @@ namespace UnityEngine
 
 		public Quaternion rotation
 		{
-			get { return ReferenceEquals(m_Parent, null) ? m_LocalRotation : Mul(m_Parent.rotation, m_LocalRotation); }
-			set { m_LocalRotation = Normalize(ReferenceEquals(m_Parent, null) ? value : Mul(Inverse(m_Parent.rotation), value)); }
+			get { return ReferenceEquals(m_Parent, null) ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
+			set { m_LocalRotation = Quaternion.Normalize(ReferenceEquals(m_Parent, null) ? value : Inverse(m_Parent.rotation) * value); }
 		}
 
 		public Vector3 eulerAngles
 		{
-			get { return ToEuler(rotation); }
-			set { rotation = FromEuler(value); }
+			get { return rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler(value); }
 		}
 
 		internal Vector3 lossyScale
@@ -183,15 +183,15 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 right { get { return Rotate(rotation, new Vector3(1f, 0f, 0f)); } }
-		public Vector3 up { get { return Rotate(rotation, new Vector3(0f, 1f, 0f)); } }
+		public Vector3 right { get { return rotation * new Vector3(1f, 0f, 0f); } }
+		public Vector3 up { get { return rotation * new Vector3(0f, 1f, 0f); } }
 
 		// ---- Conversions ----
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 scaled = new Vector3(p.x * m_LocalScale.x, p.y * m_LocalScale.y, p.z * m_LocalScale.z);
-			Vector3 r = Rotate(m_LocalRotation, scaled);
+			Vector3 r = m_LocalRotation * scaled;
 			Vector3 local = new Vector3(r.x + m_LocalPosition.x, r.y + m_LocalPosition.y, r.z + m_LocalPosition.z);
 			return ReferenceEquals(m_Parent, null) ? local : m_Parent.TransformPoint(local);
 		}
@@ -200,13 +200,13 @@ namespace UnityEngine
 		{
 			Vector3 local = ReferenceEquals(m_Parent, null) ? p : m_Parent.InverseTransformPoint(p);
 			Vector3 d = new Vector3(local.x - m_LocalPosition.x, local.y - m_LocalPosition.y, local.z - m_LocalPosition.z);
-			Vector3 r = Rotate(Inverse(m_LocalRotation), d);
+			Vector3 r = Inverse(m_LocalRotation) * d;
 			return new Vector3(Div(r.x, m_LocalScale.x), Div(r.y, m_LocalScale.y), Div(r.z, m_LocalScale.z));
 		}
 
 		internal Vector3 TransformDirection(Vector3 direction)
 		{
-			return Rotate(rotation, direction);
+			return rotation * direction;
 		}
 
 		public Matrix4x4 worldToLocalMatrix
@@ -231,127 +231,40 @@ namespace UnityEngine
 		/// <summary>Old member: turns about a local axis by an angle in radians.</summary>
 		public void RotateAroundLocal(Vector3 axis, float angle)
 		{
-			m_LocalRotation = Normalize(Mul(m_LocalRotation, AngleAxis(angle * 57.29578f, axis)));
+			m_LocalRotation = Quaternion.Normalize(m_LocalRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis));
 		}
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
-			Quaternion q = AngleAxis(angle, axis);
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			Vector3 p = position;
-			Vector3 d = Rotate(q, new Vector3(p.x - point.x, p.y - point.y, p.z - point.z));
+			Vector3 d = q * new Vector3(p.x - point.x, p.y - point.y, p.z - point.z);
 			position = new Vector3(point.x + d.x, point.y + d.y, point.z + d.z);
-			rotation = Mul(q, rotation);
+			rotation = q * rotation;
 		}
 
-		// ---- Quaternion and matrix maths (kept here, on the raw x/y/z/w values) ----
+		// ---- Rotation and matrix maths ----
 
 		static float Div(float a, float b)
 		{
 			return b == 0f ? 0f : a / b;
 		}
 
-		internal static Quaternion Mul(Quaternion a, Quaternion b)
+		static Quaternion Inverse(Quaternion q)
 		{
-			return new Quaternion(
-				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-		}
-
-		internal static Quaternion Inverse(Quaternion q)
-		{
-			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
+			float n = Quaternion.Dot(q, q);
 			if (n == 0f)
 			{
-				return new Quaternion(0f, 0f, 0f, 1f);
+				return Quaternion.identity;
 			}
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
-		static Quaternion Normalize(Quaternion q)
-		{
-			float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-			if (n < 1e-8f)
-			{
-				return new Quaternion(0f, 0f, 0f, 1f);
-			}
-			return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
-		}
-
-		internal static Vector3 Rotate(Quaternion q, Vector3 v)
-		{
-			float x2 = q.x * 2f, y2 = q.y * 2f, z2 = q.z * 2f;
-			float xx = q.x * x2, yy = q.y * y2, zz = q.z * z2;
-			float xy = q.x * y2, xz = q.x * z2, yz = q.y * z2;
-			float wx = q.w * x2, wy = q.w * y2, wz = q.w * z2;
-			return new Vector3(
-				(1f - (yy + zz)) * v.x + (xy - wz) * v.y + (xz + wy) * v.z,
-				(xy + wz) * v.x + (1f - (xx + zz)) * v.y + (yz - wx) * v.z,
-				(xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
-		}
-
-		static Quaternion AngleAxis(float degrees, Vector3 axis)
-		{
-			float len = (float)Math.Sqrt(axis.x * axis.x + axis.y * axis.y + axis.z * axis.z);
-			if (len < 1e-8f)
-			{
-				return new Quaternion(0f, 0f, 0f, 1f);
-			}
-			double half = degrees * Math.PI / 360.0;
-			float s = (float)Math.Sin(half) / len;
-			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
-		}
-
-		/// <summary>Unity's order: z first, then x, then y.</summary>
-		internal static Quaternion FromEuler(Vector3 e)
-		{
-			Quaternion qx = AngleAxis(e.x, new Vector3(1f, 0f, 0f));
-			Quaternion qy = AngleAxis(e.y, new Vector3(0f, 1f, 0f));
-			Quaternion qz = AngleAxis(e.z, new Vector3(0f, 0f, 1f));
-			return Normalize(Mul(Mul(qy, qx), qz));
-		}
-
-		internal static Vector3 ToEuler(Quaternion q)
-		{
-			float[] m = RotationMatrix(q);
-			// m is row-major 3x3: m[r*3+c]
-			float sx = Math.Max(-1f, Math.Min(1f, -m[5]));
-			double x = Math.Asin(sx);
-			double y, z;
-			if (Math.Abs(sx) < 0.99999f)
-			{
-				y = Math.Atan2(m[2], m[8]);
-				z = Math.Atan2(m[3], m[4]);
-			}
-			else
-			{
-				y = Math.Atan2(-m[6], m[0]);
-				z = 0.0;
-			}
-			return new Vector3(Deg(x), Deg(y), Deg(z));
-		}
-
-		static float Deg(double radians)
-		{
-			double d = radians * 180.0 / Math.PI;
-			d %= 360.0;
-			if (d < 0)
-			{
-				d += 360.0;
-			}
-			if (d >= 359.9999)
-			{
-				d = 0.0;
-			}
-			return (float)d;
-		}
-
 		static float[] RotationMatrix(Quaternion q)
 		{
-			Vector3 c0 = Rotate(q, new Vector3(1f, 0f, 0f));
-			Vector3 c1 = Rotate(q, new Vector3(0f, 1f, 0f));
-			Vector3 c2 = Rotate(q, new Vector3(0f, 0f, 1f));
+			Vector3 c0 = q * new Vector3(1f, 0f, 0f);
+			Vector3 c1 = q * new Vector3(0f, 1f, 0f);
+			Vector3 c2 = q * new Vector3(0f, 0f, 1f);
 			return new float[] { c0.x, c1.x, c2.x, c0.y, c1.y, c2.y, c0.z, c1.z, c2.z };
 		}
 

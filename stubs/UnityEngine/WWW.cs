@@ -21,7 +21,6 @@ namespace UnityEngine
 		private volatile bool m_IsDone;
 		private byte[] m_Bytes;
 		private string m_Error;
-		private Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 		private Texture2D m_Texture;
 		private Task m_Task;
 
@@ -92,7 +91,6 @@ namespace UnityEngine
 		{
 			byte[] body = null;
 			string err = null;
-			Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
 			try
 			{
 				Uri uri;
@@ -131,15 +129,6 @@ namespace UnityEngine
 						using (HttpResponseMessage response = await s_Client.SendAsync(request).ConfigureAwait(false))
 						{
 							body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-							responseHeaders["STATUS"] = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
-							foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers)
-							{
-								responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-							}
-							foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers)
-							{
-								responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-							}
 							if (!response.IsSuccessStatusCode)
 							{
 								err = (int)response.StatusCode + " " + response.ReasonPhrase;
@@ -164,7 +153,6 @@ namespace UnityEngine
 			{
 				m_Bytes = body;
 				m_Error = err;
-				m_ResponseHeaders = responseHeaders;
 			}
 			m_IsDone = true;
 		}
