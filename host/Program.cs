@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: wait S | frames N | click NAME | key KEY | type NAME TEXT | answer BUTTON | show | load SCENE | quit";
+	const string Help = "commands: wait S | frames N | click NAME | key KEY | type NAME TEXT | answer BUTTON | show | pause | resume | load SCENE | quit";
 
 	public static int Main(string[] args)
 	{
@@ -130,6 +130,12 @@ public static class Program
 				break;
 			case "show":
 				Show();
+				break;
+			case "pause":
+				Engine.Pause(true);
+				break;
+			case "resume":
+				Engine.Pause(false);
 				break;
 			case "load":
 				if (rest.Length == 0)

@@ -1,7 +1,9 @@
 // Stand-in for the Soomla store plug-in (Soomla.Store): the billing service. It answers unpaid: a purchase fails, a
 // restore finds nothing and product details cannot be fetched. Only a test's own call may set SoomlaStore.TestPaid.
-// Every answer is raised at once, inside the call, through StoreEvents.
+// Answers are raised through StoreEvents: a restore's on the next frame, as the store answers later; the others at
+// once, inside the call.
 using System;
+using UnityEngine;
 
 namespace Soomla.Store
 {
@@ -70,13 +72,27 @@ namespace Soomla.Store
         public static void RestoreTransactions()
         {
             Console.WriteLine("[Soomla] Restore: no purchase to restore");
-            StoreEvents.RaiseRestoreFinished(true);
+            GameObject go = new GameObject("SoomlaRestore");
+            UnityEngine.Object.DontDestroyOnLoad(go);
+            go.AddComponent<SoomlaRestore>();
         }
 
         public static void RefreshMarketItemsDetails()
         {
             Console.WriteLine("[Soomla] Product details unavailable");
             StoreEvents.RaiseItemsRefreshFailed("Product details unavailable");
+        }
+    }
+
+    /// <summary>
+    /// Hidden: answers a restore on the frame after it was asked for, then goes.
+    /// </summary>
+    public class SoomlaRestore : MonoBehaviour
+    {
+        void Update()
+        {
+            StoreEvents.RaiseRestoreFinished(true);
+            Destroy(gameObject);
         }
     }
 

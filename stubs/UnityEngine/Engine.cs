@@ -244,18 +244,29 @@ namespace UnityEngine
 			ProcessPendingLoads();
 		}
 
+		/// <summary>Sends OnApplicationPause: true as the app goes to the background, false as it comes back.</summary>
+		public static void Pause(bool paused)
+		{
+			SendToScene("OnApplicationPause", 1, new object[] { paused });
+		}
+
 		/// <summary>Sends OnApplicationQuit and saves PlayerPrefs.</summary>
 		public static void Quit()
+		{
+			SendToScene("OnApplicationQuit", 0, null);
+			PlayerPrefs.Save();
+			QuitRequested = true;
+		}
+
+		static void SendToScene(string method, int paramCount, object[] args)
 		{
 			foreach (Behaviour b in s_Behaviours.ToArray())
 			{
 				if (IsLive(b) && b.m_AwakeCalled && b.m_GameObject.activeInHierarchy)
 				{
-					Call(b, "OnApplicationQuit", 0, null);
+					Call(b, method, paramCount, args);
 				}
 			}
-			PlayerPrefs.Save();
-			QuitRequested = true;
 		}
 
 		// =====================================================================================
