@@ -94,19 +94,20 @@ public class FacebookSDK
     }
 
     /// <summary>
-    /// No invite dialog can be shown here, so nobody is invited and the callback gets an empty list.
+    /// Opens the invite dialog; the callback gets the ids of the friends invited.
     /// </summary>
     public void ShowInviteDialog(Action<List<string>> callback)
     {
-        Util.Log("[FacebookSDK] Invite dialog not available");
-        if (callback != null)
-        {
-            callback(new List<string>());
-        }
+        Util.Log("[FacebookSDK] Invite dialog");
+        FacebookCombo.showInviteDialog(callback);
     }
 
+    /// <summary>
+    /// Opens the share dialog with the game's post; the callers sign in first.
+    /// </summary>
     public void ShowShareDialog()
     {
-        Util.Log("[FacebookSDK] Share dialog not available");
+        Util.Log("[FacebookSDK] Share dialog");
+        FacebookCombo.showShareDialog("Come and race me!");
     }
 }

@@ -1,6 +1,9 @@
 // Stand-in for the Prime31 Facebook plug-in (FacebookCombo): the sign-in service, one local test account whose id and
-// name come from the environment (GAME_FB_USER, GAME_FB_NAME); login opens a session, logout ends it.
+// name come from the environment (GAME_FB_USER, GAME_FB_NAME); login opens a session, logout ends it. Its friends are
+// the comma-separated ids in GAME_FB_FRIENDS (none when unset): the invite dialog prints the friends it offers and
+// returns their ids as invited; the share dialog prints what is posted and by whom.
 using System;
+using System.Collections.Generic;
 
 public static class FacebookCombo
 {
@@ -58,6 +61,25 @@ public static class FacebookCombo
     public static string getUserName()
     {
         return s_AccessToken == null ? null : FromEnvironment("GAME_FB_NAME", "Test Player");
+    }
+
+    /// <summary>
+    /// Offers every friend and calls back with all their ids as invited.
+    /// </summary>
+    public static void showInviteDialog(Action<List<string>> completion)
+    {
+        List<string> friends = new List<string>((Environment.GetEnvironmentVariable("GAME_FB_FRIENDS") ?? string.Empty)
+            .Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries));
+        Console.WriteLine("[FacebookCombo] Invite dialog offers " + (friends.Count > 0 ? string.Join(", ", friends) : "no friends"));
+        if (completion != null)
+        {
+            completion(friends);
+        }
+    }
+
+    public static void showShareDialog(string message)
+    {
+        Console.WriteLine("[FacebookCombo] " + getUserName() + " (" + getUserId() + ") posted: " + message);
     }
 
     private static string FromEnvironment(string name, string fallback)
