@@ -102,7 +102,7 @@ public static class MenuScenes2
 	}
 
 	/// <summary>The account-migration question: OK keeps the local progress, Cancel takes the online one.</summary>
-	static GameObject BuildMigrationPopup()
+	public static GameObject BuildMigrationPopup()
 	{
 		PopUp popup = Popup("AccountMigrationPopup", null, "Keep local progress", "Download online progress");
 		return Build.Fill(popup.gameObject);

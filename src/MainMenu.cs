@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 
-public class MainMenu : MonoBehaviour
+public class MainMenu : AccountMigrationScreen
 {
 
     public GameObject m_PlayButton;
@@ -15,7 +15,6 @@ public class MainMenu : MonoBehaviour
     public float m_fBaseWidth;
     public float m_fBaseHeight;
     public UILabel m_VersionNumber;
-    public PopUp m_Popup;
     public GameObject m_SettingsGroup;
     public UILabel m_PlayerName;
     public GameObject m_SoundButton;
@@ -27,11 +26,6 @@ public class MainMenu : MonoBehaviour
     public UISprite m_Loader;
     public UICamera m_Camera;
     public GameObject m_FacebookLoginLoader;
-   
-    /// <summary>
-    /// User profile
-    /// </summary>
-    private IDictionary<string, object> m_ProfileObject;
 
     void Start()
     {

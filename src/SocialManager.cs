@@ -508,8 +508,9 @@ public class SocialManager {
 	}
 
 	/// <summary>
-	/// Replaces the local progress with the online profile: coins, trophies, gems, characters, and
-	/// the zones and levels it had reached. The local save is then linked to the signed-in account.
+	/// Replaces the local progress with the online profile: coins, trophies, gems, characters, name,
+	/// the zones and levels it had reached and the levels' best times. The local save is then linked
+	/// to the signed-in account.
 	/// </summary>
 	public static bool RestoreProfile(IDictionary<string, object> stats)
 	{
@@ -549,6 +550,25 @@ public class SocialManager {
 		  if(level.LevelNumber <= currentLevel)
 		  {
 			LevelManager.SetLevelUnlocked(level.Zone.Name, level.LevelNumber, true);
+		  }
+		}
+
+		string nick = stats.ContainsKey("nick") ? stats["nick"] as string : null;
+		if(!string.IsNullOrEmpty(nick))
+		{
+		  PlayerProfile.PlayerName = nick;
+		}
+
+		// Each level row online gives that level's best time, and the level counts as synced so the
+		// next sync does not send this device's own row over it. The rows hold no finishing position.
+		List<object> levelRows = stats.ContainsKey("lvl_stats") ? stats["lvl_stats"] as List<object> : null;
+		if(levelRows != null)
+		{
+		  foreach(IDictionary<string, object> row in levelRows)
+		  {
+			LevelInfo level = ZoneManager.GetLevelInfoByLevelNumber(Convert.ToInt32(row["lv"]));
+			LocalStorage.Instance.SetFloat(level.GetKey("{0}_{1}_best_time"), Convert.ToSingle(row["time"]));
+			level.LastSyncStatus = true;
 		  }
 		}
 

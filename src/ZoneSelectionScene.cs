@@ -3,12 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class ZoneSelectionScene : MonoBehaviour
+public class ZoneSelectionScene : AccountMigrationScreen
 {
     private const string CURRENT_ZONE_KEY = "current_zone_index";
 
     public HudBarScript m_hud;
-    public PopUp m_Popup;
     public GameObject m_MainGrid;
     public GameObject m_BackButton;
     public GameObject m_NextButton;
@@ -31,7 +30,6 @@ public class ZoneSelectionScene : MonoBehaviour
     private bool m_DonePopulating;
     private int m_iCurrentZoneIndex;
     private Vector3 m_ScreenSize;
-    private IDictionary<string, object> m_ProfileObject;
     private int m_GiftPopupZIndex;
     public GameObject m_GetForFreeButton;
     public GameObject m_ChangeCharacterMessage;
