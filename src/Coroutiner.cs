@@ -2,14 +2,15 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Runs a coroutine on a fresh host GameObject, so it does not stop when the caller is disabled or
-/// destroyed.
+/// Runs a coroutine on a fresh host GameObject kept across scene loads, so it does not stop when the
+/// caller is disabled or destroyed or another scene loads.
 /// </summary>
 public class Coroutiner
 {
 	public static CoroutinerInstance StartCoroutine(IEnumerator iterationResult)
     {
 	    GameObject go = new GameObject("Coroutiner");
+	    Object.DontDestroyOnLoad(go);
 	    CoroutinerInstance coroutiner = go.AddComponent(typeof(CoroutinerInstance)) as CoroutinerInstance;
 	    coroutiner.ProcessWork(iterationResult);
 	    return coroutiner;  

@@ -8,8 +8,14 @@ using Xunit;
 /// Sign-in with the online-progress check, billing through the unpaid store, and the sync that the
 /// server answers back in its leaderboard. Runs against the game-server stand-in.
 /// </summary>
-public class SocialTests
+public class SocialTests : IDisposable
 {
+    /// <summary>The account of a test goes with it, so later starts sign in as the stand-in's default.</summary>
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("GAME_FB_USER", null);
+    }
+
     private static void FreshGame()
     {
         InProcess.FreshGame();

@@ -1,6 +1,6 @@
 // Stand-in for the game's web server: what the server keeps (players with their last posted profile and level times;
-// gifts sent and asked for) and the answer to each path of JuneAPI.API_URL. Plain storage and look-up; purchases are
-// acknowledged, nothing reads them back.
+// gifts sent and asked for; currency events) and the answer to each path of JuneAPI.API_URL. Plain storage and look-up;
+// nothing reads the currency events back.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,6 +24,10 @@ namespace GameServer
             /// Level rows { zn, lv, time, cc, ts } by "zone:level".
             /// </summary>
             public readonly Dictionary<string, JsonObject> Levels = new Dictionary<string, JsonObject>();
+            /// <summary>
+            /// Currency events { cf, vf, ct, vt, ts, nt } in the order posted.
+            /// </summary>
+            public readonly JsonArray Purchases = new JsonArray();
 
             public bool HasPlayed
             {
@@ -69,8 +73,8 @@ namespace GameServer
         {
             switch (path.ToLowerInvariant())
             {
-                case "purchase/add": return Ok("Purchase received");
-                case "purchase/addrange": return PurchaseAddRange(request);
+                case "purchase/add": return AddPurchases(request, new JsonObject[] { request });
+                case "purchase/addrange": return AddPurchases(request, Objects(request["purchases"]));
                 case "settings/detailstats": return Ok("Settings").With("log_stats", 0);
                 case "settings/getlatestversion": return Ok("Settings").With("latest_version", 0).With("force_update", false);
                 case "settings/getadprovider": return Ok("Settings");
@@ -96,10 +100,26 @@ namespace GameServer
 
         #region Answers
 
-        private JsonObject PurchaseAddRange(JsonObject request)
+        /// <summary>
+        /// Purchase/Add (one event in the request) and Purchase/AddRange (a list in "purchases"): keeps each event with
+        /// the player, prints it and answers with the events kept ("purchases").
+        /// </summary>
+        private JsonObject AddPurchases(JsonObject request, IEnumerable<JsonObject> events)
         {
-            JsonArray purchases = request["purchases"] as JsonArray;
-            return Ok((purchases == null ? 0 : purchases.Count) + " purchases received");
+            Player player = Writer(request);
+            JsonArray stored = new JsonArray();
+            foreach (JsonObject posted in player == null ? Enumerable.Empty<JsonObject>() : events)
+            {
+                JsonObject purchase = new JsonObject();
+                foreach (string key in new string[] { "cf", "vf", "ct", "vt", "ts", "nt" })
+                {
+                    purchase[key] = Clone(posted[key]);
+                }
+                player.Purchases.Add(purchase);
+                stored.Add(purchase.DeepClone());
+                Console.WriteLine("[GameServer] Purchase of " + player.Id + " stored: " + purchase.ToJsonString());
+            }
+            return Ok(stored.Count + " purchases stored").With("purchases", stored);
         }
 
         private JsonObject SavePlayerStats(JsonObject request)
