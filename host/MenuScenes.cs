@@ -117,7 +117,7 @@ public static class MenuScenes
 		return go;
 	}
 
-	/// <summary>The GameManager prefab: the menu music on its AudioSource and the inspector values the game reads.</summary>
+	/// <summary>The GameManager prefab: the menu music on its AudioSource, the inspector values the game reads and the DFP ad handler.</summary>
 	static GameObject BuildGameManager()
 	{
 		GameObject go = new GameObject("GameManager");
@@ -125,6 +125,7 @@ public static class MenuScenes
 		audio.clip = Resources.Load<AudioClip>("Audio/MenuMusic");
 		audio.loop = true;
 		GameManager manager = go.AddComponent<GameManager>();
+		go.AddComponent<DFPAdHandler>();
 		manager.m_fAppVersion = AppVersion;
 		manager.m_fGravity = Gravity;
 		manager.m_fRespawnTime = RespawnTime;

@@ -249,9 +249,14 @@ public static class Program
 			Vector3 p = racer.transform.position;
 			string state = racer.mPlayerMotor == null ? "" : racer.mPlayerMotor.playerState.ToString();
 			string power = pc == null || pc.m_CurrentPower == null ? "None" : pc.m_CurrentPower.m_PowerType.ToString();
-			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  racer {0} ({1}, {2}): position {3}, state {4}{5}, power {6}, at ({7:0}, {8:0})",
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  racer {0} ({1}, {2}): position {3}, state {4}{5}, power {6}, at ({7:0}, {8:0}), speed {9:0}",
 				pc == null ? racer.name : pc.m_sPlayerName, racer.m_sCharacterName, racer.tag, pc == null ? 0 : pc.m_iPlayerCurrentRank,
-				state, racer.m_bFinishedRace ? " finished" : "", power, p.x, p.y));
+				state, racer.m_bFinishedRace ? " finished" : "", power, p.x, p.y, racer.GetSpeed()));
+		}
+		int stars = UnityEngine.Object.FindObjectsOfType(typeof(Stars)).Length;
+		if (stars > 0)
+		{
+			Console.WriteLine("  stars on the course: " + stars);
 		}
 	}
 }

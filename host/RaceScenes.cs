@@ -1,4 +1,5 @@
-// The race: one plain course builder registered under every MapName of the Zones data, the racer prefabs
+// The race: one plain course builder registered under every MapName of the Zones data (later levels add the
+// level pieces: enemies, obstacles, quicksand, speed pads, springs, stars, missiles, moving ledges), the racer prefabs
 // "Characters/GenericPlayer" and "Characters/GenericAIPlayer" with their egg, portal and punch-box prefabs.
 // World units are those of the game's scripts: platforms 188 tall, speeds and forces in the hundreds.
 using System;
@@ -24,9 +25,10 @@ public static class RaceScenes
 
 	public static void Register()
 	{
-		foreach (string map in ZoneManager.AllLevels.Select(l => l.MapName).Distinct())
+		foreach (LevelInfo level in ZoneManager.AllLevels.GroupBy(l => l.MapName).Select(g => g.First()))
 		{
-			Engine.RegisterScene(map, BuildCourse);
+			int number = level.LevelNumber;
+			Engine.RegisterScene(level.MapName, () => BuildCourse(number));
 		}
 		Engine.RegisterPrefab("Characters/GenericPlayer", () => BuildRacer(false));
 		Engine.RegisterPrefab("Characters/GenericAIPlayer", () => BuildRacer(true));
@@ -37,7 +39,8 @@ public static class RaceScenes
 	// The course
 	// =========================================================================================
 
-	static void BuildCourse()
+	/// <summary>The course of a level: the first level's (the tutorial race's) stays plain, later ones hold more pieces.</summary>
+	static void BuildCourse(int level)
 	{
 		// Start slots: the first one found (created first) takes the first lobby player, the human.
 		List<GameObject> spawnPoints = new List<GameObject>();
@@ -87,6 +90,15 @@ public static class RaceScenes
 		shootUp.m_fShootForce = 900f;
 		shootUp.m_fDecisionMakingDistance = 100f;
 		Build.Fill(pad);
+
+		if (level >= 2)
+		{
+			AddEnemiesAndPickups();
+		}
+		if (level >= 3)
+		{
+			AddObstacles();
+		}
 
 		BuildFinish();
 		BuildBackground();
@@ -153,6 +165,138 @@ public static class RaceScenes
 		Build.Fill(go);
 	}
 
+	// =========================================================================================
+	// Level pieces
+	// =========================================================================================
+
+	/// <summary>
+	/// From level 2: enemies (a jump on the head bounces), stars, a speed pad, a crate sunk in quicksand (the
+	/// crate's slow-down lets the racer pick up speed again, as nothing else does once quicksand has stopped it)
+	/// and a spring. The respawn points (near the start of the piece before each gap) all lie clear of them.
+	/// </summary>
+	static void AddEnemiesAndPickups()
+	{
+		AddStar("Star1", 620f, RunY);
+		AddEnemy<StaticEnemy>("StaticEnemy", 800f, 110f, false).m_sAnimationName = "EnemyDie";
+		AddStar("Star2", 800f, 200f);
+		// Walks to and fro between x 1220 and 1300.
+		MovingEnemy walker = AddEnemy<MovingEnemy>("MovingEnemy", 1220f, 110f, false);
+		walker.m_fRunSpeed = 40f;
+		walker.m_fSwitchSideInterval = 2f;
+		walker.m_sAnimationName = "EnemyDie";
+
+		// Tall triggers, so a racer jumping over them still meets them.
+		Piece("SpeedPad", 2050f, 0f, new Vector3(60f, 300f, 60f), true, typeof(SpeedBoost));
+		Piece("QuickSand", 2250f, 0f, new Vector3(80f, 300f, 60f), true, typeof(QuickSand));
+		BreakableObstacle crate = Piece("Crate", 2250f, 0f, new Vector3(80f, 300f, 60f), true, typeof(BreakableObstacle)).GetComponent<BreakableObstacle>();
+		crate.m_ObstacleType = ObstacleType.Breakable;
+		crate.m_fSpeedImpactFactor = 0.5f;
+		crate.m_Explosion = Explosion();
+		AddStar("Star3", 2600f, RunY);
+
+		Piece("Spring", 6100f, 0f, new Vector3(60f, 20f, 60f), true, typeof(JumpTrigger)).GetComponent<JumpTrigger>().m_fForceFeedBack = 600f;
+	}
+
+	/// <summary>
+	/// From level 3: a slowing plant and a wall to jump over, ledges a trigger raises, and a launcher that, once it
+	/// sees the player coming, fires slow missiles into the racers' way.
+	/// </summary>
+	static void AddObstacles()
+	{
+		AddEnemy<NormalPlant>("Plant", 2800f, 60f, true);
+
+		UnbreakableObstacle wall = Piece("Wall", 3400f, RunY - RacerHeight * 0.5f, new Vector3(40f, RacerHeight, 60f), true, typeof(UnbreakableObstacle)).GetComponent<UnbreakableObstacle>();
+		wall.m_ObstacleType = ObstacleType.Unbreakable;
+
+		PlatformAnimationTrigger trigger = Piece("LedgeTrigger", 3900f, -500f, new Vector3(200f, 1000f, 1000f), true, typeof(Rigidbody), typeof(PlatformAnimationTrigger)).GetComponent<PlatformAnimationTrigger>();
+		trigger.rigidbody.isKinematic = true;
+		trigger.rigidbody.useGravity = false;
+		for (int i = 0; i < 2; i++)
+		{
+			// Out of a jump's reach, and left of the ground piece a racer falling into the next gap respawns on.
+			GameObject ledge = Piece("Ledge" + (i + 1), 4100f + 250f * i, 300f + 40f * i, new Vector3(200f, 30f, 60f), false, typeof(Platform), typeof(TweenPosition));
+			TweenPosition rise = ledge.GetComponent<TweenPosition>();
+			rise.from = ledge.transform.position;
+			rise.to = ledge.transform.position + new Vector3(0f, 100f, 0f);
+			rise.duration = 1f;
+			rise.enabled = false;
+			trigger.m_ListOfPlatform.Add(ledge);
+		}
+
+		// Turned to look back at the racers coming; its missile takes the same turn and, moving along its own
+		// axes, runs slowly ahead of them.
+		MissileLauncher launcher = Build.Add<MissileLauncher>("MissileLauncher", null);
+		launcher.transform.position = new Vector3(6600f, RunY, 0f);
+		launcher.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+		launcher.m_Missile = Engine.Asset(BuildMissile);
+	}
+
+	/// <summary>The missile: a slow enemy without a head that knocks back each racer it meets and is gone after 8 seconds.</summary>
+	static GameObject BuildMissile()
+	{
+		GameObject go = Piece("Missile", 0f, -15f, new Vector3(60f, 30f, 40f), true, typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(MovingEnemy), typeof(FX_AutoDestruct));
+		go.GetComponent<tk2dSpriteAnimator>().Library = Library("MissileLibrary", "MissileFly", true);
+		go.GetComponent<FX_AutoDestruct>().DestroyWaitTime = 8f;
+		MovingEnemy missile = go.GetComponent<MovingEnemy>();
+		missile.m_RaycastPoint = Build.Obj("RaycastPoint", go.transform).transform;
+		missile.m_sAnimationName = "";
+		missile.m_fRunSpeed = 40f;
+		missile.m_fSwitchSideInterval = 100f;
+		missile.m_fForceFeedback = 200f;
+		missile.m_fDecisionMakingDistance = 100f;
+		missile.m_Explosion = Explosion();
+		return go;
+	}
+
+	/// <summary>
+	/// An enemy standing on the ground at x: its body (a trigger, or solid for the plant) and its head trigger
+	/// from y 110 to 150, above a running racer even when an enemy's knock-back lifts it, so running into an
+	/// enemy is a hit and coming down on it a bounce. The knock-back is small enough that a racer at its run
+	/// speed goes on through the enemy while thrown back, rather than running into it again and again.
+	/// </summary>
+	static T AddEnemy<T>(string name, float x, float height, bool solid) where T : Enemy
+	{
+		GameObject go = Piece(name, x, 0f, new Vector3(50f, height, 40f), !solid, typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(T));
+		go.GetComponent<tk2dSpriteAnimator>().Library = Library(name + "Library", name + "Walk", true, "EnemyDie", false);
+		GameObject head = Build.Obj("EnemyHead", go.transform, typeof(BoxCollider), typeof(EnemyHeadTrigger));
+		head.transform.position = new Vector3(x, 130f, 0f);
+		head.GetComponent<BoxCollider>().isTrigger = true;
+		head.GetComponent<BoxCollider>().size = new Vector3(50f, 40f, 40f);
+		T enemy = go.GetComponent<T>();
+		enemy.m_HeadTrigger = head.GetComponent<EnemyHeadTrigger>();
+		enemy.m_fForceFeedback = 250f;
+		enemy.m_fDecisionMakingDistance = 100f;
+		enemy.m_Explosion = Explosion();
+		Build.Fill(go);
+		return enemy;
+	}
+
+	/// <summary>The burst a broken crate or a hit enemy leaves.</summary>
+	static GameObject Explosion()
+	{
+		return Engine.Asset(() => Build.Obj("Explosion", null, typeof(ParticleSystem), typeof(FX_AutoDestruct)));
+	}
+
+	/// <summary>A star the player collects; it then flies to the top right of the screen and fades.</summary>
+	static void AddStar(string name, float x, float y)
+	{
+		GameObject go = Piece(name, x, y - 20f, new Vector3(40f, 40f, 40f), true, typeof(tk2dSprite), typeof(Stars), typeof(StarAnimation));
+		StarAnimation animation = go.GetComponent<StarAnimation>();
+		animation.m_vTargetScreenPosition = new Vector3(1180f, 740f, 0f);
+		animation.m_fEffectSpeed = 5f;
+	}
+
+	/// <summary>A level piece: its box collider from bottom up, centred on x, with the given components.</summary>
+	static GameObject Piece(string name, float x, float bottom, Vector3 size, bool trigger, params Type[] components)
+	{
+		GameObject go = Build.Obj(name, null, new[] { typeof(BoxCollider) }.Concat(components).ToArray());
+		go.transform.position = new Vector3(x, bottom + size.y * 0.5f, 0f);
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		box.size = size;
+		box.isTrigger = trigger;
+		return go;
+	}
+
 	/// <summary>The finish line: the ribbon, the podium places behind it and the confetti.</summary>
 	static void BuildFinish()
 	{
@@ -214,7 +358,7 @@ public static class RaceScenes
 		Build.Fill(go);
 	}
 
-	/// <summary>The race camera (orthographic, with the tk2d camera and the race music source).</summary>
+	/// <summary>The race camera (orthographic, with the tk2d camera, the race music source and the slow-time tint).</summary>
 	static void BuildCamera(GameObject lastSpawnPoint)
 	{
 		GameObject go = Build.Obj("RaceCamera", null, typeof(Camera), typeof(tk2dCamera), typeof(AudioSource), typeof(CameraControl));
@@ -224,6 +368,8 @@ public static class RaceScenes
 		camera.orthographic = true;
 		camera.cullingMask = ~(1 << LayerMask.NameToLayer("HUD"));
 		go.GetComponent<CameraControl>().m_LastSpawnPoint = lastSpawnPoint;
+		// The screen tint the time-freeze power fades in.
+		Build.Obj("CameraBlur", go.transform, typeof(UISprite), typeof(CameraBlur));
 		Build.Fill(go);
 	}
 
@@ -409,6 +555,14 @@ public static class RaceScenes
 		CharacterController controller = root.AddComponent<CharacterController>();
 		controller.radius = RacerRadius;
 		controller.height = RacerHeight;
+		// The wall reads the capsule's radius and quicksand sets the body's drag: the capsule is off and the
+		// body kinematic, so the controller alone still moves the racer and meets the course.
+		CapsuleCollider capsule = root.AddComponent<CapsuleCollider>();
+		capsule.radius = RacerRadius;
+		capsule.enabled = false;
+		Rigidbody body = root.AddComponent<Rigidbody>();
+		body.isKinematic = true;
+		body.useGravity = false;
 		root.AddComponent<tk2dSprite>();
 		tk2dSpriteAnimator animator = root.AddComponent<tk2dSpriteAnimator>();
 		AudioSource audio = root.AddComponent<AudioSource>();
