@@ -26,15 +26,7 @@ public class FacebookDialogTests
 
     static string RunWithFriends(string friends, string dir, params string[] commands)
     {
-        Environment.SetEnvironmentVariable("GAME_FB_FRIENDS", friends);
-        try
-        {
-            return StartRunner.Run(dir, commands);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("GAME_FB_FRIENDS", null);
-        }
+        return StartRunner.Run(dir, new Dictionary<string, string> { ["GAME_FB_FRIENDS"] = friends }, commands);
     }
 
     [Fact]

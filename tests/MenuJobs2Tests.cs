@@ -69,21 +69,10 @@ public class MenuJobs2Tests
             http.Send(post).EnsureSuccessStatusCode();
         }
         string dir = StartRunner.ReturningPlayer(8, 0);
-        string output;
-        try
-        {
-            Environment.SetEnvironmentVariable("GAME_API_URL", server);
-            Environment.SetEnvironmentVariable("GAME_FB_USER", account);
-            output = StartRunner.Run(dir,
-                "wait 2", "click FriendsButton", "wait 2", "show",
-                "click BackButton", "wait 1", "click PlayButton", "wait 2", "click Level1", "wait 3", "show",
-                "quit");
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("GAME_API_URL", null);
-            Environment.SetEnvironmentVariable("GAME_FB_USER", null);
-        }
+        string output = StartRunner.Run(dir, new Dictionary<string, string> { ["GAME_API_URL"] = server, ["GAME_FB_USER"] = account },
+            "wait 2", "click FriendsButton", "wait 2", "show",
+            "click BackButton", "wait 1", "click PlayButton", "wait 2", "click Level1", "wait 3", "show",
+            "quit");
         List<string> shows = StartRunner.Shows(output);
 
         Assert.Contains("scene: Leaderboard", shows[0]);

@@ -17,6 +17,12 @@ public static class StartRunner
 	/// <summary>Runs the start with the given command lines in dataDir (a fresh one when null); returns its output.</summary>
 	public static string Run(string dataDir, params string[] commands)
 	{
+		return Run(dataDir, (IDictionary<string, string>)null, commands);
+	}
+
+	/// <summary>Runs the start as Run does, with the given environment variables set for it alone.</summary>
+	public static string Run(string dataDir, IDictionary<string, string> environment, params string[] commands)
+	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"");
 		info.RedirectStandardInput = true;
 		info.RedirectStandardOutput = true;
@@ -24,6 +30,10 @@ public static class StartRunner
 		info.UseShellExecute = false;
 		info.WorkingDirectory = AppContext.BaseDirectory;
 		info.Environment["GAME_DATA_DIR"] = dataDir ?? NewDataDir();
+		foreach (KeyValuePair<string, string> variable in environment ?? new Dictionary<string, string>())
+		{
+			info.Environment[variable.Key] = variable.Value;
+		}
 		using (Process process = Process.Start(info))
 		{
 			var error = process.StandardError.ReadToEndAsync();

@@ -68,7 +68,7 @@ public static class FacebookCombo
     /// </summary>
     public static void showInviteDialog(Action<List<string>> completion)
     {
-        List<string> friends = new List<string>((Environment.GetEnvironmentVariable("GAME_FB_FRIENDS") ?? string.Empty)
+        List<string> friends = new List<string>(FromEnvironment("GAME_FB_FRIENDS", string.Empty)
             .Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries));
         Console.WriteLine("[FacebookCombo] Invite dialog offers " + (friends.Count > 0 ? string.Join(", ", friends) : "no friends"));
         if (completion != null)
