@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A currency exchange (gems spent on trophies, time, zones...). Each is kept in LocalStorage
-/// until SocialManager has synced them to the server, then all are removed.
+/// until SocialManager has synced it to the server, then removed.
 /// </summary>
 public class AppEvent
 {
@@ -33,7 +33,7 @@ public class AppEvent
     }
 
     /// <summary>
-    /// Every event saved since the last RemoveAllEvents, oldest first.
+    /// Every event saved and not yet removed, oldest first.
     /// </summary>
     public static IList<AppEvent> UnSyncedAppEvents
     {
@@ -65,6 +65,16 @@ public class AppEvent
     public static void RemoveAllEvents()
     {
         LocalStorage.Instance.DeleteKey(_EVENTS_KEY);
+    }
+
+    /// <summary>
+    /// Removes the oldest count events (those an upload sent), keeping any saved since.
+    /// </summary>
+    public static void RemoveEvents(int count)
+    {
+        List<object> events = LoadEvents();
+        events.RemoveRange(0, Mathf.Min(count, events.Count));
+        LocalStorage.Instance.SetString(_EVENTS_KEY, SimpleJson.SimpleJson.SerializeObject(events));
     }
 
     private static List<object> LoadEvents()

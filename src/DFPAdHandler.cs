@@ -37,9 +37,11 @@ public class DFPAdHandler : MonoBehaviour {
 	// That's the method responsible for creating listening events, like: ad showed? , ad failed? and so on...
 	private void RequestInterstitial(string adUnitId)
 	{
-		// Every call builds a new InterstitialAd and attaches the handlers to it, replacing the
+		// Every call builds a new InterstitialAd and attaches the handlers to it, destroying the
 		// previous one in the field.
 		Util.Log ("[DFPAdHandler] RequestInterstitial  " + adUnitId);
+		if (interstitial != null)
+			interstitial.Destroy();
 		// Create an interstitial.
 			interstitial = new InterstitialAd (adUnitId);
 
@@ -115,7 +117,7 @@ public class DFPAdHandler : MonoBehaviour {
 		else
 		{
 			// If this new load fails, the stored callback runs from the failure handler; if it
-			// succeeds, the ad is not shown from here.
+			// succeeds, the loaded handler shows the ad.
 			RequestInterstitial();
 			Util.Log ("[DFPAdHandler] ShowStartInterstitial: NotLoaded");
 		}
@@ -164,6 +166,8 @@ public class DFPAdHandler : MonoBehaviour {
 	public void HandleInterstitialLoaded(object sender, System.EventArgs args)
 	{
 		Util.Log ("HandleInterstitialLoaded event received.");
+		if (callback != null)
+			interstitial.Show();
 	}
 	
 	// Handle ad events

@@ -218,8 +218,7 @@ public class EventsTracker : MonoBehaviour
     {
         float distanceTravelled = (float)param[0];
         float totalDistance = (float)param[1];
-        // Gives total over travelled as a percentage, so a zero distance travelled yields
-        // infinity.
-        m_fDistanceOnMap = (totalDistance / distanceTravelled) * 100;
+        // Gives travelled over total as a percentage.
+        m_fDistanceOnMap = (distanceTravelled / totalDistance) * 100;
     }
 }

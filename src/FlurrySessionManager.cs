@@ -43,6 +43,7 @@ public class FlurrySessionManager : MonoBehaviour, IFlurry {
 		{
 			if(Application.platform == RuntimePlatform.Android) {
 				FlurryAndroid.onStartSession(m_AndroidAppKey,false, false, false);
+				m_FlurrySessionEnded = false;
 			}
 		}
     }

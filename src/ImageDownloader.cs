@@ -41,7 +41,7 @@ public class ImageDownloader : MonoBehaviour{
 		
 		Texture2D texture = loader.texture;
 		
-		if (!cached)
+		if (!cached && string.IsNullOrEmpty(loader.error))
 		{
 		    File.WriteAllBytes(cachedFilePath, loader.bytes);
 		}

@@ -10,7 +10,7 @@ public class JuneAPI
 
     public class API_URL
     {
-        public static string BASE_URL = "http://gameapi.example/";
+        public static string BASE_URL = "https://gameapi.example/";
 
         public const string PurchaseAdd = "Purchase/Add";
         public const string PurchaseAddRange = "Purchase/AddRange";
@@ -290,7 +290,7 @@ public class JuneAPI
             "fbid", facebookId,
             "zn", zoneNumber,
             "lv", levelNumber,
-            "time", time,
+            "time", time.ToString(System.Globalization.CultureInfo.InvariantCulture),
             "cc", ConvertBoolToJSONArray(challengeStatus),
             "ts", timestamp,
             "coins", currentCoins,
@@ -428,7 +428,7 @@ public class JuneAPI
 
     public static void GetFriendTimesForLevel(string fbId, int zoneNumber, int levelNumber, float currentTime, Action<string> callback)
     {
-        var json = string.Format("{{ \"{0}\":\"{1}\", \"{2}\":{3}, \"{4}\":{5}, \"{6}\":{7} }}", "fbid", fbId, "zone", zoneNumber, "level", levelNumber, "current_time", currentTime);
+        var json = string.Format("{{ \"{0}\":\"{1}\", \"{2}\":{3}, \"{4}\":{5}, \"{6}\":{7} }}", "fbid", fbId, "zone", zoneNumber, "level", levelNumber, "current_time", currentTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
         Util.Log("[JuneAPI] GetFriendTimesForLevel Request fbId:" + fbId + ", level:" + levelNumber);
 
         Coroutiner.StartCoroutine(SendPOSTRequest(API_URL.PlayerGetFriendTimesForLevel, json, (string responseStr) =>
@@ -544,7 +544,7 @@ public class JuneAPI
                 Util.Log("[JuneAPI] GET Response - " + www.url);
                 if (responseCallback != null)
                 {
-                    responseCallback(www.bytes != null ? Encoding.UTF8.GetString(www.bytes) : null);
+                    responseCallback(string.IsNullOrEmpty(www.error) && www.bytes != null ? Encoding.UTF8.GetString(www.bytes) : null);
                 }
             }));
         }
@@ -569,7 +569,7 @@ public class JuneAPI
                 Util.Log("[JuneAPI] GET Response - " + www.url);
                 if (responseCallback != null)
                 {
-                    responseCallback(www.bytes != null ? Encoding.UTF8.GetString(www.bytes) : null);
+                    responseCallback(string.IsNullOrEmpty(www.error) && www.bytes != null ? Encoding.UTF8.GetString(www.bytes) : null);
                 }
             }));
         }

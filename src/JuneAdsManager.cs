@@ -124,7 +124,7 @@ public class JuneAdsManager : MonoBehaviour
 			
 				Texture2D texture = loader.texture;
 			
-				if (!cached) {
+				if (!cached && string.IsNullOrEmpty (loader.error)) {
 						File.WriteAllBytes (cachedFilePath, loader.bytes);
 				}
 		
@@ -138,9 +138,11 @@ public class JuneAdsManager : MonoBehaviour
 						m_AdObject.SetActive (true);
 						m_Bg.SetActive (true);
 						m_CloseButton.SetActive (true);
+						if (this.gameObject.activeInHierarchy) {
+								GameEvents.LogEvent ("Ad-Shown", new Dictionary<string, string> () { { "AI", _AdId } });//Analytics
+								GAEvents.LogEvent (GAEvents.GAEventType.Ads, "Ad-Shown", new Dictionary<string, string> () { { "AI", _AdId } });//Analytics
+						}
 				}
-				GameEvents.LogEvent ("Ad-Shown", new Dictionary<string, string> () { { "AI", _AdId } });//Analytics
-				GAEvents.LogEvent (GAEvents.GAEventType.Ads, "Ad-Shown", new Dictionary<string, string> () { { "AI", _AdId } });//Analytics
 		}
 
 		void OnDisable ()

@@ -182,14 +182,14 @@ public class JuneDragablePanel : UIScrollView
     /// <summary>
     /// One row holds one friend rank across the four zones, one FriendListItem per zone. It expects
     /// at least four items in the prefab and four entries in the array, and a null entry hides that
-    /// zone's cell. The row label uses entry 0, so a null first zone would throw.
+    /// zone's cell. The row label uses the first zone that has an entry.
     /// </summary>
     public static void PopulateLeaderboard (Leaderboard[] leaderboards, GameObject go) {
         // get the leaderboard items.
         var items = go.GetComponentsInChildren<FriendListItem>();
         
         // set the row number for each row
-        go.GetComponentInChildren<UILabel>().text = leaderboards[0].Row.ToString();
+        go.GetComponentInChildren<UILabel>().text = Array.Find(leaderboards, l => l != null).Row.ToString();
         
         for(int i=0;i<4;i++) {
             var item = items[i];

@@ -77,7 +77,7 @@ public class LeaderboardScript: MonoBehaviour
                             List<Leaderboard> r =   Leaderboard.GetLeaderboardFromJson(rs);
                             for (int j=0;j<r.Count;j++)
                             {
-                                if (i == 0) 
+                                if (j == records.Count) 
                                 {
                                     records.Add(new Leaderboard[4]);
                                 }

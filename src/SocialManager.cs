@@ -403,17 +403,18 @@ public class SocialManager {
 	#region AppEvent
 
 	/// <summary>
-	/// Uploads every unsynced event in one call and deletes them locally only after the server
-	/// reports no error. On failure onComplete is never called, so a waiting SyncAll chain stops
+	/// Uploads every unsynced event in one call and deletes those locally only after the server
+	/// reports no error; events saved meanwhile stay. On failure onComplete is never called, so a waiting SyncAll chain stops
 	/// without reporting.
 	/// </summary>
 	public static void SyncAllAppEvent(Action<bool> onComplete)
 	{
 	  Util.Log("[SocialManager] SyncAllAppEvents");
+	  IList<AppEvent> events = AppEvent.UnSyncedAppEvents;
 	  JuneAPI.PurchaseAddRange(
 	  GameManager.Instance.Facebook.UserId,
 	  Util.DeviceId,
-	  AppEvent.UnSyncedAppEvents,
+	  events,
 	  (responseStr) =>
 	  {
 		object json;
@@ -428,7 +429,7 @@ public class SocialManager {
 		}
 		if(success == true)
 		{
-		  AppEvent.RemoveAllEvents();
+		  AppEvent.RemoveEvents(events.Count);
 		  if(onComplete != null)
 		  {
 			onComplete(success);
@@ -891,8 +892,8 @@ public class SocialManager {
 		if(!string.IsNullOrEmpty(responseStr) && SimpleJson.SimpleJson.TryDeserializeObject(responseStr, out json)) 
 		{
 		  var jsonMap = json as IDictionary<string, object>;
-		  Util.Log("[SocialManager] GetFriendsInZone Response " + jsonMap["response"]);
-		  if(jsonMap.ContainsKey("friends_zoned"))
+		  Util.Log("[SocialManager] GetFriendsInZone Response " + (jsonMap != null && jsonMap.ContainsKey("response") ? jsonMap["response"] : null));
+		  if(jsonMap != null && jsonMap.ContainsKey("friends_zoned"))
 		  {
 			friends = FacebookFriend.GetFriendsFromJson((List<object>)jsonMap["friends_zoned"]);
 			ZoneManager.SetFriendsForZones(friends);
@@ -930,7 +931,7 @@ public class SocialManager {
 		if(!string.IsNullOrEmpty(responseStr) && SimpleJson.SimpleJson.TryDeserializeObject(responseStr, out json)) 
 		{
 		  var jsonMap = json as IDictionary<string, object>;
-		  Util.Log("[SocialManager] GetFriendsInLevel Response " + jsonMap["response"]);
+		  Util.Log("[SocialManager] GetFriendsInLevel Response " + (jsonMap != null && jsonMap.ContainsKey("response") ? jsonMap["response"] : null));
 		  if(jsonMap != null && jsonMap.ContainsKey("friend_times"))
 		  {
 			level.Friends = FacebookFriend.GetFriendsFromJson((List<object>)jsonMap["friend_times"]);

@@ -94,6 +94,23 @@ public class AdJobsTests
 	}
 
 	[Fact]
+	public void AFailedHouseAdImageIsNotCached()
+	{
+		InProcess.FreshGame();
+		string url = GameServer.Server.Start() + "/ads/missing.png";
+		string cached = System.IO.Path.Combine(UnityEngine.Application.temporaryCachePath, Util.SHA1Encode(url));
+		JuneAdsManager ads = new UnityEngine.GameObject("HouseAdPopup").AddComponent<JuneAdsManager>();
+		CoroutinerInstance download = Coroutiner.StartCoroutine(ads.LoadImage(url));
+		for (int frame = 0; download != null && frame < 600; frame++)
+		{
+			UnityEngine.Engine.Step();
+			System.Threading.Thread.Sleep(5);
+		}
+		Assert.True(download == null, "no answer in time");
+		Assert.False(System.IO.File.Exists(cached));
+	}
+
+	[Fact]
 	public void HealAndPoisonFromTheMeterUntilTheBatDies()
 	{
 		List<string> commands = new List<string> { "wait 5", "load BattleScene", "wait 1.5", "show" };

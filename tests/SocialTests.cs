@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
+using System.IO;
 using System.Threading;
 using Xunit;
 
@@ -147,5 +149,84 @@ public class SocialTests : IDisposable
         Assert.Equal(41.5, mine.BestTime, 3);
         Assert.Equal(level.ChallengesCount, mine.ChallengesCount.Length);
         GameManager.Instance.Facebook.Logout();
+    }
+
+    [Fact]
+    public void TimesGoUpWithAPointUnderADecimalCommaCulture()
+    {
+        FreshGame();
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        string saved = null, times = null;
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            JuneAPI.PlayerSavePlayerStats("comma", 1, 1, 41.5f, new bool[2], 100, 0, 0, 0, 1, 1, r => saved = r ?? string.Empty);
+            JuneAPI.GetFriendTimesForLevel("comma", 1, 1, 41.5f, r => times = r ?? string.Empty);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        WaitFor(() => saved != null && times != null);
+        Assert.Contains("\"error\":false", saved);
+        Assert.Contains("\"error\":false", times);
+    }
+
+    [Fact]
+    public void AnEventSavedDuringTheUploadStaysForTheNextSync()
+    {
+        FreshGame();
+        AppEvent.SaveEvent("Gems", 5, "Trophy", 1, 100, null);
+        bool? synced = null;
+        SocialManager.SyncAllAppEvent(status => synced = status);
+        AppEvent.SaveEvent("Gems", 6, "Time", 30, 101, null);
+        WaitFor(() => synced != null);
+
+        IList<AppEvent> left = AppEvent.UnSyncedAppEvents;
+        Assert.Single(left);
+        Assert.Equal("Time", left[0].CurrencyTo);
+    }
+
+    [Fact]
+    public void LeaderboardShowsALaterWorldWithMoreFriendsThanTheFirst()
+    {
+        FreshGame();
+        string dir = Path.Combine(Path.GetTempPath(), "board_" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(dir, "Player"));
+        string ann = "{\"fbid\":\"ann\",\"zn\":1,\"lv\":2,\"bt\":30.5,\"cc\":[1,0]}";
+        string bob = "{\"fbid\":\"bob\",\"zn\":2,\"lv\":5,\"bt\":44.25,\"cc\":[0,0]}";
+        File.WriteAllText(Path.Combine(dir, "Player", "Leaderboard"), "{\"error\":false,\"lb\":[{\"records\":[" + ann + "]},"
+            + "{\"records\":[" + ann + "," + bob + "]},{\"records\":[]},{\"records\":[]}]}");
+        JuneAPI.API_URL.BASE_URL = new Uri(dir).AbsoluteUri;
+        LeaderboardScript board;
+        try
+        {
+            Scenes.Register();
+            UnityEngine.Application.LoadLevel("Leaderboard");
+            UnityEngine.Engine.Step();
+            board = (LeaderboardScript)UnityEngine.Object.FindObjectOfType(typeof(LeaderboardScript));
+            WaitFor(() => !board.m_Loader.activeSelf);
+        }
+        finally
+        {
+            JuneAPI.API_URL.BASE_URL = GameServer.Server.Start();
+        }
+
+        Assert.Equal(2, board.m_ItemsDragablePanel.m_MainGrid.GetChildCount());
+    }
+
+    [Fact]
+    public void AFailedPictureDownloadIsNotCached()
+    {
+        FreshGame();
+        string url = JuneAPI.API_URL.BASE_URL + "/pictures/missing.png";
+        string cached = Path.Combine(UnityEngine.Application.temporaryCachePath, Util.SHA1Encode(url));
+        ImageDownloader picture = new UnityEngine.GameObject("Picture").AddComponent<ImageDownloader>();
+        CoroutinerInstance download = Coroutiner.StartCoroutine(picture.LoadImage(url));
+        WaitFor(() => download == null);
+
+        Assert.False(File.Exists(cached));
     }
 }
