@@ -61,10 +61,10 @@ public class ChallengeInfo
         get
         {
             // An unfinished multi-race challenge is re-checked with null stats, against profile
-            // totals only, to refresh its progress message.
+            // totals only, to refresh its progress message; only a race's stats complete it.
             if (!IsCompleted && ("MultiRace" == TypeOfChallenge))
             {
-                UpdateStatus(null);
+                CheckStatus(null, out _Message);
             }
             string message = _Message;
             // The message is consumed on read and reads as empty until the next status check.
@@ -96,9 +96,8 @@ public class ChallengeInfo
                     break;
             }
 
-            // A substring test, so a name held inside another completed name counts as already
-            // present.
-            if (!stats.challenges_completed.Contains(Name))
+            // Whole names are compared, so a name held inside another completed name is still added.
+            if (Array.IndexOf(stats.challenges_completed.Split(','), Name) < 0)
             {
                 stats.challenges_completed = (stats.challenges_completed + (string.IsNullOrEmpty(stats.challenges_completed) ? string.Empty : ",") + Name);
             }

@@ -16,6 +16,8 @@ public class ChallengeNotificationScript : MonoBehaviour
 	}
 	public void ShowChallenge(ChallengeInfo info)
 	{
+		// A hide still pending from the previous notification would cut this one short.
+		CancelInvoke("HideChallenge");
 		m_PositionAnim = GetComponent<TweenPosition>();
 		// Clear the wrap width so the text is measured at its natural width first.
 		m_ChallengeText.lineWidth = 0;

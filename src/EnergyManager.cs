@@ -17,14 +17,17 @@ public class EnergyManager : MonoBehaviour
     {
 	    if(m_bNeedToUpdateEnergy)
         {
-            // Time until the next point: the last played time plus TimeToRefill minutes, minus
+            // Time until the next point: the last refill time plus TimeToRefill minutes, minus
             // now.
-            System.TimeSpan timeDiff = (PlayerProfile.LastPlayedTime.AddMinutes(PlayerProfile.TimeToRefill) - System.DateTime.Now);
+            System.TimeSpan timeDiff = (PlayerProfile.LastEnergyRefillTime.AddMinutes(PlayerProfile.TimeToRefill) - System.DateTime.Now);
             if (timeDiff.TotalSeconds <= 0)
             {
                 // Adds one point for the period that has just ended plus one for each whole
-                // further period. Example: refill 10, 25 minutes past gives 2 + 1 = 3.
-                PlayerProfile.CurrentEnergyPoints += (int)System.Math.Abs((timeDiff.TotalMinutes / PlayerProfile.TimeToRefill)) + 1;
+                // further period. Example: refill 10, 25 minutes past gives 2 + 1 = 3. The refill
+                // time moves on by those whole periods, as EnergyBarScript does.
+                int points = (int)System.Math.Abs((timeDiff.TotalMinutes / PlayerProfile.TimeToRefill)) + 1;
+                PlayerProfile.CurrentEnergyPoints += points;
+                PlayerProfile.LastEnergyRefillTime = PlayerProfile.LastEnergyRefillTime.AddMinutes(points * PlayerProfile.TimeToRefill);
                 // Stops at the maximum; below it, the count label is not refreshed here.
                 if (PlayerProfile.CurrentEnergyPoints >= PlayerProfile.MaxEnergyPoints)
                 {

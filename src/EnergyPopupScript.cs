@@ -225,6 +225,9 @@ public class EnergyPopupScript : MonoBehaviour
         {
             // Updates every 0.01 s so the countdown and bar move smoothly.
             this.InvokeRepeating("EnergyUpdate", 0.01f, 0.01f);
+            // Shown again after an opening at full energy hid them.
+            m_AskFriendButton.SetActive(true);
+            m_RefillButton.SetActive(true);
         }else
         {
             //Energy is full

@@ -95,7 +95,7 @@ public class LevelCheckPoint : MonoBehaviour
         m_FlagAnimation.gameObject.active = false;
         m_LightBeam.gameObject.active = true;
         m_LevelIcon.gameObject.active = true;
-        m_FlagAnimation.gameObject.active = false;
+        m_BubbleWithProgress.gameObject.active = false;
         
         m_LevelIcon.spriteName = "map_trophy_icon";
         m_LevelIcon.MakePixelPerfect();

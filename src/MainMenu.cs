@@ -369,10 +369,14 @@ public class MainMenu : AccountMigrationScreen
 	}
     
 	/// <summary>
-	/// Called when the alert is answered; it does not check which button was chosen.
+	/// Called when the alert is answered; Cancel starts nothing.
 	/// </summary>
 	void RestoreOnTap(string obj)
 	{
+        if (obj == "Cancel")
+        {
+            return;
+        }
         // The store restore is started before the progress dialog and loader are shown; input
         // stays off until RestoreCallback runs.
         Store.RestorePurchases(RestoreCallback);

@@ -439,7 +439,7 @@ public void PopulateChallenges()
 				
 				challengeItem.m_TickMark.color = new Color(challengeItem.m_TickMark.color.r, challengeItem.m_TickMark.color.g, challengeItem.m_TickMark.color.b, 0.5f );
 				challengeItem.m_ChallengeText.color = new Color(challengeItem.m_ChallengeText.color.r, challengeItem.m_ChallengeText.color.g, challengeItem.m_ChallengeText.color.b, 0.5f );
-				challengeItem.m_ChallengeResponse.color = new Color(challengeItem.m_ChallengeText.color.r, challengeItem.m_ChallengeText.color.g, challengeItem.m_ChallengeText.color.b, 0.5f );
+				challengeItem.m_ChallengeResponse.color = new Color(challengeItem.m_ChallengeResponse.color.r, challengeItem.m_ChallengeResponse.color.g, challengeItem.m_ChallengeResponse.color.b, 0.5f );
 				
 			}
 			else

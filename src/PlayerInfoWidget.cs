@@ -8,14 +8,19 @@ public class PlayerInfoWidget : MonoBehaviour
 	public UILabel m_PlayerName;
 	public UISprite m_PlayerCharacter;
 	public UISprite m_NetworkBg;
+	// Set once SetPlayerWidgetInfo has given a name and character, which the profile's then leave alone.
+	private bool m_bInfoGiven = false;
 	
 	void Start ()
 	{
 		if(GameObject.Find("GameManager") != null)
 		{
 			
-			m_PlayerName.text = PlayerProfile.PlayerName;
-			m_PlayerCharacter.spriteName = PlayerProfile.CurrentCharacterName;
+			if(!m_bInfoGiven)
+			{
+				m_PlayerName.text = PlayerProfile.PlayerName;
+				m_PlayerCharacter.spriteName = PlayerProfile.CurrentCharacterName;
+			}
 			
 			Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(transform);
 			Vector3 temp = m_NetworkBg.cachedTransform.localScale;
@@ -41,6 +46,7 @@ public class PlayerInfoWidget : MonoBehaviour
 	
 	public void SetPlayerWidgetInfo(string playerName, string characterName)
 	{
+		m_bInfoGiven = true;
 		// Empty arguments keep the current text or sprite.
 		if(playerName != string.Empty)
 		{

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -51,14 +52,14 @@ public class PlayerLevelInfo
 			// Reads <codes>serializedStr</codes> into $targetObj
 			string[] parsableValues = serializedStr.Split(new char[]{','});
 			
-			// Any other field count leaves defaults; Parse still throws on a malformed field. A
-			// decimal comma in the float would split into four fields.
+			// Any other field count leaves defaults; Parse still throws on a malformed field. The
+			// float is written and read in the invariant culture, so no decimal comma splits it.
 			if (3 == parsableValues.Length)
 			{
 				// LEVEL UNLOCKED, LEVEL RANK, LEVEL BEST TIME
 				_IsLevelUnlocked = bool.Parse(parsableValues[0]);
 				_LevelRank = int.Parse(parsableValues[1]);
-				_BestTime = float.Parse(parsableValues[2]);
+				_BestTime = float.Parse(parsableValues[2], CultureInfo.InvariantCulture);
 			}
 		}
 	}
@@ -75,7 +76,7 @@ public class PlayerLevelInfo
 		get
 		{
 			// Writes $targetObj into the <codes>serializedStr</codes>
-			return string.Format(SERIALIZATION_FORMAT, IsLevelUnlocked, LevelRank, BestTime);
+			return string.Format(CultureInfo.InvariantCulture, SERIALIZATION_FORMAT, IsLevelUnlocked, LevelRank, BestTime);
 		}
 	}
 
@@ -159,9 +160,9 @@ public class PlayerLevelInfo
 	{
 		get
 		{
-			// Rounds up, so 65.3 gives 66 seconds and a fraction of (66 - 65.3) * 100 = 70.
-			int totalSeconds = Mathf.CeilToInt(BestTime);
-			float miliSeconds = (totalSeconds - BestTime) * 100;
+			// Drops the fraction, so 65.3 gives 65 seconds and a fraction of (65.3 - 65) * 100 = 30.
+			int totalSeconds = (int)BestTime;
+			float miliSeconds = (BestTime - totalSeconds) * 100;
 			
 			int seconds = totalSeconds % 60;
 			int minutes = totalSeconds / 60;

@@ -487,9 +487,9 @@ public class PlayerProfile
 	{
 		if (character != null)
 		{
-			// A null cache here means nothing owned yet in memory, so the first add also logs the
-			// initial-select events.
-			if (_CharactersOwnedTuple == null)
+			// An empty stored list means nothing owned yet, so the first add also logs the
+			// initial-select events. The getter loads the stored list into the cache first.
+			if (CharactersOwnedTuple.Length == 0)
 			{
 				// Initialize the list to size 0
 				_CharactersOwnedTuple = new Tuple<string, int>[0];
@@ -730,7 +730,6 @@ public class PlayerProfile
 	public static void Refresh()
 	{
 		// Only clears caches; stored values remain and are reloaded on next read.
-		// _LastEnergyRefillTime is not reset here.
 		_CharactersOwnedTuple = null;
 		_Coins = 0;
 		_CurrentCharacterName = null;
@@ -740,6 +739,7 @@ public class PlayerProfile
 		_IsAppRated = 0;
 		_IsFirstTime = 0;
 		_LastPlayedTime = 0;
+		_LastEnergyRefillTime = 0;
 		_LevelList = null;
 		_Levels = null;
 		_MaxEnergyPoints = 0;

@@ -194,8 +194,9 @@ public class WorldLockPopupScript : MonoBehaviour {
     {
         m_FacebookLoginButton.gameObject.SetActive(false);
         // With no friend data yet the loader stays visible and nothing else is shown; the list is
-        // filled later when m_Target reacts to RefreshFacebookFriends.
-        if (m_ZoneInfo.Friends == null || m_ZoneInfo.Friends.Count < 1)
+        // filled later when m_Target reacts to RefreshFacebookFriends. An empty list shows the
+        // no-friends label.
+        if (m_ZoneInfo.Friends == null)
         {
             m_NoFriendsLabel.gameObject.SetActive(false);
             m_Loader.gameObject.SetActive(true);
@@ -203,7 +204,7 @@ public class WorldLockPopupScript : MonoBehaviour {
         }
 
         m_Loader.gameObject.SetActive(false);
-        m_NoFriendsLabel.gameObject.SetActive(false);
+        m_NoFriendsLabel.gameObject.SetActive(m_ZoneInfo.Friends.Count < 1);
         m_FriendsGrid.SetActive(true);
         // Populate Scrollview here...
         List<FacebookFriend> friends = m_ZoneInfo.Friends;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Linq;
 using System;
+using System.Globalization;
 
 public class ZoneManager
 {
@@ -229,9 +230,10 @@ public class ZoneInfo
         {
             // int.MaxValue means no timer is running. The value goes negative once the wait has
             // passed. Example: started 10:00:00 with SecondsToUnlock 3600, at 10:15:00 it gives
-            // 2700.
+            // 2700. The timer runs only while the trophies reach the zone; IsUnlocked would ask
+            // IsPlayable, which asks this again.
             int remainingSeconds = int.MaxValue;
-            if (IsUnlocked && UnlockTimestamp != DateTime.MinValue)
+            if (CanZoneBeUnlocked(PlayerProfile.CurrentTrophies) && UnlockTimestamp != DateTime.MinValue)
             {
                 remainingSeconds = (int)(UnlockTimestamp.AddSeconds(SecondsToUnlock) - DateTime.Now).TotalSeconds;
             }
@@ -288,12 +290,13 @@ public class ZoneInfo
         {
             string timestamp = LocalStorage.Instance.GetString(_UNLOCK_TIMESTAMP_KEY);
             // An empty or absent key gives DateTime.MinValue, which means no timer was started.
-            return !string.IsNullOrEmpty(timestamp) ? DateTime.Parse(timestamp) : DateTime.MinValue;
+            return !string.IsNullOrEmpty(timestamp) ? DateTime.Parse(timestamp, CultureInfo.InvariantCulture) : DateTime.MinValue;
         }
         private set
         {
-            // Uses a 12-hour clock with an AM/PM designator.
-            string timestampStr = value.ToString("yyyy-MMM-dd hh:mm:ss tt");
+            // Uses a 12-hour clock with an AM/PM designator, in the invariant culture so every
+            // culture reads it back.
+            string timestampStr = value.ToString("yyyy-MMM-dd hh:mm:ss tt", CultureInfo.InvariantCulture);
             LocalStorage.Instance.SetString(_UNLOCK_TIMESTAMP_KEY, timestampStr);
 
             PlayerProfile.MarkAsDirty();

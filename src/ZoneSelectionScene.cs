@@ -108,7 +108,7 @@ public class ZoneSelectionScene : AccountMigrationScreen
                         if (levelinfo.IsUnlocked)
                         {
                             point.IsUnLocked = true;
-                            // A level with no challenges is shown at 100, while levels with
+                            // A level with no challenges is shown complete at 1, while levels with
                             // challenges get a fraction in 0..1, e.g. 3 of 4 completed gives 0.75.
                             if (levelinfo.ChallengesCount > 0)
                             {
@@ -117,7 +117,7 @@ public class ZoneSelectionScene : AccountMigrationScreen
                             }
                             else
                             {
-                                point.SetProgress(100f);
+                                point.SetProgress(1f);
                             }
                         }
 
@@ -642,8 +642,9 @@ public class ZoneSelectionScene : AccountMigrationScreen
     void ShowPopupWithMessage(string message)
     {
         m_Popup.m_sOkFunctionName = "OnPopupCancel";
+        // An empty message asks for gems.
         m_Popup.Show(
-            "You need more gems.\n\nWould you like to buy some?",
+            string.IsNullOrEmpty(message) ? "You need more gems.\n\nWould you like to buy some?" : message,
             PopUpType.MessagePopup,
             null);
     }

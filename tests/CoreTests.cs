@@ -92,4 +92,17 @@ public class CoreTests
         Assert.Equal(3, PlayerProfile.GetCharacterLevel("Wonder Kona"));
         Assert.True(PlayerProfile.IsCharacterPurchased("Wonder Kona"));
     }
+
+    [Fact]
+    public void CharacterBoughtAfterAStartJoinsTheOwnedOnes()
+    {
+        InProcess.FreshGame();
+        PlayerProfile.Initialize();
+        PlayerProfile.Refresh();
+        PlayerProfile.AddCharacterToInventory(CharacterManager.GetCharacterByName("Bruce"));
+        PlayerProfile.Refresh();
+
+        Assert.True(PlayerProfile.IsCharacterPurchased("Santa"));
+        Assert.True(PlayerProfile.IsCharacterPurchased("Bruce"));
+    }
 }

@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Xunit;
 
 /// <summary>
 /// Race results on the shipped data: rewards credited to the profile, best time and position
-/// saved, challenges credited once, multi-race challenges summed over races.
+/// saved (and shown) in any culture, challenges credited once, multi-race challenges summed over
+/// races and their progress message read from the saved totals.
 /// </summary>
 public class GameStatsTests
 {
@@ -153,5 +155,44 @@ public class GameStatsTests
         Assert.Equal(0, PlayerProfile.CurrentTrophies);
         Assert.Equal(0, human.coins_earned_early_completion);
         Assert.Equal(int.MaxValue, level.BestPosition);
+    }
+
+    [Fact]
+    public void UnfinishedMultiRaceChallengeMetByTheSavedTotalsReadsItsMessage()
+    {
+        InProcess.FreshGame();
+        ChallengeInfo challenge = ZoneManager.AllLevels.SelectMany(l => l.Challenges).First(c =>
+            c.TypeOfChallenge == "MultiRace" && c.Conditions.Count == 1 && c.Conditions[0].Operator.ToLower() == "gte");
+        string column = challenge.Conditions[0].Property[0].Trim();
+        LocalStorage.Instance.SetFloat(challenge.Level.GetKey(LocalStorageKeys.LEVEL_FORMAT + column), challenge.Conditions[0].Value);
+
+        Assert.Equal(challenge.Description, challenge.Message);
+    }
+
+    [Fact]
+    public void FractionalBestTimeSurvivesADecimalCommaAndShowsItsSecondsAndHundredths()
+    {
+        InProcess.FreshData();
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo decimalComma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        decimalComma.NumberFormat.NumberDecimalSeparator = ",";
+        try
+        {
+            CultureInfo.CurrentCulture = decimalComma;
+            PlayerProfile.Levels[2].IsLevelUnlocked = true;
+            PlayerProfile.Levels[2].LevelRank = 2;
+            PlayerProfile.Levels[2].BestTime = 65.3f;
+            PlayerProfile.Refresh();
+            PlayerLevelInfo saved = PlayerProfile.Levels[2];
+
+            Assert.True(saved.IsLevelUnlocked);
+            Assert.Equal(2, saved.LevelRank);
+            Assert.Equal(65.3f, saved.BestTime);
+            Assert.Equal("01:05:30", saved.BestTimeString);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }

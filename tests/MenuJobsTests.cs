@@ -1,9 +1,13 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The jobs of the first scenes, run through the start as a player types them: the boot and the first-run
-/// tutorial, the map (energy, level taps, the world-lock popup) and the main menu's settings, reset and back key.
+/// tutorial, the map (energy, level taps, the world-lock popup) and the main menu's settings, reset and back key;
+/// then, in-process, the energy clock and popup, the player widget and the zone unlock timer.
 /// </summary>
 public class MenuJobsTests
 {
@@ -111,5 +115,84 @@ public class MenuJobsTests
         Assert.Equal("Player1", StartRunner.Saved(dir, "name"));
         Assert.Equal("1", StartRunner.Saved(dir, "IS_BG_MUSIC_ON"));
         Assert.Null(StartRunner.Saved(dir, FirstTimeTutorialScript.CURRENT_TUTORIAL_KEY));
+    }
+
+    [Fact]
+    public void SignedInPlayerWithNoFriendsSeesTheNoFriendsLineOnAZoneWhoseTimerOutlivedItsTrophies()
+    {
+        string dir = StartRunner.ReturningPlayer(8, 0);
+        // The unlock timer ran out on trophies the player no longer holds (online progress taken since).
+        ZoneManager.GetZoneByName("Zone2").StartUnlocking(DateTime.Now.AddDays(-1));
+        LocalStorage.Instance.SaveWithHash();
+        Dictionary<string, string> account = new Dictionary<string, string>
+        {
+            ["GAME_API_URL"] = GameServer.Server.Start(),
+            ["GAME_FB_USER"] = "lonely_" + Guid.NewGuid().ToString("N").Substring(0, 12),
+        };
+        string output = StartRunner.Run(dir, account, "wait 2", "click PlayButton", "wait 2",
+            "click Zone2", "click WorldLockFacebookButton", "wait 2", "show", "quit");
+        string popup = StartRunner.Shows(output)[0];
+
+        Assert.Contains("label WorldLockDescription: 30 more trophies required\\nto unlock.", popup);
+        Assert.Contains("label WorldLockNoFriends: None of your friends is in this world yet.", popup);
+    }
+
+    [Fact]
+    public void EnergyClockAddsOnePointPerIntervalAndThePopupOffersRefillOnceEnergyIsSpent()
+    {
+        InProcess.FreshGame();
+        PlayerProfile.MaxEnergyPoints = 8;
+        PlayerProfile.TimeToRefill = 7;
+        PlayerProfile.CurrentEnergyPoints = 3;
+        PlayerProfile.LastPlayedTime = PlayerProfile.LastEnergyRefillTime = DateTime.Now.AddMinutes(-8);
+        Build.Fill(Build.Obj("EnergyManager", null, typeof(EnergyManager)));
+        for (int i = 0; i < 5; i++)
+        {
+            Engine.Step();
+        }
+        Assert.Equal(4, PlayerProfile.CurrentEnergyPoints);
+
+        GameObject popupObject = Build.Obj("EnergyPopup", null, typeof(EnergyPopupScript));
+        EnergyPopupScript popup = popupObject.GetComponent<EnergyPopupScript>();
+        popup.m_ProgressBar = Build.Obj("EnergyProgress", popupObject.transform, typeof(UISlider));
+        Build.Fill(popupObject);
+        PlayerProfile.CurrentEnergyPoints = 8;
+        popup.Refresh();
+        PlayerProfile.CurrentEnergyPoints = 7;
+        popup.Refresh();
+        Assert.True(popup.m_RefillButton.activeSelf && popup.m_AskFriendButton.activeSelf);
+    }
+
+    [Fact]
+    public void PlayerWidgetShowsTheNameAndCharacterItIsGiven()
+    {
+        InProcess.FreshGame();
+        GameObject widgetObject = Build.Fill(Build.Obj("PlayerInfo", null, typeof(PlayerInfoWidget)));
+        PlayerInfoWidget widget = widgetObject.GetComponent<PlayerInfoWidget>();
+        widget.SetPlayerWidgetInfo("Ann", "Bruce");
+        Engine.Step();
+
+        Assert.Equal("Ann", widget.m_PlayerName.text);
+        Assert.Equal("Bruce", widget.m_PlayerCharacter.spriteName);
+    }
+
+    [Fact]
+    public void UnlockTimerStartedInTheAfternoonReadsBackUnderACultureWithoutAmPm()
+    {
+        InProcess.FreshData();
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo noDesignator = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        noDesignator.DateTimeFormat.AMDesignator = noDesignator.DateTimeFormat.PMDesignator = "";
+        DateTime afternoon = DateTime.Today.AddHours(15);
+        try
+        {
+            CultureInfo.CurrentCulture = noDesignator;
+            ZoneManager.GetZoneByName("Zone2").StartUnlocking(afternoon);
+            Assert.Equal(afternoon, ZoneManager.GetZoneByName("Zone2").UnlockTimestamp);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }

@@ -38,18 +38,21 @@ public class PauseRestoreTests
     }
 
     [Fact]
-    public void RestoreAnswersOnALaterFrameAndTheMenuTakesTapsAgain()
+    public void RestoreCancelledStartsNothingAndAnsweredOnALaterFrameTheMenuTakesTapsAgain()
     {
         string dir = StartRunner.ReturningPlayer(8, 0);
         string output = StartRunner.Run(dir,
-            "wait 2", "click SettingsButton", "click RestorePurchasesButton", "answer I Understand", "show",
+            "wait 2", "click SettingsButton", "click RestorePurchasesButton", "answer Cancel", "frames 1", "show",
+            "click RestorePurchasesButton", "answer I Understand", "show",
             "frames 1", "show", "answer Ok", "click DoneButton", "click PlayButton", "wait 2", "show",
             "quit");
         List<string> shows = StartRunner.Shows(output);
 
+        // Cancel starts no restore.
         Assert.DoesNotContain("alert:", shows[0]);
-        Assert.Contains("alert: Restore Successful", shows[1]);
-        Assert.Contains("scene: ZoneSelectionScene", shows[2]);
+        Assert.DoesNotContain("alert:", shows[1]);
+        Assert.Contains("alert: Restore Successful", shows[2]);
+        Assert.Contains("scene: ZoneSelectionScene", shows[3]);
         Assert.DoesNotContain("click refused", output);
     }
 }
