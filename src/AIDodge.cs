@@ -58,9 +58,9 @@ public class AIDodge : MonoBehaviour
 	{
 		if (collider.tag == "Power")
 		{
-			// Random.Range with ints excludes its upper bound, so the last slot's max is never
-			// drawn. Throws on an empty list.
-			random = UnityEngine.Random.Range(1,m_DodgeMinMaxList[m_DodgeMinMaxList.Count-1].max);
+			// Random.Range with ints excludes its upper bound, so 1 is added to draw the last
+			// slot's max too. Throws on an empty list.
+			random = UnityEngine.Random.Range(1,m_DodgeMinMaxList[m_DodgeMinMaxList.Count-1].max + 1);
 
 			for (int i = 0 ; i < m_DodgeMinMaxList.Count; i++)
 			{

@@ -54,7 +54,7 @@ public class DecisionManager
     #region Decision
     /// <summary>
     /// Walks the running sum of weights and returns the first decision whose cumulative weight
-    /// reaches the value. With weights 30 and 70, values 0 to 30 give the first decision and 31 to
+    /// exceeds the value. With weights 30 and 70, values 0 to 29 give the first decision and 30 to
     /// 99 give the second.
     /// </summary>
     Decision GetDecision(int value)
@@ -65,7 +65,7 @@ public class DecisionManager
             int add = (int)Decisions[i].waitage;
             while (i < Decisions.Count)
             {
-                if (value <= add)
+                if (value < add)
                 {
                     return Decisions[i].decision;
                 }

@@ -54,16 +54,17 @@ public static class GenericAiInterface
 	public static List<DecisionStruct> GetSortedDecisionList (List<DecisionStruct> decisionList)
 	{
 		// SortedList.Add throws on a repeated decision.
-		SortedList<Decision,float> sortedList = new SortedList<Decision,float> ();
+		SortedList<Decision,DecisionStruct> sortedList = new SortedList<Decision,DecisionStruct> ();
 		
 		if (decisionList.Count > 0)
 		{
 			for (int i = 0; i < decisionList.Count; i++)
 			{
-				sortedList.Add (decisionList[i].decision, decisionList[i].waitage);
+				sortedList.Add (decisionList[i].decision, decisionList[i]);
 			}
 		}
 		decisionList.Clear ();
+		decisionList.AddRange (sortedList.Values);
 		return decisionList;
 	}
 
@@ -87,10 +88,7 @@ public static class GenericAiInterface
 		// Draw spans 0 to last max inclusive; 0 falls in no band and returns Missed.
 		randomSeed = minmaxList [minmaxList.Count - 1].max + 1;
 
-		// Seeded by the current millisecond, so calls within the same millisecond draw the same
-		// number.
-		var r = new System.Random (DateTime.Now.Millisecond);
-		random = r.Next (0, randomSeed);
+		random = UnityEngine.Random.Range (0, randomSeed);
 
 		foreach (MinMax mm in minmaxList)
 		{

@@ -24,6 +24,11 @@ public class HUDFPS : MonoBehaviour
 
     void Update()
     {
+        // A paused game (time scale 0) has no frame time to measure.
+        if (Time.deltaTime <= 0f)
+        {
+            return;
+        }
         timeleft -= Time.deltaTime;
         // Adds up the instant FPS scaled by timeScale. For example, 60 frames at 0.5 s in total
         // with timeScale 1 average to 60.

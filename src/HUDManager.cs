@@ -495,6 +495,9 @@ public class HUDManager : MonoBehaviour
 			
 			foreach ( ChallengeInfo info in levelInfo.Challenges ) {
 				
+				while ( index < m_ChallengesList.Count && null == m_ChallengesList[ index ] ){
+					index++;
+				}
 				if ( index >= m_ChallengesList.Count ){
 					break;
 				}

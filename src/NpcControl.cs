@@ -437,7 +437,8 @@ public class NpcControl : MonoBehaviour {
 
 		pos = gameObject.GetComponent<TweenPosition>();
 		pos.ResetToBeginning();
-		pos.from = new Vector3(curPos.x -750, curPos.y, curPos.z);
+		// Starts where the previous step ended; its target is still held in to.
+		pos.from = pos.to;
 		pos.to = curPos;
 		pos.method = UITweener.Method.EaseInOut;
 		pos.style = UITweener.Style.Once;
@@ -615,8 +616,10 @@ public class NpcControl : MonoBehaviour {
 	{
 		yield return new WaitForSeconds (delay); 
 		
-		// Each poison call replaces this reference, and only the newest instance is destroyed
-		// later.
+		// Each poison call replaces this reference, so the earlier instance is destroyed first.
+		if (go_PoisonDamage) {
+			Destroy(go_PoisonDamage);
+		}
 		go_PoisonDamage = (GameObject)Instantiate(fx_Poison_DamagePrefab);
 
 		go_PoisonDamage.transform.parent = transform;
@@ -681,7 +684,14 @@ public class NpcControl : MonoBehaviour {
 		
 		NpcHealth.text = ""+ (int)currHeath;
 
-
+		isPoisonActiveted = false;
+		iPoisonDamageChance = 0;
+		if (m_PoisonMark) {
+			m_PoisonMark.SetActive(false);
+		}
+		if (go_PoisonDamage) {
+			Destroy(go_PoisonDamage);
+		}
 
 		// A duration of 0 sets both bars straight to full instead of animating them.
 		TweenParms parms = new TweenParms().Prop("sliderValue", 1).Ease(EaseType.EaseOutQuart); 		

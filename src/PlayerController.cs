@@ -327,6 +327,7 @@ public class PlayerController : PlatformControllerBase
 		AssignGameSpeed(mPlayerMotor.playerFreezeSpeed);
 		if( m_bSuperRun)
 		{
+			CancelInvoke("DeactivateSuperRun");
 			m_bSuperRun = false;
 			ResetTrail();
 		}

@@ -11,7 +11,7 @@ public class SpecialPower : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // Button size is a seventh of the screen width, so it scales with resolution.
-        this.guiTexture.pixelInset = new Rect(-(guiTexture.pixelInset.width / 2), 0, Screen.width/7.5f, Screen.width/7.5f);
+        this.guiTexture.pixelInset = new Rect(-(Screen.width/7.5f / 2), 0, Screen.width/7.5f, Screen.width/7.5f);
         this.guiTexture.color = new Color(this.guiTexture.color.r, this.guiTexture.color.g, this.guiTexture.color.b, 1f);
         InvokeRepeating("forEvery", 0, 10);
     }
@@ -30,12 +30,13 @@ public class SpecialPower : MonoBehaviour {
                 if (this.guiTexture.HitTest(touch.position))
                 {
                     killAll();
+                    break;
                 }
 
             }
         }
 
-		if (guiTexture.HitTest (Input.mousePosition)) 
+		if (guiTexture.HitTest (Input.mousePosition) && Input.GetMouseButtonDown (0)) 
 		{
 			if(guiTexture.color.a > 0)
 			{
@@ -68,7 +69,7 @@ public class SpecialPower : MonoBehaviour {
         {
             GameObject wheel = Instantiate(weapon, new Vector3(0.9f, 0.8f + (i * 0.8f), 0f), transform.rotation) as GameObject;
             wheel.transform.localScale *= 1.5f;
-            wheel.renderer.material.SetColor("Main Color", Color.red);
+            wheel.renderer.material.SetColor("_Color", Color.red);
             wheel.tag="greenBallSpecial";
         }
         // Hiding the button blocks repeat firing until forEvery restores alpha.

@@ -195,9 +195,6 @@ public class TinyAI : PlayerController
 
             if (m_CurrentPower.m_PowerType != PowerUpType.None)
             {
-                // Clearing this first means the checks below never see it as already set, so they
-                // run again every frame while the power is held.
-                aiVariables.m_bPowerUsed = false;
                 //set up each power behaviour
                 if (m_CurrentPower.m_PowerType == PowerUpType.SuperRun)
                 {
@@ -252,8 +249,8 @@ public class TinyAI : PlayerController
                         {
                             Invoke("PowerUp", 10f);
                             print("Detect Player and leave Trap " + m_sPlayerName);
-                            // Also polls backward for a target; the trap is fired anyway after 10
-                            // s if none shows up.
+                            // Also polls backward for a target until the trap is used; the trap is
+                            // fired anyway after 10 s if none shows up.
                             InvokeRepeating("DetectPlayerBehind", 0f, 0.01f);
                         }
                         m_bUsedTrapJunction = true;
@@ -273,6 +270,11 @@ public class TinyAI : PlayerController
                     aiVariables.m_bPowerUsed = true;
                 }
             }
+            else
+            {
+                // Cleared once the held power is gone, so the next power gets its own decision.
+                aiVariables.m_bPowerUsed = false;
+            }
 
             AiCalculate();
 
@@ -283,7 +285,7 @@ public class TinyAI : PlayerController
 
             // Pressed against a side collider and barely moving, outside any speed power, so speed
             // is boosted until it gets free.
-            if (movement.velocity.x < 0.1f && controller.collisionFlags == CollisionFlags.Sides && !m_bSuperRun && !m_bFreeze && !m_bTimeFreezed)
+            if (movement.velocity.x < 0.1f && (controller.collisionFlags & CollisionFlags.Sides) != 0 && !m_bSuperRun && !m_bFreeze && !m_bTimeFreezed)
             {
                 AssignGameSpeed(100);
                 m_PlayerStopped = true;
@@ -446,6 +448,7 @@ public class TinyAI : PlayerController
                 m_bUsedTrapJunction = false;
                 aiVariables.m_bPowerUsed = false;
                 CancelInvoke("DropTrap");
+                break;
             }
         }
     }
@@ -557,6 +560,7 @@ public class TinyAI : PlayerController
     public void UsedTrapJunction()
     {
         m_bUsedTrapJunction = false;
+        CancelInvoke("DetectPlayerBehind");
     }
     #endregion
 }

@@ -131,4 +131,47 @@ public class AdJobsTests
 		// Both meters were emptied by their last shot.
 		Assert.Matches(new Regex(@"\bCURRENT_METER_BAR_PLANT\t0\b"), StartRunner.Saved(dir));
 	}
+
+	static int PoisonDamageEffects()
+	{
+		int count = 0;
+		foreach (UnityEngine.Object sprite in UnityEngine.Object.FindObjectsOfType(typeof(UISprite)))
+		{
+			count += sprite.name.StartsWith("fx_poison_damage") ? 1 : 0;
+		}
+		return count;
+	}
+
+	[Fact]
+	public void APoisonAgainReplacesItsEffectAndARestartClearsThePoison()
+	{
+		InProcess.FreshGame();
+		AdScenes.Register();
+		UnityEngine.Application.LoadLevel("BattleScene");
+		for (int i = 0; i < 10; i++)
+		{
+			UnityEngine.Engine.Step();
+		}
+		NpcControl bat = (NpcControl)UnityEngine.Object.FindObjectOfType(typeof(NpcControl));
+		// Two poisons, 3 s apart: one poison effect at a time under the bat.
+		for (int i = 0; i < 180; i++)
+		{
+			if (i % 90 == 0)
+			{
+				Messenger.Broadcast<float>("POISON_ATTACK_BUTTON_TAPPED", 25f);
+			}
+			UnityEngine.Engine.Step();
+		}
+		Assert.Equal(1, PoisonDamageEffects());
+		Assert.True(bat.m_PoisonMark.activeSelf);
+
+		// A new game starts without the poison: no mark, no effect, and a hit counts no poison down from 2.
+		Messenger.Broadcast("RESTART_GAME");
+		UnityEngine.Engine.Step();
+		bat.Damage(0);
+		UnityEngine.Engine.Step();
+		Assert.Equal(0, PoisonDamageEffects());
+		Assert.False(bat.m_PoisonMark.activeSelf);
+		Assert.Equal("2", bat.m_lbl_PoisonDamageChance.text);
+	}
 }

@@ -163,6 +163,97 @@ public class RacerTests
         Assert.Equal(PlayerStates.Run, racer.mPlayerMotor.playerState);
     }
 
+    // A computer racer from the race's prefab (level 1), running on a long box, engine started.
+    private static TinyAI AiRacer()
+    {
+        InProcess.FreshGame().m_CurrentGamePlayLevelNumber = 1;
+        Physics.gravity = new Vector3(0, -GRAVITY, 0);
+        RaceScenes.Register();
+        Box("Ground", 0, 100000, 0);
+        GameObject go = (GameObject)Object.Instantiate(Resources.Load("Characters/GenericAIPlayer"), new Vector3(100, 41, 0), Quaternion.identity);
+        TinyAI ai = go.GetComponent<TinyAI>();
+        UnityEngine.Engine.Step();
+        ai.canControl = true;
+        ai.StartEngine(null);
+        return ai;
+    }
+
+    [Fact]
+    public void SortedDecisionListKeepsEveryDecisionInDecisionOrder()
+    {
+        List<DecisionStruct> decisions = new List<DecisionStruct>
+        {
+            new DecisionStruct(Decision.Missed, 10f, 0f),
+            new DecisionStruct(Decision.Perfect, 60f, 80f),
+        };
+        List<DecisionStruct> sorted = GenericAiInterface.GetSortedDecisionList(decisions);
+        Assert.Equal(2, sorted.Count);
+        Assert.Equal(Decision.Perfect, sorted[0].decision);
+        Assert.Equal(80f, sorted[0].distance);
+        Assert.Equal(Decision.Missed, sorted[1].decision);
+    }
+
+    [Fact]
+    public void FattifiedDuringASpeedBoostTheRacerStaysFatWhenTheBoostWouldHaveEnded()
+    {
+        TinyAI ai = AiRacer();
+        Steps(30);
+        ai.SuperRun(1f);
+        Steps(5);
+        ai.Fattify();
+        // The boost's 1 s is over, the 3 s of fattify are not.
+        Steps(45);
+        Assert.Equal(PlayerStates.Freeze, ai.mPlayerMotor.playerState);
+        Assert.Equal("Fatified", ai.m_sPlayerState);
+        Assert.Equal(ai.mPlayerMotor.playerFreezeSpeed, ai.GetSpeed(), 3);
+    }
+
+    [Fact]
+    public void AComputerRacerUsesAHeldPowerOnlyAsDecidedOnce()
+    {
+        TinyAI ai = AiRacer();
+        Steps(30);
+        // A boost is used at once on 5 rolls in 100, else after 5 s; a later roll does not cut the wait short.
+        ai.aiVariables.m_fSuperRun_NonFatified = 5;
+        ai.aiVariables.m_fWaitForShootTime = 5f;
+        for (int i = 0; i < 4; i++)
+        {
+            ai.m_CurrentPower = new Power(PowerUpType.SuperRun);
+            Steps(1);
+            bool waiting = ai.m_CurrentPower.m_PowerType == PowerUpType.SuperRun;
+            Steps(120);
+            Assert.Equal(waiting ? PowerUpType.SuperRun : PowerUpType.None, ai.m_CurrentPower.m_PowerType);
+            Steps(40);
+            Assert.Equal(PowerUpType.None, ai.m_CurrentPower.m_PowerType);
+            ai.DeactivateSuperRun();
+        }
+
+        // A trap kept for a racer behind: with none there it is dropped after 10 s, and the look behind ends.
+        ai.aiVariables.m_fTrapJunctionUsePercentage = 0;
+        ai.aiVariables.m_fTrapShootImmediatePercentage = 0;
+        ai.m_CurrentPower = new Power(PowerUpType.Trap);
+        Steps(1);
+        Assert.True(ai.IsInvoking("DetectPlayerBehind"));
+        Steps(305);
+        Assert.Equal(PowerUpType.None, ai.m_CurrentPower.m_PowerType);
+        Assert.False(ai.IsInvoking("DetectPlayerBehind"));
+    }
+
+    [Fact]
+    public void AComputerRacerStuckOnTheGroundAgainstAWallSlowsToTheUnstuckSpeed()
+    {
+        TinyAI ai = AiRacer();
+        // No jump over the wall during the test.
+        ai.aiVariables.m_fJumpTimer = 100f;
+        GameObject wall = new GameObject("Wall");
+        wall.transform.position = new Vector3(320, 150, 0);
+        wall.AddComponent<BoxCollider>().size = new Vector3(40, 300, 50);
+        Steps(60);
+        Assert.True(ai.controller.isGrounded);
+        Assert.InRange(ai.transform.position.x, 270f, 280f);
+        Assert.InRange(ai.GetSpeed(), 100f, 110f);
+    }
+
     private static PlayerController RankedRacer(string name, float x)
     {
         // Built inactive, as a prefab is: only its place on the track matters here.

@@ -52,6 +52,8 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 
+		public static bool GetMouseButtonDown(int button) { return false; }
+
 		public static int touchCount { get { return s_Touches.Length; } }
 
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
