@@ -70,13 +70,14 @@ public class BackgroundManager : MonoBehaviour
         list[0].position = finalpos;
         Transform temp = list[0];
         list.RemoveAt(0);
-        // Removing inside the forward loop skips the element right after each removed null, so two
-        // nulls in a row leave one behind.
+        // Drops destroyed tiles; the index steps back after each removal so a null right behind
+        // another is checked too.
         for (int i = 0; i < list.Count; i++)
         {
             if (list[i] == null)
             {
                 list.RemoveAt(i);
+                i--;
             }
         }
 

@@ -58,13 +58,13 @@ public class Enemy : MonoBehaviour {
 	
 	protected virtual void DestroyEnemy()
 	{
-		// With no explosion prefab the enemy is not destroyed here.
+		// The explosion is left only when a prefab is set; the enemy is destroyed either way.
 		if(m_Explosion != null)
 		{
 			GameObject go = Instantiate(m_Explosion, transform.position,transform.rotation) as GameObject;
 			go.transform.parent = transform.parent;
-			Destroy(gameObject);
 		}
+		Destroy(gameObject);
 	}
 	protected virtual void Animation(string name)
 	{

@@ -21,10 +21,11 @@ public class LevelSectionEdit : MonoBehaviour
 	public Platform[] m_PlatformList;
 	
 	/// <summary>
-	/// Keyed by distance from this object, so platforms come out nearest first; two platforms at
-	/// exactly the same distance make Add throw.
+	/// Keyed by distance from this object, so platforms come out nearest first; platforms at exactly
+	/// the same distance keep the order they were added in, as the comparer never calls keys equal.
 	/// </summary>
-	private SortedList<float, Transform> m_SortedList= new SortedList<float, Transform>();
+	private static readonly IComparer<float> NEAREST_FIRST = Comparer<float>.Create((a, b) => a > b ? 1 : -1);
+	private SortedList<float, Transform> m_SortedList= new SortedList<float, Transform>(NEAREST_FIRST);
 	public bool m_bPopulateChildMeshesAndPlatformEndpoint;
 	public bool m_bCalculateOutOfScreen;
 	public bool m_bArrangeDepthofTiles;
@@ -67,7 +68,7 @@ public class LevelSectionEdit : MonoBehaviour
 					// Each action rebuilds the distance order from scratch, because platforms may
 					// have moved since the last run.
 					m_SortedList.Clear();
-					m_SortedList = new SortedList<float, Transform>();
+					m_SortedList = new SortedList<float, Transform>(NEAREST_FIRST);
 					
 					
 					for(int i=0; i<m_PlatformList.Length; i++)
@@ -94,7 +95,7 @@ public class LevelSectionEdit : MonoBehaviour
 				if(m_bArrangeDepthofTiles)
 				{
 					m_SortedList.Clear();
-					m_SortedList = new SortedList<float, Transform>();
+					m_SortedList = new SortedList<float, Transform>(NEAREST_FIRST);
 					
 					
 					for(int i=0; i<m_PlatformList.Length; i++)
@@ -149,7 +150,7 @@ public class LevelSectionEdit : MonoBehaviour
 				if(m_bCheckZForTopTiles)
 				{
 					m_SortedList.Clear();
-					m_SortedList = new SortedList<float, Transform>();
+					m_SortedList = new SortedList<float, Transform>(NEAREST_FIRST);
 					
 					
 					for(int i=0; i<m_PlatformList.Length; i++)
@@ -213,7 +214,7 @@ public class LevelSectionEdit : MonoBehaviour
 				if(m_bFixZForTopTiles)
 				{
 					m_SortedList.Clear();
-					m_SortedList = new SortedList<float, Transform>();
+					m_SortedList = new SortedList<float, Transform>(NEAREST_FIRST);
 					
 					
 					for(int i=0; i<m_PlatformList.Length; i++)
@@ -265,7 +266,7 @@ public class LevelSectionEdit : MonoBehaviour
 				if(m_bChangeSpriteCollection)
 				{
 					m_SortedList.Clear();
-					m_SortedList = new SortedList<float, Transform>();
+					m_SortedList = new SortedList<float, Transform>(NEAREST_FIRST);
 					
 					
 					for(int i=0; i<m_PlatformList.Length; i++)
@@ -334,7 +335,7 @@ public class LevelSectionEdit : MonoBehaviour
 				if(m_bPrintSpirteCollectionUsed)
 				{
 					m_SortedList.Clear();
-					m_SortedList = new SortedList<float, Transform>();
+					m_SortedList = new SortedList<float, Transform>(NEAREST_FIRST);
 					
 					
 					for(int i=0; i<m_PlatformList.Length; i++)
@@ -394,7 +395,7 @@ public class LevelSectionEdit : MonoBehaviour
 				if(m_bMakeWorldWoodland)
 				{
 					m_SortedList.Clear();
-					m_SortedList = new SortedList<float, Transform>();
+					m_SortedList = new SortedList<float, Transform>(NEAREST_FIRST);
 					
 					
 					for(int i=0; i<m_PlatformList.Length; i++)
@@ -416,9 +417,9 @@ public class LevelSectionEdit : MonoBehaviour
 						
 						foreach(GameObject block in blockList)
 						{
-							// Unlike the steps above, this does not check for a tk2dSprite; every
-							// block in the list is expected to have one.
-							if(block != null)
+							// As in the steps above, blocks without a tk2dSprite (for example after
+							// RemoveMaterials) are skipped.
+							if(block != null && block.GetComponent<tk2dSprite>() != null)
 							{
 								tk2dSprite tileSprite = block.GetComponent<tk2dSprite>();
 								
@@ -446,7 +447,7 @@ public class LevelSectionEdit : MonoBehaviour
 				if(m_bMakeWorldPolaris)
 				{
 					m_SortedList.Clear();
-					m_SortedList = new SortedList<float, Transform>();
+					m_SortedList = new SortedList<float, Transform>(NEAREST_FIRST);
 					
 					
 					for(int i=0; i<m_PlatformList.Length; i++)
@@ -468,7 +469,7 @@ public class LevelSectionEdit : MonoBehaviour
 						
 						foreach(GameObject block in blockList)
 						{
-							if(block != null)
+							if(block != null && block.GetComponent<tk2dSprite>() != null)
 							{
 								tk2dSprite tileSprite = block.GetComponent<tk2dSprite>();
 								
@@ -493,7 +494,7 @@ public class LevelSectionEdit : MonoBehaviour
 				if(m_bMakeWorldDowntown)
 				{
 					m_SortedList.Clear();
-					m_SortedList = new SortedList<float, Transform>();
+					m_SortedList = new SortedList<float, Transform>(NEAREST_FIRST);
 					
 					
 					for(int i=0; i<m_PlatformList.Length; i++)
@@ -515,7 +516,7 @@ public class LevelSectionEdit : MonoBehaviour
 						
 						foreach(GameObject block in blockList)
 						{
-							if(block != null)
+							if(block != null && block.GetComponent<tk2dSprite>() != null)
 							{
 								tk2dSprite tileSprite = block.GetComponent<tk2dSprite>();
 								
@@ -591,9 +592,9 @@ public class LevelSectionEdit : MonoBehaviour
 
 			for(int ii=0; ii< platform.m_BlockList.Count; ii++)
 			{
-				// Every block is expected to have a MeshRenderer and a tk2dSprite. The sprite id
-				// is stored in PlatformTile before the sprite is destroyed so that AddMaterials
-				// can restore it.
+				// Every block is expected to have a MeshRenderer. The sprite id is stored in
+				// PlatformTile before the sprite is destroyed so that AddMaterials can restore it; a
+				// block whose sprite an earlier run removed keeps the id saved then.
 				MeshRenderer renderer = platform.m_BlockList[ii].GetComponent<MeshRenderer>();
 				
 				renderer.castShadows = false;
@@ -608,9 +609,12 @@ public class LevelSectionEdit : MonoBehaviour
 				
 				tk2dSprite sprite = platform.m_BlockList[ii].GetComponent<tk2dSprite>();
 
-				platform.m_BlockList[ii].GetComponent<PlatformTile>().m_TileSprite = sprite.spriteId;
+				if(sprite != null)
+				{
+					platform.m_BlockList[ii].GetComponent<PlatformTile>().m_TileSprite = sprite.spriteId;
 
-				DestroyImmediate(sprite);
+					DestroyImmediate(sprite);
+				}
 			}
 
 			Debug.Log("Platform material removed");
@@ -704,8 +708,8 @@ public class LevelSectionEdit : MonoBehaviour
 			SortedList<float, GameObject> sortedPlatform = m_LevelSectionsInTheSceneList[ii].GetComponent<LevelSection>().m_PlatformList;
 			
 			// Platforms are keyed by the distance from the section origin to their out-of-screen
-			// point; two platforms at the same distance make Add throw, and a section with no
-			// platforms fails at the Values lookup below.
+			// point; of two platforms at the same distance the later one is kept. A section with no
+			// platforms yet is skipped.
 			sortedPlatform.Clear();
 			
 			for(int i=0; i<platforms.Length; i++)
@@ -713,7 +717,12 @@ public class LevelSectionEdit : MonoBehaviour
 				Vector3 sectionPosition = m_LevelSectionsInTheSceneList[ii].transform.position;
 				Vector3 platformEndpoint = platforms[i].m_OutOfScreenCheckObject.transform.position;
 				
-				sortedPlatform.Add(Vector3.Distance(sectionPosition,platformEndpoint),platforms[i].gameObject);
+				sortedPlatform[Vector3.Distance(sectionPosition,platformEndpoint)] = platforms[i].gameObject;
+			}
+			
+			if(sortedPlatform.Count <= 0)
+			{
+				continue;
 			}
 			
 			// The farthest out-of-screen point marks the end of the section.

@@ -67,7 +67,10 @@ public class ObjectPoolExtended : MonoBehaviour
                 }
                 else if (!onlyPooled)
                 {
-                    return Instantiate(prefab) as GameObject;
+                    // Named as the prefab, as the buffered copies are, so PoolObject takes it back.
+                    GameObject newObject = Instantiate(prefab) as GameObject;
+                    newObject.name = prefab.name;
+                    return newObject;
                 }
 
                 break;
@@ -100,7 +103,9 @@ public class ObjectPoolExtended : MonoBehaviour
                 }
                 else
                 {
-                    return Instantiate(m_ObjectPrefabs[m_iCurrentLevel].m_LevelSectionList[i]) as GameObject;
+                    GameObject newObject = Instantiate(m_ObjectPrefabs[m_iCurrentLevel].m_LevelSectionList[i]) as GameObject;
+                    newObject.name = m_ObjectPrefabs[m_iCurrentLevel].m_LevelSectionList[i].name;
+                    return newObject;
                 }
             }
         }

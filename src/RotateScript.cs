@@ -11,6 +11,6 @@ public class RotateScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		transform.RotateAroundLocal(Vector3.forward, m_fMoveSpeed * Time.fixedDeltaTime);
+		transform.RotateAroundLocal(Vector3.forward, m_fMoveSpeed * Time.deltaTime);
 	}
 }

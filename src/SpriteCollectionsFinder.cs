@@ -74,6 +74,7 @@ public class SpriteCollectionsFinder : MonoBehaviour {
                     if(!collections.Contains(o.name))
                     {
                         print(o.name);
+                        collections.Add(o.name);
                         collectionFound = true;
                     }
                 }

@@ -36,7 +36,7 @@ public class TextureOffsetting : MonoBehaviour {
 			}
 		} else if (!on && offset > 0.0f) {
 			offset = Mathf.Max (0.0f, offset - delat);
-			_material.mainTextureOffset = new Vector2 (offset, 0.0f);
+			_material.mainTextureOffset = upwords ? new Vector2 (0.0f, -offset) : new Vector2 (offset, 0.0f);
 		}
 	}
 	

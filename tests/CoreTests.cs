@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The core's rules: the save-data tamper check, Messenger cleanup, Unix time and the owned
-/// characters kept in the profile.
+/// The core's rules: the save-data tamper check, Messenger cleanup, Unix time, the owned
+/// characters kept in the profile and the level-section pool.
 /// </summary>
 public class CoreTests
 {
@@ -91,5 +93,29 @@ public class CoreTests
         Assert.Equal("Wonder Kona", owned[1].First);
         Assert.Equal(3, PlayerProfile.GetCharacterLevel("Wonder Kona"));
         Assert.True(PlayerProfile.IsCharacterPurchased("Wonder Kona"));
+    }
+
+    [Fact]
+    public void SectionsMadeWhenTheirPoolIsEmptyArePooledWhenReturned()
+    {
+        InProcess.FreshGame();
+        ObjectPoolExtended pool = new GameObject("Pool").AddComponent<ObjectPoolExtended>();
+        LevelStruct level = new LevelStruct();
+        level.m_LevelSectionList = new List<GameObject>
+        {
+            Engine.Asset(() => new GameObject("Section"))
+        };
+        pool.m_ObjectPrefabs = new List<LevelStruct> { level };
+        Engine.Step();
+
+        // The pool is empty, so both requests make a new section.
+        foreach (Func<GameObject> request in new Func<GameObject>[]
+            { () => pool.GetObjectForType("Section", false), () => pool.GetRandomLevelSection(0) })
+        {
+            GameObject section = request();
+            pool.PoolObject(section);
+            Assert.False(section.activeSelf);
+            Assert.Same(section, pool.GetObjectForType("Section", true));
+        }
     }
 }
