@@ -62,11 +62,6 @@ public class AppEvent
         }
     }
 
-    public static void RemoveAllEvents()
-    {
-        LocalStorage.Instance.DeleteKey(_EVENTS_KEY);
-    }
-
     /// <summary>
     /// Removes the oldest count events (those an upload sent), keeping any saved since.
     /// </summary>
