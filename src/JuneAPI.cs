@@ -174,9 +174,8 @@ public class JuneAPI
         requestDictionary.Add("purchases", SerializeEventsInfo(events));
 
         var json = SimpleJson.SimpleJson.SerializeObject(requestDictionary);
-        var json3 = json;
         Util.Log("[JuneAPI] PurchaseAddRange - " + json);
-        Coroutiner.StartCoroutine(SendPOSTRequest(API_URL.PurchaseAddRange, json3, (string responseStr) =>
+        Coroutiner.StartCoroutine(SendPOSTRequest(API_URL.PurchaseAddRange, json, (string responseStr) =>
             {
                 Util.Log("[JuneAPI] PurchaseAddRange Response - " + responseStr);
                 if (callback != null)
@@ -190,9 +189,8 @@ public class JuneAPI
         //		{ "fbid":"", "di":"", "cf":"", "vf":"", "ct":"", "vt":"" }
         //		</summary>
         var json = string.Format("{{ \"{0}\":\"{1}\", \"{2}\":\"{3}\", \"{4}\":\"{5}\", \"{6}\":{7}, \"{8}\":\"{9}\", \"{10}\":{11}, \"{12}\":{13}, \"{14}\":\"{15}\" }}", "fbid", fbId, "di", deviceId, "cf", currencyFrom, "vf", fromValue, "ct", currencyTo, "vt", toValue, "ts", timestamp, "nt", note);
-        var json2 = json;
         Util.Log("[JuneAPI] PurchaseAdd");
-        Coroutiner.StartCoroutine(SendPOSTRequest(API_URL.PurchaseAdd, json2, (string responseStr) =>
+        Coroutiner.StartCoroutine(SendPOSTRequest(API_URL.PurchaseAdd, json, (string responseStr) =>
             {
                 Util.Log("[JuneAPI] PurchaseAdd Response - " + responseStr);
                 if (callback != null)
@@ -203,9 +201,8 @@ public class JuneAPI
     public static void PlayerCheckFacebookToken(string fbId, Action<string> callback)
     {
         var json = string.Format("{{ \"{0}\":\"{1}\" }}", "fbid", fbId);
-        var json2 = json;
         Util.Log("[JuneAPI] PlayerCheckFacebookToken");
-        Coroutiner.StartCoroutine(SendPOSTRequest(API_URL.PlayerCheckFacebookToken, json2, (string responseStr) =>
+        Coroutiner.StartCoroutine(SendPOSTRequest(API_URL.PlayerCheckFacebookToken, json, (string responseStr) =>
             {
                 Util.Log("[JuneAPI] PlayerCheckFacebookToken Response - " + responseStr);
                 if (callback != null)
@@ -286,7 +283,7 @@ public class JuneAPI
     public static void PlayerSavePlayerStats(string facebookId, int zoneNumber, int levelNumber, float time, bool[] challengeStatus, int timestamp, int currentGems, int currentCoins, int currentTrophies, int currentLevel, int currentZone, Action<string> callback)
     {
         Util.Log("[JuneAPI] PlayerSavePlayerStats");
-        var json1 = string.Format("{{ \"{0}\":\"{1}\", \"{2}\":{3}, \"{4}\":{5}, \"{6}\":{7}, \"{8}\":{9}, \"{10}\":{11}, \"{12}\":{13}, \"{14}\":{15}, \"{16}\":{17}, \"{18}\":{19}, \"{20}\":{21} }}",
+        var json = string.Format("{{ \"{0}\":\"{1}\", \"{2}\":{3}, \"{4}\":{5}, \"{6}\":{7}, \"{8}\":{9}, \"{10}\":{11}, \"{12}\":{13}, \"{14}\":{15}, \"{16}\":{17}, \"{18}\":{19}, \"{20}\":{21} }}",
             "fbid", facebookId,
             "zn", zoneNumber,
             "lv", levelNumber,
@@ -299,7 +296,7 @@ public class JuneAPI
             "current_zone", currentZone,
             "current_gems", currentGems);
 
-        Coroutiner.StartCoroutine(SendPOSTRequest(API_URL.PlayerSavePlayerStats, json1, (string responseStr) =>
+        Coroutiner.StartCoroutine(SendPOSTRequest(API_URL.PlayerSavePlayerStats, json, (string responseStr) =>
             {
                 Util.Log("[JuneAPI] PlayerSavePlayerStats Response" + responseStr);
                 if (callback != null)
@@ -415,10 +412,10 @@ public class JuneAPI
 
     public static void PlayerGetFriendsInZone(string fbId, string zoneJson, Action<string> callback)
     {
-        var json1 = string.Format("{{ \"{0}\":\"{1}\", \"{2}\":{3} }}", "fbid", fbId, "zones", zoneJson);
+        var json = string.Format("{{ \"{0}\":\"{1}\", \"{2}\":{3} }}", "fbid", fbId, "zones", zoneJson);
         Util.Log("[JuneAPI] PlayerGetFriendsInZone Request fbId:" + fbId + ", zone:" + zoneJson);
 
-        Coroutiner.StartCoroutine(SendPOSTRequest(API_URL.PlayerGetFriendsInZone, json1, (string responseStr) =>
+        Coroutiner.StartCoroutine(SendPOSTRequest(API_URL.PlayerGetFriendsInZone, json, (string responseStr) =>
             {
                 Util.Log("[JuneAPI] PlayerGetFriendsInZone Response - " + responseStr);
                 if (callback != null)
