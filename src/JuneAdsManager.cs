@@ -51,7 +51,7 @@ public class JuneAdsManager : MonoBehaviour
 										if (responseDict is IDictionary<string, object> && responseDict.ContainsKey ("ads")) {
 												//get placements 
 												JsonArray placements = (JsonArray)responseDict ["ads"];
-												if ((placements as JsonArray) != null && placements.Count > 0) {
+												if (placements != null && placements.Count > 0) {
 														if (Settings.AdId >= placements.Count) {
 																Settings.AdId = 0;
 														}
