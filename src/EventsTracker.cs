@@ -7,7 +7,7 @@ public class EventsTracker : MonoBehaviour
 	public PlayerController m_ThisPlayerController;
     private Power m_Power;
     private GameMode m_GameMode;
-    private string m_xP;
+    private string m_sGameModeCode;
 	private float m_fDistanceOnMap;
     private float m_fEventLogInverval;
     private int m_iPreviousPosition;
@@ -15,7 +15,7 @@ public class EventsTracker : MonoBehaviour
 	private bool m_PositionChanged;
     private bool m_bSuperRunUsed;
     private bool m_bPowerHit;
-    private string m_PN;
+    private string m_sPlayerType;
     private string m_sCharacterName;
     private string m_sPowerHit;
     
@@ -34,37 +34,37 @@ public class EventsTracker : MonoBehaviour
 
         if (m_GameMode == GameMode.Multiplayer)
         {
-            m_xP = "MP";
+            m_sGameModeCode = "MP";
         }
         else
         {
-            m_xP = "SP";
+            m_sGameModeCode = "SP";
         }
 
         // Ghost objects are tagged AI and AI players NI, while the human gets SI in single-player mode
         // and SN otherwise.
         if (m_ThisPlayerController.tag == "Ghost")
         {
-            m_PN = "AI";
+            m_sPlayerType = "AI";
         }
         else if (m_ThisPlayerController.tag == "AIPlayer")
         {
-            m_PN = "NI";
+            m_sPlayerType = "NI";
         }
 
         if (m_ThisPlayerController.tag == "Player")
         {
             if (GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
             {
-                m_PN = "SI";
+                m_sPlayerType = "SI";
             }
             else
             {
-                m_PN = "SN";
+                m_sPlayerType = "SN";
             }
         }
 
-        m_ThisPlayerController.m_sPlayerType = m_PN;
+        m_ThisPlayerController.m_sPlayerType = m_sPlayerType;
     }
 
     private void OnTriggerEnter(Collider collidedObject)
