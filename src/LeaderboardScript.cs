@@ -73,15 +73,15 @@ public class LeaderboardScript: MonoBehaviour
                         for(int i=0;i<4;i++)
                         {
                             IDictionary<string, object> leaderboardResponse   =   leaderboardResponses[i] as IDictionary<string, object>;
-                            List<object> rs         =   leaderboardResponse["records"] as List<object>;
-                            List<Leaderboard> r =   Leaderboard.GetLeaderboardFromJson(rs);
-                            for (int j=0;j<r.Count;j++)
+                            List<object> zoneRecordsJson         =   leaderboardResponse["records"] as List<object>;
+                            List<Leaderboard> zoneRecords =   Leaderboard.GetLeaderboardFromJson(zoneRecordsJson);
+                            for (int j=0;j<zoneRecords.Count;j++)
                             {
                                 if (j == records.Count) 
                                 {
                                     records.Add(new Leaderboard[4]);
                                 }
-                                records[j][i] = r[j];
+                                records[j][i] = zoneRecords[j];
                                 // Row is the 1-based rank within the zone.
                                 records[j][i].Row = j+1;
                             }
