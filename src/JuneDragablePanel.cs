@@ -29,21 +29,21 @@ public class JuneDragablePanel : UIScrollView
 	{
         foreach (T item in list) 
 		{
-            var obj = Instantiate(m_ContentPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            var itemObject = Instantiate(m_ContentPrefab, Vector3.zero, Quaternion.identity) as GameObject;
             // Parent before resetting position and scale so the values are local to the grid
             // rather than world space.
-            obj.transform.parent = m_MainGrid;
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localScale = Vector3.one;
+            itemObject.transform.parent = m_MainGrid;
+            itemObject.transform.localPosition = Vector3.zero;
+            itemObject.transform.localScale = Vector3.one;
             
             // set the event handler
-            obj.GetComponent<JuneDragablePanelContent>().OnClickListener = clickHandler;
+            itemObject.GetComponent<JuneDragablePanelContent>().OnClickListener = clickHandler;
 
             // The converter runs after parenting, so it sees the item in its final hierarchy.
-            converter(item, obj);
+            converter(item, itemObject);
 			
 			if(itemsList != null) {
-				itemsList.Add(obj);
+				itemsList.Add(itemObject);
 			}
 			// Re position the grid after items are created.
             m_MainGrid.GetComponent<UIGrid>().Reposition();
@@ -58,15 +58,15 @@ public class JuneDragablePanel : UIScrollView
 	{
         foreach (T item in list) 
 		{
-            var obj = Instantiate(m_ContentPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-            obj.transform.parent = m_MainGrid;
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localScale = Vector3.one;
+            var itemObject = Instantiate(m_ContentPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            itemObject.transform.parent = m_MainGrid;
+            itemObject.transform.localPosition = Vector3.zero;
+            itemObject.transform.localScale = Vector3.one;
 
-            converter(item, obj);
+            converter(item, itemObject);
 			
 			if(itemsList != null) {
-				itemsList.Add(obj);
+				itemsList.Add(itemObject);
 			}
 			// Re position the grid after items are created.
             m_MainGrid.GetComponent<UIGrid>().Reposition();
