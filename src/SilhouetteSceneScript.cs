@@ -58,14 +58,14 @@ public class SilhouetteSceneScript : MonoBehaviour {
 	{
         // The ninja's slide and the portal's slide run at the same time; SuckInNinja fires at 0.4
         // s, when the ninja's 0.4 s move has just finished.
-        GoTweenConfig goTweenConfig0 = new GoTweenConfig()
+        GoTweenConfig ninjaTweenConfig = new GoTweenConfig()
             .position(new Vector3(600, 53, Ninja.transform.position.z));
 
-        GoTween goTween0 = new GoTween(Ninja.transform, 0.4f, goTweenConfig0);
+        GoTween ninjaTween = new GoTween(Ninja.transform, 0.4f, ninjaTweenConfig);
 
-        goTween0.autoRemoveOnComplete = true;
+        ninjaTween.autoRemoveOnComplete = true;
 
-        Go.addTween(goTween0);
+        Go.addTween(ninjaTween);
 
 		Portal.SetActive(true);
 		
@@ -116,13 +116,13 @@ public class SilhouetteSceneScript : MonoBehaviour {
 
 		NinjaAnimation.state.SetAnimation(0, "JumpDown", false);
 
-        // The tilt is applied right away. goTween0 is built but never added, so it does not run.
+        // The tilt is applied right away. tiltTween is built but never added, so it does not run.
         Ninja.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 30));
 
-        GoTweenConfig goTweenConfig0 = new GoTweenConfig()
+        GoTweenConfig tiltTweenConfig = new GoTweenConfig()
             .localRotation(new Vector3(0, 0, 30));
 
-        GoTween goTween0 = new GoTween(Ninja.transform, 0.05f, goTweenConfig0);
+        GoTween tiltTween = new GoTween(Ninja.transform, 0.05f, tiltTweenConfig);
 
 
 
