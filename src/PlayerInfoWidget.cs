@@ -37,7 +37,7 @@ public class PlayerInfoWidget : MonoBehaviour
 			
 			// This works out to xC + character width + 10, so the name starts just right of the
 			// icon.
-			float x = -(-((float)1)*xC - m_PlayerCharacter.cachedTransform.localScale.x  -10);
+			float x = -(-1f*xC - m_PlayerCharacter.cachedTransform.localScale.x  -10);
 			Vector3 temp1 = m_PlayerName.cachedTransform.localPosition;
 			m_PlayerName.cachedTransform.localPosition = new Vector3(x,temp1.y,temp1.z);
 			

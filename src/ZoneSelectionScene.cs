@@ -85,7 +85,7 @@ public class ZoneSelectionScene : AccountMigrationScreen
                 // The object is renamed to the zone name because DragFinished maps the centered
                 // object back to an index by this name through GetZoneIndexForZone.
                 zoneobj.name = zoneInfo.Name;
-                LevelCheckPoint[] levelcheckpoints = (LevelCheckPoint[])zoneobj
+                LevelCheckPoint[] levelcheckpoints = zoneobj
                     .GetComponentsInChildren<LevelCheckPoint>();
                 for (int pointidx = 0; pointidx < zoneInfo.Levels.Count; ++pointidx)
                 {
