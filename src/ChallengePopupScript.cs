@@ -182,12 +182,11 @@ public class ChallengePopupScript : AccountMigrationScreen
 		GameEvents.LogEvent(eventName, eventParam);
 
 		//GA Events
-		int eventType = (int)GAEvents.GAEventType.Gameplay;
 		eventName = "Energy-Lost";
 		eventParam = new Dictionary<string, string>();
 		eventParam.Add("VIA", "Map");
 		eventParam.Add("LS", GameManager.Instance.m_CurrentGamePlayLevelNumber.ToString());
-		GAEvents.LogEvent((GAEvents.GAEventType)eventType, eventName, eventParam );
+		GAEvents.LogEvent(GAEvents.GAEventType.Gameplay, eventName, eventParam );
 
 		GameManager.Instance.ChangeGameState( GameState.GamePlay );
 		GameManager.Instance.ChangeLevel( GameManager.Instance.m_CurrentGamePlayLevelNumber );
@@ -234,7 +233,7 @@ public class ChallengePopupScript : AccountMigrationScreen
     {
         // Rows are revealed in list order, matching the order they were filled in
         // PopulateChallengesForLevel.
-        UIChallengeItem challengeItem = (UIChallengeItem)m_ChallengesList[m_ChallengeAnimationIndex];
+        UIChallengeItem challengeItem = m_ChallengesList[m_ChallengeAnimationIndex];
         challengeItem.gameObject.SetActive(true);
         
 		m_ChallengeAnimationIndex++;
@@ -378,11 +377,10 @@ public class ChallengePopupScript : AccountMigrationScreen
 			GameEvents.LogEvent(eventName, eventParam);
 			
 			//GA Events
-			int eventType = (int)GAEvents.GAEventType.OptionalLogin;
 			eventName = "FBLogin-Connect";
 			eventParam = new Dictionary<string, string>();
 			eventParam.Add("VIA", string.Format("GS-L{0}-FBLogin", m_LevelInfo.LevelNumber ));
-			GAEvents.LogEvent((GAEvents.GAEventType)eventType, eventName, eventParam );
+			GAEvents.LogEvent(GAEvents.GAEventType.OptionalLogin, eventName, eventParam );
 		}
         else if (status == FacebookAuthStatus.AlreadyExists)
         {
@@ -402,11 +400,10 @@ public class ChallengePopupScript : AccountMigrationScreen
 			GameEvents.LogEvent(eventName, eventParam);
 			
 			//GA Events
-			int eventType = (int)GAEvents.GAEventType.OptionalLogin;
 			eventName = "FBLogin-Cancel";
 			eventParam = new Dictionary<string, string>();
 			eventParam.Add("VIA", string.Format("GS-L{0}-FBLogin", m_LevelInfo.LevelNumber ));
-			GAEvents.LogEvent((GAEvents.GAEventType)eventType, eventName, eventParam );
+			GAEvents.LogEvent(GAEvents.GAEventType.OptionalLogin, eventName, eventParam );
 		}
 	}
 	

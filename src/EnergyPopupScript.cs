@@ -43,11 +43,10 @@ public class EnergyPopupScript : MonoBehaviour
         GameEvents.LogEvent(eventName, eventParam);
         
         //GA Events
-        int eventType = (int)GAEvents.GAEventType.Gameplay;
         eventName = "Map-Energy-Refill-Shown";
         eventParam = new Dictionary<string, string>();
         eventParam.Add("VIA", SceneManager.SceneAttributes["viaEnergy"].ToString() );
-        GAEvents.LogEvent((GAEvents.GAEventType)eventType, eventName, eventParam );
+        GAEvents.LogEvent(GAEvents.GAEventType.Gameplay, eventName, eventParam );
     }
 
     private void EnergyUpdate()
@@ -168,11 +167,10 @@ public class EnergyPopupScript : MonoBehaviour
         GameEvents.LogEvent(eventName, eventParam);
         
         //GA Events
-        int eventType = (int)GAEvents.GAEventType.Gameplay;
         eventName = "Map-Energy-Refill-AskFriendsTap";
         eventParam = new Dictionary<string, string>();
         eventParam.Add("VIA", SceneManager.SceneAttributes["viaEnergy"].ToString());
-        GAEvents.LogEvent((GAEvents.GAEventType)eventType, eventName, eventParam );
+        GAEvents.LogEvent(GAEvents.GAEventType.Gameplay, eventName, eventParam );
        
         Close();
     }
