@@ -20,7 +20,7 @@ public class Condition
     {
         message = string.Empty;
         bool match = false;
-        float room = 0.0f;
+        float sum = 0.0f;
         foreach (var property in Property)
         {
             if (GameStats.COLUMNS.ending_pos == property)
@@ -44,16 +44,16 @@ public class Condition
             {
                 // Single-race challenges read this race's stats only, so stats must not be null
                 // here.
-                room += stats[property.Trim('\r', '\n', ' ')];
+                sum += stats[property.Trim('\r', '\n', ' ')];
             }
             else
             {
                 // Multi-race challenges add the profile's running total to the current race when
                 // there is one.
-                room += GameStats.GetMultiRaceColumnFromProfile(Challenge.Level, property.Trim('\r', '\n', ' '));
+                sum += GameStats.GetMultiRaceColumnFromProfile(Challenge.Level, property.Trim('\r', '\n', ' '));
                 if (stats != null)
                 {
-                    room += stats[property.Trim('\r', '\n', ' ')];
+                    sum += stats[property.Trim('\r', '\n', ' ')];
                 }
             }
         }
@@ -62,22 +62,22 @@ public class Condition
         switch (Operator.ToLower())
         {
             case "eq":
-                match = (room == Value);
+                match = (sum == Value);
                 break;
             case "ne":
-                match = (room != Value);
+                match = (sum != Value);
                 break;
             case "gt":
-                match = (room > Value);
+                match = (sum > Value);
                 break;
             case "gte":
-                match = (room >= Value);
+                match = (sum >= Value);
                 break;
             case "lt":
-                match = (room < Value);
+                match = (sum < Value);
                 break;
             case "lte":
-                match = (room <= Value);
+                match = (sum <= Value);
                 break;
         }
 
@@ -85,7 +85,7 @@ public class Condition
         {
             // FailureResponse takes {0} for the computed sum. Example: "Only {0} coins" with 30
             // gives "Only 30 coins".
-            message = string.Format(FailureResponse, room);
+            message = string.Format(FailureResponse, sum);
         }
 
         return match;
