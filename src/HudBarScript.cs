@@ -46,10 +46,10 @@ public class HudBarScript : MonoBehaviour {
 	void AdjustHudAlignment () {
 
         Vector3 backgroundScale = new Vector3((float)m_BackgroundTexture.GetComponent<UISprite>().width, (float)m_BackgroundTexture.GetComponent<UISprite>().height, 1 );
-        UISprite nounName = m_PlayerAvatar.GetComponent<UISprite>();
-        nounName.MakePixelPerfect();
-        nounName.GetComponent<UISprite>().width = (int)(nounName.GetComponent<UISprite>().width * 0.6f);
-        nounName.GetComponent<UISprite>().height = (int)(nounName.GetComponent<UISprite>().height * 0.6f);
+        UISprite avatarSprite = m_PlayerAvatar.GetComponent<UISprite>();
+        avatarSprite.MakePixelPerfect();
+        avatarSprite.GetComponent<UISprite>().width = (int)(avatarSprite.GetComponent<UISprite>().width * 0.6f);
+        avatarSprite.GetComponent<UISprite>().height = (int)(avatarSprite.GetComponent<UISprite>().height * 0.6f);
 	}
 	
 	public void Refresh () {
@@ -74,10 +74,10 @@ public class HudBarScript : MonoBehaviour {
 			if ( !string.IsNullOrEmpty( PlayerProfile.CurrentCharacterName ) ) {
 				m_PlayerAvatar.SetActive( true );
 				m_PlayerAvatar.GetComponent<UISprite>().spriteName	=	PlayerProfile.CurrentCharacterName;
-				UISprite nounName = m_PlayerAvatar.GetComponent<UISprite>();
-		        nounName.MakePixelPerfect();
-		        nounName.GetComponent<UISprite>().width = (int)(nounName.GetComponent<UISprite>().width * 0.6f);
-		        nounName.GetComponent<UISprite>().height = (int)(nounName.GetComponent<UISprite>().height * 0.6f);
+				UISprite avatarSprite = m_PlayerAvatar.GetComponent<UISprite>();
+		        avatarSprite.MakePixelPerfect();
+		        avatarSprite.GetComponent<UISprite>().width = (int)(avatarSprite.GetComponent<UISprite>().width * 0.6f);
+		        avatarSprite.GetComponent<UISprite>().height = (int)(avatarSprite.GetComponent<UISprite>().height * 0.6f);
 		        
 				
 			}
