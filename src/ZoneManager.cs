@@ -39,15 +39,15 @@ public class ZoneManager
     {
         get
         {
-            int levelNumber = 0;
+            int zoneNumber = 0;
             foreach (ZoneInfo zone in AllZones)
             {
-                if (zone.IsUnlocked && zone.Number > levelNumber)
+                if (zone.IsUnlocked && zone.Number > zoneNumber)
                 {
-                    levelNumber = zone.Number;
+                    zoneNumber = zone.Number;
                 }
             }
-            return levelNumber;
+            return zoneNumber;
         }
     }
 
