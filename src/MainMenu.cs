@@ -371,9 +371,9 @@ public class MainMenu : AccountMigrationScreen
 	/// <summary>
 	/// Called when the alert is answered; Cancel starts nothing.
 	/// </summary>
-	void RestoreOnTap(string obj)
+	void RestoreOnTap(string buttonName)
 	{
-        if (obj == "Cancel")
+        if (buttonName == "Cancel")
         {
             return;
         }
