@@ -28,8 +28,8 @@ public class GameInitializer : MonoBehaviour {
 		// holds this initializer does not duplicate objects kept alive across loads.
 		if (GameObject.FindGameObjectWithTag ("RateMeListener") == null && m_RateMeEventListenerPrefab != null)
 		{
-			GameObject rateMeEventListenerPrefab = Instantiate(m_RateMeEventListenerPrefab,Vector3.zero,Quaternion.identity) as GameObject;
-			rateMeEventListenerPrefab.name = "RateMeListener";
+			GameObject rateMeEventListener = Instantiate(m_RateMeEventListenerPrefab,Vector3.zero,Quaternion.identity) as GameObject;
+			rateMeEventListener.name = "RateMeListener";
 		}
 
         if (GameObject.Find("GhostInterface") == null && m_GhostInterfacePrefab != null)
