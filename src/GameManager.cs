@@ -838,9 +838,7 @@ public class GameManager : MonoBehaviour
 			if(charSheet.m_sCharacterFamily.ToLower() == characterName.ToLower())
 			{
                 string charSheetPath = string.Format("CharacterAtlases/{0}/{1}", charSheet.m_CollectionName, charSheet.m_CollectionName);
-                GameObject go = (GameObject)Resources.Load(charSheetPath);
-                
-				return go;
+                return (GameObject)Resources.Load(charSheetPath);
 			}
 		}
 		
