@@ -90,8 +90,8 @@ public class MeterScript : MonoBehaviour
 		{
 			float animPower = 0.0f;
 			
-			_TORLAVIK.Settings.get().MeterProForSelectedPower += (float)MAX_POWER_PER_METER_BAR / (float)MAX_SLOT;
-			if(_TORLAVIK.Settings.get().MeterProForSelectedPower % (float)MAX_POWER_PER_METER_BAR == 0)
+			_TORLAVIK.Settings.get().MeterProForSelectedPower += MAX_POWER_PER_METER_BAR / MAX_SLOT;
+			if(_TORLAVIK.Settings.get().MeterProForSelectedPower % MAX_POWER_PER_METER_BAR == 0)
 			{
 				animPower = 1f;
 				SetMeterPoint(animPower);
@@ -100,9 +100,9 @@ public class MeterScript : MonoBehaviour
 			{
 				// Partial fill is the remainder within the current bar: 375 gives slotCount 1 and
 				// animPower (375-250)/250 = 0.5.
-				int slotCount = (int)((float)_TORLAVIK.Settings.get().MeterProForSelectedPower / (float)MAX_POWER_PER_METER_BAR);
-				float thresholdValueConverted = slotCount * (float)MAX_POWER_PER_METER_BAR;
-				animPower = (_TORLAVIK.Settings.get().MeterProForSelectedPower - thresholdValueConverted) * (1f/(float)MAX_POWER_PER_METER_BAR);
+				int slotCount = (int)(_TORLAVIK.Settings.get().MeterProForSelectedPower / MAX_POWER_PER_METER_BAR);
+				float thresholdValueConverted = slotCount * MAX_POWER_PER_METER_BAR;
+				animPower = (_TORLAVIK.Settings.get().MeterProForSelectedPower - thresholdValueConverted) * (1f/MAX_POWER_PER_METER_BAR);
 				
 				SetMeterPoint(animPower);
 			}
@@ -111,7 +111,7 @@ public class MeterScript : MonoBehaviour
 			// to whole bars.
 			m_FireButton.transform.parent.transform.localScale = new Vector3(
 				0.4f + ((int)_TORLAVIK.Settings.get().MeterProForSelectedPower / (int)MAX_POWER_PER_METER_BAR)*0.15f, 
-				0.4f + (int)((float)_TORLAVIK.Settings.get().MeterProForSelectedPower / (float)MAX_POWER_PER_METER_BAR)*0.15f,                                                                                                        1);
+				0.4f + (int)(_TORLAVIK.Settings.get().MeterProForSelectedPower / MAX_POWER_PER_METER_BAR)*0.15f,                                                                                                        1);
 			
 			Util.Log(" _TORLAVIK.Settings.get().MeterProForSelectedPower : " + _TORLAVIK.Settings.get().MeterProForSelectedPower);
 			
@@ -156,7 +156,7 @@ public class MeterScript : MonoBehaviour
 		
 		m_FireButton.transform.parent.transform.localScale = new Vector3(
 				0.4f + ((int)_TORLAVIK.Settings.get().MeterProForSelectedPower / (int)MAX_POWER_PER_METER_BAR)*0.15f, 
-				0.4f + (int)((float)_TORLAVIK.Settings.get().MeterProForSelectedPower / (float)MAX_POWER_PER_METER_BAR)*0.15f,                                                                                                        1);
+				0.4f + (int)(_TORLAVIK.Settings.get().MeterProForSelectedPower / MAX_POWER_PER_METER_BAR)*0.15f,                                                                                                        1);
 		
 		Util.Log(" _TORLAVIK.Settings.get().MeterProForSelectedPower : " + _TORLAVIK.Settings.get().MeterProForSelectedPower);
 	}

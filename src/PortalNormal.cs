@@ -87,10 +87,10 @@ public class PortalNormal : iBullet
             _player.GetToGivenSpeed(1);
             _player.ResetPlayerState();
 
-            Vector3 t1 = parent.m_PlayerPosition;
+            Vector3 playerPosition = parent.m_PlayerPosition;
             // The destination is 50 units above the stored player position; the backgrounds are
             // rearranged only for the human player so the camera view matches.
-            parent.m_DestiantionPortalPosition = new Vector3(t1.x, t1.y + 50, t1.z);
+            parent.m_DestiantionPortalPosition = new Vector3(playerPosition.x, playerPosition.y + 50, playerPosition.z);
             if (incoming.tag == "Player")
             {
                 BackgroundManager.instance.ReArrengeBgs(parent.m_DestiantionPortalPosition);
@@ -121,7 +121,7 @@ public class PortalNormal : iBullet
             {
                 // Example: distance 200, divide factor 10, multiply factor 2 gives 40 + 10 = 50
                 // points.
-                int pointsToAward = ((int)(((float)distance / parent.m_DistanceDivideFactor) * parent.m_fPointsMultiplyFactor)) + 10;
+                int pointsToAward = ((int)((distance / parent.m_DistanceDivideFactor) * parent.m_fPointsMultiplyFactor)) + 10;
                 Messenger.Broadcast<int>("PointsAwarded", pointsToAward);
             }
 
