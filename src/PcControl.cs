@@ -243,11 +243,11 @@ public class PcControl: MonoBehaviour {
 
       // e.g. 4 frames / 4 fps = 1 s, plus 0.5 gives 1.5 s. Idle resumes then and the mask fades
       // from 0.8 to 0.
-      float delay2 = (float)sAnimation.frames /  (float) sAnimation.framesPerSecond;
-      delay2 += 0.5f;
+      float damageDelay = (float)sAnimation.frames /  (float) sAnimation.framesPerSecond;
+      damageDelay += 0.5f;
 
-      StartCoroutine(PlayHeroAni (delay2, _TORLAVIK.Constant.HeroAniTypes.IDEAl));
-      StartCoroutine(CallRedMask (delay2, 0.8f, 0.0f));
+      StartCoroutine(PlayHeroAni (damageDelay, _TORLAVIK.Constant.HeroAniTypes.IDEAl));
+      StartCoroutine(CallRedMask (damageDelay, 0.8f, 0.0f));
       break;
       
     case _TORLAVIK.Constant.HeroAniTypes.HEALTH_INC:
