@@ -436,9 +436,9 @@ public class TinyAI : PlayerController
 
     protected void DropTrap()
     {
-        foreach (Transform transform in m_TrapJunctionList)
+        foreach (Transform junction in m_TrapJunctionList)
         {
-            float distance = Vector3.Distance(m_ThisTransform.position, transform.position);
+            float distance = Vector3.Distance(m_ThisTransform.position, junction.position);
 
             // Fires once a junction is within 100 units, then stops polling and clears the
             // junction flag so later traps can be placed.
