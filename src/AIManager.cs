@@ -81,9 +81,9 @@ public class AIManager : MonoBehaviour
 		
 		if (m_GhostList.Length > 0)
 		{
-			foreach (TinyAI list in m_GhostList)
+			foreach (TinyAI ai in m_GhostList)
 			{
-				list.SendMessage("ManagerInitialized",gameObject);
+				ai.SendMessage("ManagerInitialized",gameObject);
 			}
 		}
 	}
@@ -116,25 +116,25 @@ public class AIManager : MonoBehaviour
 				// i counts filled points and indexes lobby players; more free points than players
 				// throws an out-of-range error.
 				PlayerInfo playerInfo = GameManager.Instance.m_LobbyPlayers[i];
-				GameObject obj = null;
+				GameObject racer = null;
 				if (playerInfo.isAIPlayer == true)
 				{
-					obj = Instantiate(GetAiPlayerPrefabFor(playerInfo), points.transform.position, Quaternion.identity) as GameObject;
-					GameManager.Instance.RegisterGhost(obj);
+					racer = Instantiate(GetAiPlayerPrefabFor(playerInfo), points.transform.position, Quaternion.identity) as GameObject;
+					GameManager.Instance.RegisterGhost(racer);
 				}
 				else
 				{
 					m_iPlayerSpawnPosition = i;
-					obj = Instantiate(PlayerProfile.SinglePlayerPrefab, points.transform.position, Quaternion.identity) as GameObject;
+					racer = Instantiate(PlayerProfile.SinglePlayerPrefab, points.transform.position, Quaternion.identity) as GameObject;
 
-					GameManager.Instance.PlayerSpawnComplete(obj);
+					GameManager.Instance.PlayerSpawnComplete(racer);
 				}
 
 				// Analytics: Initialize Game Stats the game we need to do it here and not in the GameManager
 				// because GameManager's registering of the AI only execute after Start() method is invoked on
 				// every player and the GameManager.
 				// :: GAME STATS
-				obj.GetComponent<PlayerController>().SetPlayerTrail();
+				racer.GetComponent<PlayerController>().SetPlayerTrail();
 				// First spawn creates the stats table and session id shared by every racer in this
 				// race.
 				if (GameManager.Instance.m_GameStats == null)
