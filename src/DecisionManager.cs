@@ -27,11 +27,11 @@ public class DecisionManager
         get
         {
             int totalsum = 0;
-            foreach (DecisionStruct temp in Decisions)
+            foreach (DecisionStruct decision in Decisions)
             {
                 // Each weight is truncated to an int before summing, so fractional weights add
                 // nothing.
-                totalsum += (int)temp.waitage;
+                totalsum += (int)decision.waitage;
             }
             return totalsum;
         }

@@ -67,7 +67,7 @@ public class WinningPoint : MonoBehaviour {
                 CameraControl c = (CameraControl)FindObjectOfType(typeof(CameraControl));
                 c.FadeOutMusic();
             }
-            var temp = incoming.GetComponent<PlayerController>();
+            var racer = incoming.GetComponent<PlayerController>();
             PodiumData podiumData = null;
             int waypointIndex=0;
             int PlayerIndex=0;
@@ -82,30 +82,30 @@ public class WinningPoint : MonoBehaviour {
             }
             else
             {
-                waypointIndex = temp.m_iPlayerCurrentRank - 1;
-                PlayerIndex = temp.m_iPlayerCurrentRank;
+                waypointIndex = racer.m_iPlayerCurrentRank - 1;
+                PlayerIndex = racer.m_iPlayerCurrentRank;
             }
             if (GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
             {
                 // The finishing order is the final rank, whatever the last position update said.
-                temp.SetPlayerRank(PlayerIndex);
-                temp.SetPodiumPosition(m_Positions[waypointIndex].position.x, m_Positions[waypointIndex].position.y, m_Positions[waypointIndex].position.z);
+                racer.SetPlayerRank(PlayerIndex);
+                racer.SetPodiumPosition(m_Positions[waypointIndex].position.x, m_Positions[waypointIndex].position.y, m_Positions[waypointIndex].position.z);
                
             }
 
             if (GameManager.Instance.m_GameMode == GameMode.Multiplayer)
             {
                 // In multiplayer ghosts are not moved to the podium or stopped.
-                if (temp.tag == "Player" || temp.tag=="AIPlayer")
+                if (racer.tag == "Player" || racer.tag=="AIPlayer")
                 {
-                    temp.SetPodiumPosition(m_Positions[waypointIndex].position.x, m_Positions[waypointIndex].position.y, m_Positions[waypointIndex].position.z);
-                    temp.MoveToPodium();
+                    racer.SetPodiumPosition(m_Positions[waypointIndex].position.x, m_Positions[waypointIndex].position.y, m_Positions[waypointIndex].position.z);
+                    racer.MoveToPodium();
                 }
             }
 
-            if (GameManager.Instance.m_GameMode == GameMode.SinglePlayer || temp.tag=="Player" || temp.tag=="AIPlayer")
+            if (GameManager.Instance.m_GameMode == GameMode.SinglePlayer || racer.tag=="Player" || racer.tag=="AIPlayer")
             {
-                temp.PlayerStop(true);
+                racer.PlayerStop(true);
                 ParticleEffect();
             }
 
