@@ -166,10 +166,10 @@ public class HUDManager : MonoBehaviour
 		Messenger.AddListener<float>( "Loading", Loading );
 	}
 	
-	void PlayerSpawnComplete( GameObject arg1 )
+	void PlayerSpawnComplete( GameObject player )
 	{
 		
-		m_Player = arg1;
+		m_Player = player;
 	}
 	
 	/// <summary>
