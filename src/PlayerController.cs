@@ -100,9 +100,9 @@ public class PlayerController : PlatformControllerBase
 		m_OriginalColor = GetComponent <tk2dSpriteAnimator>().Sprite.color;
 		m_fSaveTimePrivate = Time.time;
 		m_PlatformListPlayer = GameManager.Instance.m_CurrentLevelPlatformList;
-		foreach( PlayerTrail tmp2 in m_TrailObjectArray )
+		foreach( PlayerTrail trail in m_TrailObjectArray )
 		{
-			tmp2.ThisSprite.spriteId = GetComponent<tk2dSpriteAnimator>().Sprite.spriteId;
+			trail.ThisSprite.spriteId = GetComponent<tk2dSpriteAnimator>().Sprite.spriteId;
 		}
 		// Each runner gets its own deceleration factor, so runners do not slow down in lockstep.
 		m_fDecelerationFactor = Random.Range(0.1f,0.2f);
@@ -121,8 +121,8 @@ public class PlayerController : PlatformControllerBase
 		{
 			if( tag == "Player" )
 			{
-				int iSpriteCount = m_PlayerIndicator.GetComponent <tk2dSprite>().GetSpriteIdByName("arrow");
-				m_PlayerIndicator.GetComponent <tk2dSprite>().spriteId = iSpriteCount;
+				int iSpriteId = m_PlayerIndicator.GetComponent <tk2dSprite>().GetSpriteIdByName("arrow");
+				m_PlayerIndicator.GetComponent <tk2dSprite>().spriteId = iSpriteId;
 			}
 			else			
 				SendMessage("ActivateObstacleJump", SendMessageOptions.DontRequireReceiver);
@@ -484,13 +484,13 @@ public class PlayerController : PlatformControllerBase
 	
 	public void EdgeCorrection()
 	{
-		RaycastHit hitstuff, hitstuff2;
-		Physics.Raycast( edgeDetectionTransform.position, Vector3.right, out hitstuff, controller.radius + 10);
+		RaycastHit forwardHit, downwardHit;
+		Physics.Raycast( edgeDetectionTransform.position, Vector3.right, out forwardHit, controller.radius + 10);
 		
-		Physics.Raycast( edgeDetectionTransform.position, Vector3.down, out hitstuff2, controller.radius + 10);
+		Physics.Raycast( edgeDetectionTransform.position, Vector3.down, out downwardHit, controller.radius + 10);
 		// The runner is lifted by radius - 10 only when neither the forward ray nor the downward
 		// ray hits anything within radius + 10.
-		if(hitstuff2.collider == null && hitstuff.collider  == null)
+		if(downwardHit.collider == null && forwardHit.collider  == null)
 		{
 			Vector3 pos = transform.position;
 			transform.position = new Vector3( pos.x, pos.y + (controller.radius - 10), pos.z);
