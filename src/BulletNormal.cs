@@ -56,8 +56,8 @@ public class BulletNormal : iBullet {
 			
 			 // Argument order for PowerHit: shooter rank, power type, target rank, target state;
 			 // receivers unpack by position.
-			 object [] avg = new object[4] {  parent.m_PlayerFiredThisPower.m_iPlayerCurrentRank, parent.m_AssociatedPower.m_PowerType, playerControllerHit.m_iPlayerCurrentRank, playerControllerHit.m_sPlayerState};
-			 parent.m_PlayerFiredThisPower.BroadcastMessage("PowerHit", avg,SendMessageOptions.DontRequireReceiver);
+			 object [] args = new object[4] {  parent.m_PlayerFiredThisPower.m_iPlayerCurrentRank, parent.m_AssociatedPower.m_PowerType, playerControllerHit.m_iPlayerCurrentRank, playerControllerHit.m_sPlayerState};
+			 parent.m_PlayerFiredThisPower.BroadcastMessage("PowerHit", args,SendMessageOptions.DontRequireReceiver);
 			
 			if(parent.m_AssociatedPower.m_PowerType == PowerUpType.Egg)
 			{

@@ -83,12 +83,12 @@ public static class GenericAiInterface
 	
 	public static Decision GetDecision (List<MinMax> minmaxList)
 	{
-		int randomSeed;
+		int rangeEnd;
 		int random;
 		// Draw spans 0 to last max inclusive; 0 falls in no band and returns Missed.
-		randomSeed = minmaxList [minmaxList.Count - 1].max + 1;
+		rangeEnd = minmaxList [minmaxList.Count - 1].max + 1;
 
-		random = UnityEngine.Random.Range (0, randomSeed);
+		random = UnityEngine.Random.Range (0, rangeEnd);
 
 		foreach (MinMax mm in minmaxList)
 		{
