@@ -63,7 +63,7 @@ public class BackgroundManager : MonoBehaviour
 
         // Read before the front tile is moved, because after the rotation the last tile is a
         // different one.
-        finalpos = ((Transform)list[list.Count - 1].GetComponent<MovingBackground>().m_EndOfBG).transform.position;
+        finalpos = list[list.Count - 1].GetComponent<MovingBackground>().m_EndOfBG.transform.position;
 
 
 
@@ -116,7 +116,7 @@ public class BackgroundManager : MonoBehaviour
                 // stops there.
                 if (i + 1 == list.Count) break;
                 Transform bg1 = list[i];
-                MovingBackground collider1 = bg1.GetComponent<MovingBackground>();
+                MovingBackground movingBackground = bg1.GetComponent<MovingBackground>();
                 Vector3 finalpos1 = list[i].position;
 
                 if (i == 0)
@@ -124,9 +124,9 @@ public class BackgroundManager : MonoBehaviour
                     // The first tile is placed 1024 units left of the player and the rest chain
                     // from it, keeping y and z.
                     bg1.position = new Vector3(playerPosition.x - 1024, finalpos1.y, finalpos1.z);
-                    collider1.Rearrenge();
+                    movingBackground.Rearrenge();
                 }
-                finalpos1 = collider1.m_EndOfBG.position;
+                finalpos1 = movingBackground.m_EndOfBG.position;
 
                 (list[i + 1]).GetComponent<MovingBackground>().GotTheEndPoint(finalpos1);
             }
@@ -142,10 +142,10 @@ public class BackgroundManager : MonoBehaviour
             {
                 if (i + 1 >= list.Count) break;
                 Transform bg1 = list[i];
-                MovingBackground collider1 = bg1.GetComponent<MovingBackground>();
+                MovingBackground movingBackground = bg1.GetComponent<MovingBackground>();
                 Vector3 finalpos1 = list[i].position;
 
-                finalpos1 = collider1.m_EndOfBG.position;
+                finalpos1 = movingBackground.m_EndOfBG.position;
 
                 (list[i + 1]).GetComponent<MovingBackground>().GotTheEndPoint(finalpos1);
             }
