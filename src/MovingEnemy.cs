@@ -11,7 +11,7 @@ public class MovingEnemy : Enemy {
 	private bool m_bToggleSide;
 	public float m_fRunSpeed;
 	
-	private bool m_fDone;
+	private bool m_bDone;
 	Vector3 m_vInitialDirection;
 	
 	private bool m_bIsGrounded;
@@ -90,15 +90,15 @@ public class MovingEnemy : Enemy {
 	
 	protected override void Movement()
 	{
-		Ray Rpoint = new Ray(m_RaycastPoint.position,Vector3.down);
+		Ray ray = new Ray(m_RaycastPoint.position,Vector3.down);
 		
-		RaycastHit isHit;
+		RaycastHit hit;
 			
-		    Physics.Raycast(Rpoint,out isHit);
+		    Physics.Raycast(ray,out hit);
 			
 			// Turns when no ground is below the leading edge or the switch interval has passed;
 			// the timer resets only on a turn.
-			if(isHit.collider == null || (Time.time - m_fSavedTime) > m_fSwitchSideInterval)
+			if(hit.collider == null || (Time.time - m_fSavedTime) > m_fSwitchSideInterval)
 			{
 			    if(!m_bVertical)
 				{
