@@ -162,7 +162,7 @@ public class LevelSectionEdit : MonoBehaviour
 						m_PlatformList[i].m_bCalculateOutOfScreenPoint = true;
 					}
 					
-					bool bTestPassed = false;
+					bool bProblemFound = false;
 					
 					foreach(var kvp in m_SortedList)
 					{
@@ -193,7 +193,7 @@ public class LevelSectionEdit : MonoBehaviour
 									// is printed.
 									if(block.transform.position.z <= -0.5F)
 									{
-										bTestPassed = true;
+										bProblemFound = true;
 										
 										print("Platform "+platform.name);
 									}
@@ -203,7 +203,7 @@ public class LevelSectionEdit : MonoBehaviour
 						}
 					}
 					
-					if(!bTestPassed)
+					if(!bProblemFound)
 					{
 						print("No problem with Top tiles Z-position");
 					}
@@ -423,14 +423,14 @@ public class LevelSectionEdit : MonoBehaviour
 							{
 								tk2dSprite tileSprite = block.GetComponent<tk2dSprite>();
 								
-								string newSpriteName = tileSprite.CurrentSprite.name;
-								int spriteId = tileSprite.GetSpriteIdByName(newSpriteName);
+								string currentSpriteName = tileSprite.CurrentSprite.name;
+								int spriteId = tileSprite.GetSpriteIdByName(currentSpriteName);
 								
 								// Swaps the theme word in the sprite name and looks the new name
 								// up in the same collection, so all three themes must live in one
 								// collection with matching names. Woodland maps to "Jungle" and
 								// Polaris to "Bluefall".
-								string replaceName = newSpriteName.Replace("Bluefall","Jungle");
+								string replaceName = currentSpriteName.Replace("Bluefall","Jungle");
 								replaceName = replaceName.Replace("Urban","Jungle");
 								
 								int replaceId = tileSprite.GetSpriteIdByName(replaceName);
@@ -473,10 +473,10 @@ public class LevelSectionEdit : MonoBehaviour
 							{
 								tk2dSprite tileSprite = block.GetComponent<tk2dSprite>();
 								
-								string newSpriteName = tileSprite.CurrentSprite.name;
-								int spriteId = tileSprite.GetSpriteIdByName(newSpriteName);
+								string currentSpriteName = tileSprite.CurrentSprite.name;
+								int spriteId = tileSprite.GetSpriteIdByName(currentSpriteName);
 								
-								string replaceName = newSpriteName.Replace("Jungle","Bluefall");
+								string replaceName = currentSpriteName.Replace("Jungle","Bluefall");
 								replaceName = replaceName.Replace("Urban","Bluefall");
 								
 								int replaceId = tileSprite.GetSpriteIdByName(replaceName);
@@ -520,10 +520,10 @@ public class LevelSectionEdit : MonoBehaviour
 							{
 								tk2dSprite tileSprite = block.GetComponent<tk2dSprite>();
 								
-								string newSpriteName = tileSprite.CurrentSprite.name;
-								int spriteId = tileSprite.GetSpriteIdByName(newSpriteName);
+								string currentSpriteName = tileSprite.CurrentSprite.name;
+								int spriteId = tileSprite.GetSpriteIdByName(currentSpriteName);
 								
-								string replaceName = newSpriteName.Replace("Jungle","Urban");
+								string replaceName = currentSpriteName.Replace("Jungle","Urban");
 								replaceName = replaceName.Replace("Bluefall","Urban");
 								
 								int replaceId = tileSprite.GetSpriteIdByName(replaceName);
