@@ -32,8 +32,8 @@ public class GroundtileGenerator : MonoBehaviour {
         // Random.Range with int arguments excludes the max, so the index stays within 0..Count-1;
         // an empty list would still throw on the lookup below.
         int randomNumber = Mathf.RoundToInt(Random.Range(0, m_GameObjectList.Count));
-	    var go1 = m_GameObjectList[randomNumber];
+	    var tilePrefab = m_GameObjectList[randomNumber];
         // The tile takes the checkpoint's position but keeps the prefab's own rotation.
-        Instantiate(go1, go.transform.position, go1.transform.rotation);
+        Instantiate(tilePrefab, go.transform.position, tilePrefab.transform.rotation);
 	}
 }

@@ -156,7 +156,7 @@ public class ObjectPoolExtended : MonoBehaviour
         m_PooledObjectsList = new List<GameObject>[m_ObjectPrefabs[m_iCurrentLevel].m_LevelSectionList.Count];
         int count = 0;
         //Loop through the prefab list and fill our pooledObjects list with the appropriate amount of objects
-        foreach (GameObject go1 in m_ObjectPrefabs[m_iCurrentLevel].m_LevelSectionList)
+        foreach (GameObject prefab in m_ObjectPrefabs[m_iCurrentLevel].m_LevelSectionList)
         {
 
             // Every section gets the same buffer amount. For example, 4 sections with
@@ -172,10 +172,10 @@ public class ObjectPoolExtended : MonoBehaviour
                 for (int x = 0; x < amountToBuffer; x++)
                 {
                     //Populate the pool
-                    GameObject obj = Instantiate(go1) as GameObject;
+                    GameObject obj = Instantiate(prefab) as GameObject;
                     // Instantiate appends "(Clone)" to the name, and PoolObject matches by name,
                     // so the prefab name is restored first.
-                    obj.name = go1.name;
+                    obj.name = prefab.name;
                     PoolObject(obj);
                 }
                 count++;
