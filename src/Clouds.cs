@@ -22,8 +22,8 @@ public class Clouds : MonoBehaviour {
 		transform.Translate(Vector3.right * 500 * m_fSpeedFactor * Time.deltaTime, Space.World);
 	}
 	
-	void PlayerSpawnComplete(GameObject arg1)
+	void PlayerSpawnComplete(GameObject go)
 	{
-		m_PlayerController = arg1.GetComponent<PlayerController>();
+		m_PlayerController = go.GetComponent<PlayerController>();
 	}
 }

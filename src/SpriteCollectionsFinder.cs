@@ -53,8 +53,7 @@ public class SpriteCollectionsFinder : MonoBehaviour {
                 foreach (KeyValuePair<string, Collection> kvp in collections)
                 {
                     print("Collection Used: " + kvp.Key);
-                    List<string> f = kvp.Value.Sprites;
-                    print(string.Join("\r\n", f.ToArray()));
+                    print(string.Join("\r\n", kvp.Value.Sprites.ToArray()));
                 }
 
                 if(collections.Count == 0)
