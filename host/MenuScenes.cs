@@ -179,7 +179,7 @@ public static class MenuScenes
 		menu.m_VersionNumber = Label("VersionLabel", t, "");
 		menu.m_FacebookLoginLoader = Hidden(Sprite("FriendsLoader", t, "loader").gameObject);
 		menu.m_Popup = Popup(t, menu.gameObject);
-		menu.m_AccoutMigrationPopupPrefab = Engine.Asset(MenuScenes2.BuildMigrationPopup);
+		menu.m_AccoutMigrationPopupPrefab = Engine.Asset(RaceMenuScenes.BuildMigrationPopup);
 
 		// The settings panel: the player's name (a text field showing on the name label), music and sound
 		// switches, reset, support e-mail, restore purchases, sign-in and Done.
@@ -311,7 +311,7 @@ public static class MenuScenes
 		map.m_WorldLockPopup = WorldLockPopup(t);
 		map.m_FriendsGiftPopup = Engine.Asset(BuildGiftPopup);
 		map.m_Popup = Popup(t, map.gameObject);
-		map.m_AccoutMigrationPopupPrefab = Engine.Asset(MenuScenes2.BuildMigrationPopup);
+		map.m_AccoutMigrationPopupPrefab = Engine.Asset(RaceMenuScenes.BuildMigrationPopup);
 		AdScenes.AddHouseAdPopup(t);
 
 		Build.Fill(cam.parent.gameObject);

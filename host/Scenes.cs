@@ -16,7 +16,7 @@ public static class Scenes
 		// Prefabs go here, e.g. Engine.RegisterPrefab("Prefabs/TutorialPrefab", BuildTutorialPrefab);
 		MenuScenes.Register();
 		AdScenes.Register();
-		MenuScenes2.Register();
+		RaceMenuScenes.Register();
 		RaceScenes.Register();
 	}
 }

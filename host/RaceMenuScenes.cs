@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using static Widgets;
 
-public static class MenuScenes2
+public static class RaceMenuScenes
 {
 	public static void Register()
 	{
