@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class Art
 {
-	/// <summary>The clip suffixes of every character library and whether each loops; a race part may add its own before the first load.</summary>
+	/// <summary>The clip suffixes of every character library and whether each loops.</summary>
 	public static readonly List<KeyValuePair<string, bool>> CharacterClips = new List<KeyValuePair<string, bool>>
 	{
 		new KeyValuePair<string, bool>("Run", true),

@@ -7,13 +7,11 @@ public static class Scenes
 	public const string First = "Boot";
 
 	/// <summary>
-	/// Registers every scene builder (Engine.RegisterScene) and prefab (Engine.RegisterPrefab). Nothing is
-	/// registered yet: a scene without a builder loads empty, with a log line.
+	/// Registers every scene builder (Engine.RegisterScene) and prefab (Engine.RegisterPrefab). A scene
+	/// without a builder loads empty, with a log line.
 	/// </summary>
 	public static void Register()
 	{
-		// Scene builders go here, e.g. Engine.RegisterScene("Boot", BuildBoot);
-		// Prefabs go here, e.g. Engine.RegisterPrefab("Prefabs/TutorialPrefab", BuildTutorialPrefab);
 		MenuScenes.Register();
 		AdScenes.Register();
 		RaceMenuScenes.Register();
